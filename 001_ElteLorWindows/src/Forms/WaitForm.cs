@@ -1,0 +1,42 @@
+using System.Windows.Forms;
+
+namespace ElteLor.Windows.Forms
+{
+    /// <summary>
+    /// Summary description for WaitForm.
+    /// </summary>
+    public class WaitForm
+    {
+        #region StartWait
+        /// <summary>
+        /// Shows a marquee wait window with an empty title and the cancel button disabled; all
+        /// calls share one static instance.
+        /// </summary>
+        public static void StartWait(Form owner)
+        {
+            progess = new StiProgressInformation(owner);
+            progess.Start("");
+            progess.StartMarquee();
+            progess.SetAllowClose(false);
+        }
+        #endregion
+        #region StopWait
+        public static void StopWait()
+        {
+            // Does nothing if StartWait was never called.
+            if(progess!=null)
+            progess.Close();
+        }
+        #endregion
+
+        #region SetDesc
+        public static void SetDesc(string desc)
+        {
+            progess.Start(desc);
+        }
+        #endregion
+        #region Var
+        static StiProgressInformation progess;
+        #endregion
+    }
+}

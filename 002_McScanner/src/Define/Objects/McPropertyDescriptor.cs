@@ -1,0 +1,211 @@
+using System;
+using System.ComponentModel;
+
+namespace McScanner.Define.Objects
+{
+    /// <summary>
+    /// Wraps another descriptor so the property grid shows localized names and categories and
+    /// reports edits to IMcMainService. Everything else is passed straight through.
+    /// </summary>
+    class McPropertyDescriptor : PropertyDescriptor
+    {
+         #region Fields
+        private ITypeDescriptorContext context;
+        private PropertyDescriptor underlaingProperty;
+		#endregion // Fields
+
+		#region Constructors
+
+		/// <summary>
+		/// The base gets no attributes because Attributes returns the wrapped descriptor's own.
+		/// </summary>
+		public McPropertyDescriptor( PropertyDescriptor underlaingProperty, ITypeDescriptorContext context )
+			: base( underlaingProperty.Name, new Attribute[0] )
+		{
+			this.underlaingProperty = underlaingProperty;
+			this.context = context;
+		}
+
+		#endregion // Constructors
+
+		#region Properties
+
+		public override AttributeCollection Attributes
+		{
+			get
+			{
+				return underlaingProperty.Attributes;
+			}
+		}
+
+		public override string Category
+		{
+			get
+			{
+                return Tools.LocalizationManager.GetCategoryName(underlaingProperty.Category);
+			}
+		}
+
+		public override System.Type ComponentType
+		{
+			get
+			{
+				return underlaingProperty.ComponentType;
+			}
+		}
+
+		public override TypeConverter Converter
+		{
+			get
+			{
+				return underlaingProperty.Converter;
+			}
+		}
+
+		public override string Description
+		{
+			get
+			{
+				return underlaingProperty.Description;
+			}
+		}
+
+		public override string DisplayName
+		{
+			get
+            {
+                return Tools.LocalizationManager.GetPropertyName(underlaingProperty.DisplayName);
+			}
+		}
+
+		/// <summary>
+		/// Always true, whatever the wrapped descriptor's Browsable setting.
+		/// </summary>
+		public override bool IsBrowsable
+		{
+			get
+			{
+				return true;
+			}
+		}
+
+		public override bool IsReadOnly
+		{
+			get
+			{
+				return underlaingProperty.IsReadOnly;
+			}
+		}
+
+		public override string Name
+		{
+			get
+			{
+				return underlaingProperty.Name;
+			}
+		}
+
+		public override System.Type PropertyType
+		{
+			get
+			{
+				return underlaingProperty.PropertyType;
+			}
+		}
+
+		#endregion // Properties
+
+		#region Methods
+
+		public override bool CanResetValue( object component )
+		{
+			return underlaingProperty.CanResetValue( component );
+		}
+
+		public override PropertyDescriptorCollection GetChildProperties( object component, Attribute[] attributes )
+		{
+			// Child properties are filtered by BrowsableAttribute.Yes rather than the attributes
+			// passed in. They are wrapped with the same context, so nested edits are reported too.
+			Attribute[] attr = new Attribute[] { BrowsableAttribute.Yes };
+			PropertyDescriptorCollection browsableProperties = underlaingProperty.GetChildProperties( component, attr );
+			return GetPropertiesInternal( browsableProperties, context );
+		}
+
+		public override object GetEditor( Type editorBaseType )
+		{
+			return underlaingProperty.GetEditor( editorBaseType );
+		}
+
+		/// <summary>
+		/// Wraps every browsable property of the component, sharing one context.
+		/// </summary>
+		public static PropertyDescriptorCollection GetProperties( object component, Attribute[] attributes, ITypeDescriptorContext context )
+		{
+			// Collect all the properties that are browsable
+			Attribute[] attr = new Attribute[] { BrowsableAttribute.Yes };
+			PropertyDescriptorCollection basicCollection = TypeDescriptor.GetProperties( component, attr );
+
+			return GetPropertiesInternal( basicCollection, context );
+		}
+
+		private static PropertyDescriptorCollection GetPropertiesInternal( PropertyDescriptorCollection basic, ITypeDescriptorContext context )
+		{
+			PropertyDescriptor[] manipulated = new PropertyDescriptor[basic.Count];
+
+			int i = 0;
+			foreach( PropertyDescriptor oldProp in basic )
+			{
+				manipulated[i] = new McPropertyDescriptor( oldProp, context );
+				++i;
+			}
+
+			return new PropertyDescriptorCollection( manipulated );
+		}
+
+		public override object GetValue( object component )
+		{
+			return underlaingProperty.GetValue( component );
+		}
+
+		/// <summary>
+		/// Without a context or an IMcMainService, changes are applied with no notification.
+		/// </summary>
+		private void RaisePropertyChanged( object component, object oldValue, object newValue )
+		{
+			if( this.context == null )
+				return;
+
+			Forms.IMcMainService cms = (Forms.IMcMainService)this.context.GetService(typeof(Forms.IMcMainService));
+
+			if( cms != null )
+				cms.ObjectPropertyChanged(component, Name, oldValue, newValue );
+	
+		}
+
+		public override void ResetValue( object component )
+		{
+			// The old value must be read before the reset so both states can be reported.
+			object oldValue = underlaingProperty.GetValue( component );
+			underlaingProperty.ResetValue( component );
+			object newValue = underlaingProperty.GetValue( component );
+
+			RaisePropertyChanged( component, oldValue, newValue );
+		}
+
+		public override void SetValue( object component, object value )
+		{
+			// The value passed in, not a re-read one, is reported as the new value.
+			object oldValue = underlaingProperty.GetValue( component );
+			underlaingProperty.SetValue( component, value );
+
+			RaisePropertyChanged( component, oldValue, value );
+		}
+
+		public override bool ShouldSerializeValue( object component )
+		{
+			return underlaingProperty.ShouldSerializeValue( component );
+		}
+
+		#endregion // Methods
+    }
+}

@@ -1,0 +1,389 @@
+using System;
+using System.Xml;
+using System.IO;
+using System.Collections;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.ComponentModel;
+using System.Windows.Forms;
+using System.Reflection;
+using System.Text;
+
+namespace McScanner.Tools
+{
+    /// <summary>
+    /// Quản lý nhập xuất xml
+    /// </summary>
+    public class XmlSerializationManager
+    {
+        private XmlTextReader r;
+        private XmlTextWriter w;
+
+        #region serialize methods
+
+        public void Serialize(object serilizableObject, string fileName)
+        {
+            w = new XmlTextWriter(fileName, Encoding.UTF8);
+            try
+            {
+                SerializeRoot(serilizableObject);
+            }
+            finally
+            {
+                // The file overload owns its writer and closes it. The Stream and TextWriter
+                // overloads only flush, which leaves the caller's stream open.
+                w.Close();
+                w = null;
+            }
+        }
+
+        public void Serialize(object serilizableObject, Stream stream)
+        {
+            w = new XmlTextWriter(stream, Encoding.UTF8);
+            try
+            {
+                SerializeRoot(serilizableObject);
+            }
+            finally
+            {
+                w.Flush();
+                w = null;
+            }
+        }
+
+        public void Serialize(object serilizableObject, TextWriter writer)
+        {
+            w = new XmlTextWriter(writer);
+            try
+            {
+                SerializeRoot(serilizableObject);
+            }
+            finally
+            {
+                w.Flush();
+                w = null;
+            }
+        }
+
+        private void SerializeRoot(object serilizableObject)
+        {
+            w.Formatting = Formatting.Indented;
+            // Writes an XML declaration with standalone="yes". The whole object graph then goes
+            // under a single "root" element.
+            w.WriteStartDocument(true);
+            SerializeEntity(serilizableObject, "root");
+            w.WriteEndDocument();
+        }
+
+        private void SerializeGenieObject(object o, string tagName)
+        {
+            w.WriteStartElement(tagName);
+            // The full type name is written so that reading can find the type again and call its
+            // parameterless constructor. Without it the object cannot be restored.
+            w.WriteAttributeString("type", o.GetType().FullName);
+
+            MetaType mt = TypeUtils.FindMetaType(o.GetType());
+            object v;
+
+            // Entity properties are collected first and written after the loop. Attributes must
+            // all be written before any child element is started. Two properties with the same
+            // name would throw on Add.
+            Hashtable entityProp = new Hashtable();
+            foreach (MetaProperty prop in mt.Properties.Values)
+            {
+                v = prop.GetValue(o);
+                // Null values are never written, so on load such properties keep whatever value
+                // the constructor gave them.
+                if (prop.NeedSerialize(o, v) && v != null)
+                {
+                    if (prop.StoredMode == StoredModes.XmlAttribute)
+                    {
+                        SerializeValue(v, prop);
+                    }
+                    if (prop.StoredMode == StoredModes.Entity)
+                    {
+                        entityProp.Add(prop.Name, v);
+                    }
+                }
+            }
+            foreach (string key in entityProp.Keys)
+            {
+                SerializeEntity(entityProp[key], key);
+            }
+            w.WriteEndElement();
+        }
+
+        private void SerializeValue(object value, MetaProperty prop)
+        {
+            string s = prop.Converter.ConvertToInvariantString(value);
+            w.WriteAttributeString(prop.Name, s);
+        }
+
+        private void SerializeEntity(object o, string tagName)
+        {
+            // Anything that is not an Atom, enumerable, Metafile or Image is silently skipped. A
+            // string counts as IEnumerable and takes the enumerable path. Metafile is tested
+            // before Image because a Metafile is also an Image.
+            if (o is Atom)
+            {
+                SerializeGenieObject(o, tagName);
+            }
+            else if (o is IEnumerable)
+            {
+                SerializeEnumerable(o, tagName);
+            }
+            else if (o is Metafile)
+            {
+                SerializeMetafile(o, tagName);
+            }
+            else if (o is Image)
+            {
+                SerializeImage(o, tagName);
+            }
+        }
+
+        private void SerializeEnumerable(object o, string tagName)
+        {
+            bool flag = false;
+            IEnumerable e = o as IEnumerable;
+            IEnumerator enumerator = e.GetEnumerator();
+            while (enumerator.MoveNext())
+            {
+                // The element is opened only when the first item arrives. An empty collection
+                // therefore writes no element at all.
+                if (!flag)
+                {
+                    flag = true;
+                    w.WriteStartElement(tagName);
+                }
+                SerializeEntity(enumerator.Current, "item");
+            }
+            if (flag)
+            {
+                w.WriteEndElement();
+            }
+        }
+
+        private void SerializeMetafile(object o, string tagName)
+        {
+            w.WriteStartElement(tagName);
+            using (MemoryStream ms = new MemoryStream())
+            {
+                using (TextBox t = new TextBox())
+                {
+                    using (Graphics g = t.CreateGraphics())
+                    {
+                        // The metafile is recorded against a screen device context borrowed from a
+                        // temporary TextBox. The context is released only after the Metafile and
+                        // its Graphics have been disposed, which completes the EMF in the memory
+                        // stream.
+                        IntPtr ipHdc = g.GetHdc();
+                        using (Metafile m = new Metafile(ms, ipHdc, EmfType.EmfOnly))
+                        {
+                            using (Graphics ge = Graphics.FromImage(m))
+                            {
+                                ge.PageUnit = GraphicsUnit.Document;
+                                ge.DrawImage(o as Metafile, 0, 0);
+                            }
+                        }
+                        g.ReleaseHdc(ipHdc);
+                        byte[] bytes = ms.ToArray();
+                        int l = bytes.Length;
+                        // The byte count is written as an attribute because the reader allocates
+                        // its buffer from it before decoding the base64 content.
+                        w.WriteAttributeString("length", l.ToString());
+                        w.WriteBase64(bytes, 0, bytes.Length);
+                    }
+                }
+            }
+            w.WriteEndElement();
+        }
+
+        private void SerializeImage(object o, string tagName)
+        {
+            w.WriteStartElement(tagName);
+            Image image = (Image)o;
+            TypeConverter imgConvter = TypeDescriptor.GetConverter(typeof(Image));
+
+            Byte[] bytes = (Byte[])imgConvter.ConvertTo(image, typeof(Byte[]));
+            int l = bytes.Length;
+            w.WriteAttributeString("length", l.ToString());
+            w.WriteBase64(bytes, 0, bytes.Length);
+            w.WriteEndElement();
+        }
+
+        #endregion
+
+        #region deserialize methods
+
+        public XmlSerializationManager()
+        {
+        }
+
+        public object DeSerialize(string fileName)
+        {
+            Stream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
+            object o = DeSerialize(stream);
+            stream.Close();
+            return o;
+        }
+
+        public object DeSerialize(Stream stream)
+        {
+            r = new XmlTextReader(stream);
+            // DTD processing is prohibited for both the stream and the reader overloads. A
+            // document that contains a DTD makes the reader throw.
+            r.DtdProcessing = DtdProcessing.Prohibit;
+            object o = DeSerializeRoot();
+            r = null;
+            return o;
+        }
+
+        public object DeSerialize(TextReader reader)
+        {
+            r = new XmlTextReader(reader);
+            r.DtdProcessing = DtdProcessing.Prohibit;
+            object o = DeSerializeRoot();
+            r = null;
+            return o;
+        }
+
+        private object DeSerializeRoot()
+        {
+            // Skips the declaration and whitespace up to the first element, which is taken as the
+            // root object.
+            ReadElement();
+            return DeSerializeGenieObject();
+        }
+
+        private object DeSerializeGenieObject()
+        {
+            string s = r.GetAttribute("type");
+            Type t = TypeUtils.FindType(s);
+            // An unknown type, or one that does not derive from Atom, yields null rather than an
+            // instance.
+            if (t == null || !typeof(Atom).IsAssignableFrom(t))
+            {
+                return null;
+            }
+            ConstructorInfo ci = t.GetConstructor(new Type[0]);
+            object o = ci.Invoke(null);
+            MetaType mt = TypeUtils.FindMetaType(t);
+
+            while (r.MoveToNextAttribute())
+            {
+                // These attributes are metadata, not properties. "type" has already been used to
+                // build the object.
+                if ((r.Name == "type") || (r.Name == "id"))
+                {
+                    continue; // already processed
+                }
+                MetaProperty prop = mt.FindProperty(r.Name);
+                if (prop != null)
+                {
+                    object v = prop.Converter.ConvertFromInvariantString(r.Value);
+                    prop.SetValue(o, v);
+                }
+            }
+            // The reader must return from the attributes to the element before IsEmptyElement and
+            // Read can walk the children.
+            r.MoveToElement();
+            if (r.IsEmptyElement)
+            {
+                return o;
+            }
+
+            while (r.Read())
+            {
+                if (r.NodeType == XmlNodeType.EndElement) // stop on the end tag
+                {
+                    break;
+                }
+                else if (r.NodeType == XmlNodeType.Element)
+                { // advance to node
+                    PropertyInfo pi = t.GetProperty(r.Name);
+                    if (pi != null)
+                    {
+                        // A collection is filled through its own Add method. The property must
+                        // already hold an instance, because no new collection is created. Empty or
+                        // null collections are skipped.
+                        if (pi.PropertyType.GetInterface("IEnumerable") != null)
+                        {
+                            MethodInfo m = FindAddMethod(pi.PropertyType);
+                            object householdObject = pi.GetValue(o, null);
+                            if (m != null && householdObject != null)
+                            {
+                                if (!r.IsEmptyElement)
+                                {
+                                    while (r.Read())
+                                    {
+                                        if (r.NodeType == XmlNodeType.EndElement)
+                                        {
+                                            break;
+                                        }
+                                        else if (r.NodeType == XmlNodeType.Element)
+                                        {
+                                            object child = DeSerializeGenieObject();
+                                            object[] p = { child };
+                                            m.Invoke(householdObject, p);
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                        if (pi.PropertyType.IsSubclassOf(typeof(Atom)))
+                        {
+                            object child = DeSerializeGenieObject();
+                            pi.SetValue(o, child, null);
+                        }
+                        // An image element needs its "length" attribute. int.Parse throws if that
+                        // attribute is missing or not a number.
+                        if (pi.PropertyType.IsSubclassOf(typeof(Image)) || (pi.PropertyType == typeof(System.Drawing.Image)))
+                        {
+                            object child = DeSerializeImage();
+                            pi.SetValue(o, child, null);
+                        }
+                    }
+                }
+            }
+            return o;
+        }
+
+        private object DeSerializeImage()
+        {
+            string lenString = r.GetAttribute("length");
+            int l = int.Parse(lenString);
+            Byte[] bytes = new Byte[l];
+
+            r.ReadBase64(bytes, 0, l);
+            // The stream is left open. GDI+ requires the source stream to stay alive for as long
+            // as the Image exists.
+            MemoryStream m = new MemoryStream(bytes);
+
+            return Image.FromStream(m);
+        }
+
+        private MethodInfo FindAddMethod(Type t)
+        {
+            MethodInfo m = t.GetMethod("Add");
+            // FindAddMethod assumes the type has an Add method. GetMethod throws if there are
+            // several overloads and returns null if there is none.
+            if (m.GetParameters().Length != 1)
+            {
+                return null;
+            }
+            return m;
+        }
+
+        void ReadElement()
+        {
+            while (r.Read() && r.NodeType != XmlNodeType.Element) ;
+        }
+
+        void ReadEndElement()
+        {
+            while (r.Read() && r.NodeType != XmlNodeType.EndElement) ;
+        }
+        #endregion
+    }
+}
