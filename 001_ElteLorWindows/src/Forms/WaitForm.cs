@@ -32,7 +32,7 @@ namespace ElteLor.Windows.Forms
         #region SetDesc
         public static void SetDesc(string desc)
         {
-            progess.Start(desc);
+            progess.Update(desc);
         }
         #endregion
         #region Var

@@ -1,0 +1,16 @@
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace ElteLor.Windows.Forms
+{
+    /// <summary>
+    /// Thin subclass so the control appears with its own name in the toolbox.
+    /// </summary>
+    [ToolboxBitmap(typeof(TextBox))]
+    public class MirenoTextBox : System.Windows.Forms.TextBox
+    {
+        public MirenoTextBox()
+        {
+        }
+    }
+}
