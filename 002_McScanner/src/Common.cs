@@ -171,8 +171,8 @@ namespace McScanner
 
                     PubVars.StringFile = ReadStrSetting("StringFile");
                     PubVars.CurrentDir = Application.ExecutablePath;
-                    // CurrentDir is the folder of the executable, without a trailing backslash.
-                    PubVars.CurrentDir = PubVars.CurrentDir.Substring(0, PubVars.CurrentDir.LastIndexOf("\\"));
+                    // CurrentDir is the folder of the executable, without a trailing separator.
+                    PubVars.CurrentDir = Path.GetDirectoryName(PubVars.CurrentDir);
                 }
                 catch
                 { }
@@ -262,7 +262,7 @@ namespace McScanner
             try
             {
                 DataSet db = new DataSet();
-                db.ReadXml(PubVars.CurrentDir + "\\" + PubVars.StringFile);
+                db.ReadXml(Path.Combine(PubVars.CurrentDir, PubVars.StringFile));
                 // Only the first row of the table named strDB is read; a missing table, row or
                 // column ends the application.
                 retValue = db.Tables[strDB].Rows[0][strField].ToString();

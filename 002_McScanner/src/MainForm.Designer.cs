@@ -75,7 +75,7 @@ namespace McScanner
             this.scanMenuItem.Text = this.cl.GetString("scanMenuItem", this.scanMenuItem.Text, true);
             this.viewResultMenuItem.Text = this.cl.GetString("viewResultMenuItem", this.viewResultMenuItem.Text, true);
             this.openHelpMenuItem.Text = this.cl.GetString("openHelpMenuItem", this.openHelpMenuItem.Text, true);
-            this.mnuAnalyse.Text = this.cl.GetString("mnuAnalyse", this.openHelpMenuItem.Text);
+            this.mnuAnalyse.Text = this.cl.GetString("mnuAnalyse", this.mnuAnalyse.Text);
         }
 
         private void Designer_Load(object sender, System.EventArgs e)

@@ -42,12 +42,12 @@ namespace McScanner
 
         private void openHelpMenuItem_Click(object sender, System.EventArgs e)
         {
-            if (!System.IO.File.Exists(PubVars.CurrentDir + "\\SumatraPDF.exe"))
+            if (!System.IO.File.Exists(System.IO.Path.Combine(PubVars.CurrentDir, "SumatraPDF.exe")))
             {
                 MsgBox.Show("Không tìm thấy file: " + PubVars.CurrentDir + "\\SumatraPDF.exe!");
                 return;
             }
-            if (!System.IO.File.Exists(PubVars.CurrentDir + "\\HuongDan_mcScanner.pdf"))
+            if (!System.IO.File.Exists(System.IO.Path.Combine(PubVars.CurrentDir, "HuongDan_mcScanner.pdf")))
             {
                 MsgBox.Show("Không tìm thấy file: " + PubVars.CurrentDir + "\\HuongDan_mcScanner.pdf!");
                 return;

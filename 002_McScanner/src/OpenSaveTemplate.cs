@@ -13,7 +13,7 @@ namespace McScanner
 	/// </summary>
 	public class OpenSaveTemplate : MirenoForm
 	{
-		private const string Dir="\\Templates\\";
+		private static readonly string Dir=System.IO.Path.DirectorySeparatorChar+"Templates"+System.IO.Path.DirectorySeparatorChar;
 		private MirenoButton bnOk;
 		private MirenoButton bnCancel;
 		private System.ComponentModel.Container components = null;
@@ -46,9 +46,9 @@ namespace McScanner
 		public OpenSaveTemplate(bool IsOpen)
 		{
 			Path=Application.ExecutablePath;
-			// Keeps everything before the last backslash, the folder holding the executable;
+			// Keeps the folder holding the executable;
 			// templates live in its Templates subfolder.
-			Path=Path.Substring(0,Path.LastIndexOf("\\"));
+			Path=System.IO.Path.GetDirectoryName(Path);
 			// Without the Templates folder the dialog can't list or save anything, so the program
 			// exits.
 			if(Directory.Exists(Path+Dir)==false)
@@ -274,7 +274,7 @@ namespace McScanner
 			string s;
 			foreach(string f in files)
 			{
-				s=f.Substring(f.LastIndexOf("\\")+1);
+				s=System.IO.Path.GetFileName(f);
 				this.lstFile.Items.Add(s);				
 			}
 			this.lstFile.ContextMenu=this.mirenoContextMenu1;
@@ -317,7 +317,7 @@ namespace McScanner
 				string s=FileName;
 				// Compares only the bare name with the list, which holds names as found on disk
 				// including their extension.
-				s=s.Substring(s.LastIndexOf("\\")+1);
+				s=System.IO.Path.GetFileName(s);
 				if(lstFile.Items.IndexOf(s)>=0)
 					if(MsgBox.Show("Tập tin mẫu này có rồi!. Lưu chồng?",PubVars.ProNameBrief,MsgBoxButton.YesNo)!=DialogResult.Yes)
 						return;
@@ -355,8 +355,8 @@ namespace McScanner
 						{
 							// Only the file name part of an image path is used, so images are
 							// always looked for in the Templates folder.
-							if(pg.ImageFile.LastIndexOf("\\")>0)
-								delfile=pg.ImageFile.Substring(pg.ImageFile.LastIndexOf("\\")+1);
+							if(pg.ImageFile.LastIndexOf(System.IO.Path.DirectorySeparatorChar)>0)
+								delfile=System.IO.Path.GetFileName(pg.ImageFile);
 							else
 								delfile=pg.ImageFile;
 							File.Delete(path+delfile);

@@ -2458,7 +2458,7 @@ namespace McScanner.Define.Forms
             {
                 String oldFile = template.Pages[p].ImageFile;
                 String newFile = file + "." + p.ToString() + oldFile.Substring(oldFile.LastIndexOf("."));
-                template.Pages[p].ImageFile = newFile.Substring(newFile.LastIndexOf("\\") + 1);
+                template.Pages[p].ImageFile = System.IO.Path.GetFileName(newFile);
                 try
                 {   //If source file and target file is the same drop off the error
                     // Copy errors, including a source equal to the target, are ignored; the page

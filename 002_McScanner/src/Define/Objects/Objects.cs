@@ -273,26 +273,26 @@ namespace McScanner.Define.Objects
         {
             get
             {
-                // Paths containing ":\" are treated as absolute. Any other value is resolved under
+                // Rooted paths are treated as absolute. Any other value is resolved under
                 // CurrentDir\Templates.
-                if (imageFile.IndexOf(":\\") > 0)
+                if (Path.IsPathRooted(imageFile))
                     return imageFile;
                 else
                 {
-                    return PubVars.CurrentDir + @"\Templates\" + imageFile;
+                    return Path.Combine(PubVars.CurrentDir, "Templates", imageFile);
 
                 }
             }
             set
             {
                 imageFile = value;
-                // Keeps only the file name when the folder equals CurrentDir or the file does not
-                // exist. A stored name then resolves through the getter.
-                if (value.LastIndexOf("\\") > 0)
+                // Keeps only the file name when the folder is the one the getter resolves names in
+                // (CurrentDir\Templates) or the file does not exist.
+                if (value.LastIndexOf(Path.DirectorySeparatorChar) > 0)
                 {
-                    string vDir = value.Substring(0, value.LastIndexOf("\\"));
-                    if (vDir.ToLower() == PubVars.CurrentDir.ToLower() || !File.Exists(value))
-                        imageFile = value.Substring(value.LastIndexOf("\\") + 1);
+                    string vDir = Path.GetDirectoryName(value);
+                    if (vDir.ToLower() == Path.Combine(PubVars.CurrentDir, "Templates").ToLower() || !File.Exists(value))
+                        imageFile = Path.GetFileName(value);
                 }
                 try
                 {
