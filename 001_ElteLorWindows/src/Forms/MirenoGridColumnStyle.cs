@@ -46,7 +46,8 @@ namespace ElteLor.Windows.Forms
             if (e.Control)
             {
                 // Ctrl+F inside the cell opens the grid's search dialog.
-                if (e.KeyValue == 'F' || e.KeyValue == 'f')
+                // KeyCode, since Mono's KeyValue keeps the modifier bits.
+                if (e.KeyCode == Keys.F)
                 {
                     ((MirenoDataGrid)DataGridTableStyle.DataGrid).Find();
                 }
@@ -187,8 +188,10 @@ namespace ElteLor.Windows.Forms
 
                 if (!cellIsVisible)
                     return;
-                inEdit = true;
                 base.Edit(source, rowNum, bounds, readOnly, instantText, cellIsVisible);
+                // Set after base.Edit: focusing the box there can re-enter Edit, whose Select would
+                // commit the group before it holds this row's value.
+                inEdit = true;
                 try
                 {
                     // A failure reading the value leaves the group's previous value in place.
