@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.ComponentModel.Design.Serialization;
 using System.Reflection;
 using System.Globalization;
+using ElteLor.Windows.Localization;
 
 namespace McScanner.Tools
 {
@@ -69,7 +70,7 @@ namespace McScanner.Tools
             if (ctor == null)
                 return null;
 
-            if (constritemAttrib.Kind != AutoConstructorKind.Special)
+            if (constritemAttrib.Kind != ElteLor.Windows.Localization.AutoConstructorKind.Special)
                 return null;
 
             ParameterInfo[] parameters = ctor.GetParameters();

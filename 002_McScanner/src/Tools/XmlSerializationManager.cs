@@ -96,7 +96,7 @@ namespace McScanner.Tools
                 // the constructor gave them.
                 if (prop.NeedSerialize(o, v) && v != null)
                 {
-                    if (prop.StoredMode == StoredModes.XmlAttribute)
+                    if (prop.StoredMode == StoredModes.Value)
                     {
                         SerializeValue(v, prop);
                     }

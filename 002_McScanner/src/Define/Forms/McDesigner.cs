@@ -11,6 +11,7 @@ using McScanner.Tools;
 using McScanner.Commands;
 using McScanner.Tools.GraphicTools;
 using McScanner.Define.Objects;
+using IContainerControl = McScanner.Define.Objects.IContainerControl;
 using System.IO;
 using System.Resources;
 namespace McScanner.Define.Forms
@@ -2036,7 +2037,7 @@ namespace McScanner.Define.Forms
                 && (Selection.Selection.Count > 0) && (!(Selection.Main == Document.Pages[this.PageNumber]));
             copyObjectsAction.Enabled = pageAttached
                 && (Selection.Selection.Count > 0) && (!(Selection.Main == Document.Pages[this.PageNumber]));
-            pasteObjectsAction.Enabled = pageAttached && Clipboard.GetDataObject().GetDataPresent(typeof(string));
+            pasteObjectsAction.Enabled = pageAttached && Clipboard.GetDataObject() != null && Clipboard.GetDataObject().GetDataPresent(typeof(string));
             showGridAction.Enabled = pageAttached;
             snapToGridAction.Enabled = pageAttached;
             bool canEditPosition = Selection.IsSingle && pageAttached;

@@ -28,7 +28,7 @@ namespace McScanner.Define.Objects
 		Border border;
 		Margins margins;
 		
-		TypeAnswer type=TypeAnswer.Char;
+		TypeAnswer type=TypeAnswer.Alpha;
 		int n_blank=0;
 		int n_options=1;
 		int n_chosens=1;
@@ -323,7 +323,7 @@ namespace McScanner.Define.Objects
 					int k=0;
 					// Each answer type picks its own option alphabet; YesNo has just "1", so only
 					// that character marks a cell.
-					string op=type==TypeAnswer.Char?c_option:"";
+					string op=type==TypeAnswer.Alpha?c_option:"";
 					op=type==TypeAnswer.Number?n_option:op;
 					op=type==TypeAnswer.YesNo?"1":op;
 					for(int i=0;i<ans.Length;i++)
