@@ -2,9 +2,7 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 
-using McScanner.Classes;
 using McScanner.Define.Forms;
-using McScanner.Resources;
 using ElteLor.Windows.Forms;
 using ElteLor.Utilities;
 using ElteLor.Utilities.FontConvert;

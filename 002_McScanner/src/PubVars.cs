@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using McScanner.Define.Common;
 
 namespace McScanner
 {

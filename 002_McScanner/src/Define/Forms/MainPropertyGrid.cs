@@ -7,7 +7,6 @@ namespace McScanner.Define.Forms {
     using System.Windows.Forms;
     using McScanner.Define.Objects;
     using McScanner.Tools;
-    using Stimulsoft.Controls;
     using IContainerControl = McScanner.Define.Objects.IContainerControl;
 
     /// <summary>
