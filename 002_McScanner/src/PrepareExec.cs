@@ -281,9 +281,9 @@ namespace McScanner
             string s = "";
             int max;
             int min;
-            // For HToR, questions run along Y and options along X. For other directions the two
+            // For Hor, questions run along Y and options along X. For other directions the two
             // axes swap.
-            if (f.Direction != Define.Objects.FillDirection.HToR)
+            if (f.Direction != Define.Objects.FieldDirection.Hor)
             {
                 max = f.GridSize.Y;
             }
@@ -291,7 +291,7 @@ namespace McScanner
             {
                 max = f.GridSize.X;
             }
-            if (f.Direction != Define.Objects.FillDirection.HToR)
+            if (f.Direction != Define.Objects.FieldDirection.Hor)
             {
                 min = f.GridSize.X;
             }
@@ -305,7 +305,7 @@ namespace McScanner
                 for (int i = 0; i < max; i++)
                 {
                     float m = 0;
-                    if (f.Direction == Define.Objects.FillDirection.HToR)
+                    if (f.Direction == Define.Objects.FieldDirection.Hor)
                     {
                         m = r[i][g];
                     }
@@ -330,7 +330,7 @@ namespace McScanner
                     {
                         if (s[q] == '1')
                         {
-                            if (f.Direction == Define.Objects.FillDirection.HToR)
+                            if (f.Direction == Define.Objects.FieldDirection.Hor)
                             {
                                 co = r[q][g];
                             }
@@ -423,7 +423,7 @@ namespace McScanner
             string r = "";
             // Any error other than a missing mark makes the whole row blank, with its length
             // padded to the full template length. A missing mark is still scored.
-            if (PubVars.ErrCode != ErrorCode.Success && PubVars.ErrCode != ErrorCode.MarkNotFound)
+            if (PubVars.ErrCode != ErrorCode.None && PubVars.ErrCode != ErrorCode.MarkNotFound)
             {
                 return "".PadLeft(Params.TotalFieldLength());
             }
