@@ -765,7 +765,7 @@ namespace McScanner
                     r["Val"] = row[j];
                     grdSource.Rows.Add(r);
                 }
-                Designer.CurrentPage.Diff = new Point(pre[i].Dx, pre[i].Dy);
+                Designer.Document.Pages[i].Diff = new Point(pre[i].Dx, pre[i].Dy);
                 bmp.Dispose();
                 GC.Collect();
                 PubVars.ErrCode = ErrorCode.None;

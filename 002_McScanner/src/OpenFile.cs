@@ -90,9 +90,10 @@ namespace McScanner
         }
 
         /// <summary>
-        /// Field data starts at column 42. Each field takes Number + BlankNumber characters, in
-        /// page then control order. Example: Number 3 and BlankNumber 1 take columns 42-45, so the
-        /// next field starts at 46. Returns false at the first field that runs past the row's end,
+        /// Field data starts at column 42. Each field takes Number answers of
+        /// PageParams.AnswerLength characters, then BlankNumber, in page then control order.
+        /// Example: a Char field with Number 3 and BlankNumber 1 takes columns 42-45, so the next
+        /// field starts at 46. Returns false at the first field that runs past the row's end,
         /// leaving earlier fields filled.
         /// </summary>
         public static bool GetRow(string row, Define.Objects.McTemplate tpl, ref DataRow dr)
@@ -111,7 +112,7 @@ namespace McScanner
                 for (i = 0; i < page.Controls.Count; i++)
                 {
                     field = (Define.Objects.McField)page.Controls[i];
-                    nNum = field.Number;
+                    nNum = field.Number * PageParams.AnswerLength(field);
                     nBlank = field.BlankNumber;
                     try
                     {

@@ -657,10 +657,9 @@ namespace McScanner
 			{
 				try
 				{
-					// Page i's fields are read from i*12, while DoScan writes 16 characters per
-					// page.
-					d1 = diff.Substring(i*12, 4);
-					d2 = diff.Substring(i*12 + 4, 4);
+					// DoScan writes 16 characters per page, so page i's fields start at i*16.
+					d1 = diff.Substring(i*16, 4);
+					d2 = diff.Substring(i*16 + 4, 4);
 					ret[i] = new Point(Convert.ToInt16(d1), Convert.ToInt16(d2));
 				}catch{}
 			}
@@ -686,10 +685,9 @@ namespace McScanner
                 {
                     string[] files = Directory.GetFiles(CurentDir, "*" + ImageExt);
                     Array.Sort(files);
-                    // The image group is found from the row index times pages per sheet, over the
-                    // folder listing sorted as in DoScan. Because rows are inserted at the top,
-                    // this depends on the row order matching the sorted file order.
-                    int i = hit.RowIndex * (nPages + 1);
+                    // The image group is found from the row's STT (1-based, in file order) times
+                    // pages per sheet, over the folder listing sorted as in DoScan.
+                    int i = (Convert.ToInt32(((DataGridView)dataGrid1).Rows[hit.RowIndex].Cells[1].Value) - 1) * (nPages + 1);
                     strFile = files[i];
                     for (int k = 0; k <= nPages; k++)
                     {
@@ -753,7 +751,7 @@ namespace McScanner
 
 		private void menuItem1_Click(object sender, EventArgs e)
 		{
-			string err = dataGrid1.CurrentRow.Cells[1].Value.ToString().Trim();
+			string err = dataGrid1.CurrentRow.Cells[0].Value.ToString().Trim();
 			try{
 				ElteLor.Windows.Forms.MsgBox.Show(Common.GetErrorDesc(Convert.ToInt16(err)), PubVars.ProNameBrief);
 			}catch{}
