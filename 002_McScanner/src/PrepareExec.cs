@@ -385,7 +385,7 @@ namespace McScanner
             string r = "";
             if (f.Type == Define.Objects.TypeAnswer.YesNo) return result;
             string s;
-            s = (f.Type == Define.Objects.TypeAnswer.Char ? "ABCDEFGHIJ" : "0123456789");
+            s = (f.Type == Define.Objects.TypeAnswer.Alpha ? "ABCDEFGHIJ" : "0123456789");
             int o = result.IndexOf('1');
             int t = result.LastIndexOf('1');
             // Exactly one mark maps to a letter or digit. Number2 gives a two-digit index, so
