@@ -671,11 +671,11 @@ namespace McScanner
             try
             {
                 if (hit.Type != DataGridViewHitTestType.Cell) return;
-                string file = ((DataGridView)dataGrid1).Rows[hit.RowIndex].Cells[3].Value.ToString().Trim();
+                string file = ((DataGridView)dataGrid1).Rows[hit.RowIndex].Cells[2].Value.ToString().Trim();
                 int nPages = 0;
                 try
                 {
-                    nPages = Convert.ToInt16((((DataGridView)dataGrid1).Rows[hit.RowIndex].Cells[2].Value));
+                    nPages = Convert.ToInt16((((DataGridView)dataGrid1).Rows[hit.RowIndex].Cells[3].Value));
                 }
                 catch { }
                 string strFile;
