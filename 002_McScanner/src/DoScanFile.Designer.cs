@@ -660,7 +660,7 @@ namespace McScanner
             this.grdResult.DataSource = grdSource;
             this.txtFStandard.Text = Common.ReadSetting("Template");
             if (System.IO.File.Exists(txtFStandard.Text) == true)
-                txtTemplate.Text = txtFStandard.Text.Substring(txtFStandard.Text.LastIndexOf("\\") + 1);
+                txtTemplate.Text = Path.GetFileName(txtFStandard.Text);
             else
                 txtFStandard.Text = "";
             if (Program.Debug == "1") grdResult.ContextMenuStrip = contextMenuStrip1;
@@ -684,7 +684,7 @@ namespace McScanner
             if (dlg.ShowDialog() == DialogResult.OK)
             {
                 this.txtFStandard.Text = dlg.FileName;
-                txtTemplate.Text = txtFStandard.Text.Substring(txtFStandard.Text.LastIndexOf("\\") + 1);
+                txtTemplate.Text = Path.GetFileName(txtFStandard.Text);
                 Common.WriteSetting("Template", this.txtFStandard.Text);
             }
         }

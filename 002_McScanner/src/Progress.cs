@@ -393,7 +393,7 @@ namespace McScanner
 		#region -> Auto scan all sub-direfory
 		private string GetDirName(string dir)
 		{
-			int i = dir.LastIndexOf("\\");
+			int i = dir.LastIndexOf(Path.DirectorySeparatorChar);
 			if(i<0) return "_1";
 			return dir.Substring(i+1);
 			
@@ -401,10 +401,10 @@ namespace McScanner
 		private void DoScan(string dir)
 		{
 			// Each result file is named after the last segment of SDir plus the rest of the path
-			// with backslashes turned into underscores. With SDir "C:\Scans" and dir
+			// with separators turned into underscores. With SDir "C:\Scans" and dir
 			// "C:\Scans\A\B", the file is SaveDir\Scans_A_B.txt, and for SDir itself it is
 			// SaveDir\Scans.txt.
-			string file = SaveDir + "\\" + GetDirName(SDir) + dir.Substring(SDir.Length).Replace("\\","_")+ ".txt";
+			string file = Path.Combine(SaveDir, GetDirName(SDir) + dir.Substring(SDir.Length).Replace(Path.DirectorySeparatorChar,'_')+ ".txt");
 			CurentDir = dir;
 			resultFile = file;
 
@@ -442,7 +442,7 @@ namespace McScanner
 					if(j==0)
 					{
 						s = fileList[i+j];
-						s = s.Substring(s.LastIndexOf("\\") + 1);
+						s = Path.GetFileName(s);
 						s = s.Substring(0, s.LastIndexOf("."));
 						s = Common.PadRight(s, 30);
 					}
@@ -696,7 +696,7 @@ namespace McScanner
                 }
                 else
                 {
-                    strFile = CurentDir + "\\" + file.Trim() + ImageExt;
+                    strFile = Path.Combine(CurentDir, file.Trim() + ImageExt);
                     list[0] = strFile;
                 }
                 ViewForm view = new ViewForm();
