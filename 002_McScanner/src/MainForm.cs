@@ -42,12 +42,12 @@ namespace McScanner
         {
             if (!System.IO.File.Exists(System.IO.Path.Combine(PubVars.CurrentDir, "SumatraPDF.exe")))
             {
-                MsgBox.Show("Không tìm thấy file: " + PubVars.CurrentDir + "\\SumatraPDF.exe!");
+                MsgBox.Show("Không tìm thấy file: " + System.IO.Path.Combine(PubVars.CurrentDir, "SumatraPDF.exe") + "!");
                 return;
             }
             if (!System.IO.File.Exists(System.IO.Path.Combine(PubVars.CurrentDir, "HuongDan_mcScanner.pdf")))
             {
-                MsgBox.Show("Không tìm thấy file: " + PubVars.CurrentDir + "\\HuongDan_mcScanner.pdf!");
+                MsgBox.Show("Không tìm thấy file: " + System.IO.Path.Combine(PubVars.CurrentDir, "HuongDan_mcScanner.pdf") + "!");
                 return;
             }
             // Relative names rely on the working directory being PubVars.CurrentDir, where both
