@@ -31,6 +31,7 @@ namespace McScanner.Define.Forms
 			
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
+			objectsToolBar.MouseMove += new MouseEventHandler(objectsToolBar_MouseMove);
 			Init();	
 		}
 
@@ -172,6 +173,13 @@ namespace McScanner.Define.Forms
 			// ignores which button was pressed and always selects McField.
 			ToolBarButtonClickEventArgs e = new ToolBarButtonClickEventArgs(objectsToolBar.Buttons[0]) ;
 			objectsToolBar_ButtonClick(this,e);
+		}
+		private void objectsToolBar_MouseMove(object sender, MouseEventArgs e)
+		{
+			// A button pressed and dragged out of the toolbar carries a field to the page, where
+			// the designer's DragDrop starts adding it.
+			if (e.Button == MouseButtons.Left && !objectsToolBar.ClientRectangle.Contains(e.Location))
+				objectsToolBar.DoDragDrop(new McDragData(), DragDropEffects.Copy);
 		}
 		private void objectsToolBar_Resize(object sender, System.EventArgs e)
 		{
