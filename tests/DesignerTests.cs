@@ -16,22 +16,6 @@ namespace Tests
 {
     public class DesignerTests
     {
-        /// <summary>
-        /// The context the property grid hands the designer's property tab: its services are the
-        /// designer's.
-        /// </summary>
-        private class DesignerContext : ITypeDescriptorContext
-        {
-            private IServiceProvider designer;
-            public DesignerContext(IServiceProvider designer) { this.designer = designer; }
-            public object GetService(Type serviceType) { return designer.GetService(serviceType); }
-            public IContainer Container { get { return null; } }
-            public object Instance { get { return null; } }
-            public PropertyDescriptor PropertyDescriptor { get { return null; } }
-            public void OnComponentChanged() { }
-            public bool OnComponentChanging() { return true; }
-        }
-
         private static McTemplate NewTemplate(string imageFile, out McField field)
         {
             McTemplate template = new McTemplate();
@@ -85,21 +69,49 @@ namespace Tests
             Assert.Equal(4, back.Options);
         }
 
+        private static GridItem FindItem(GridItem item, string name)
+        {
+            if (item.PropertyDescriptor != null && item.PropertyDescriptor.Name == name)
+                return item;
+            foreach (GridItem child in item.GridItems)
+                if (FindItem(child, name) != null)
+                    return FindItem(child, name);
+            return null;
+        }
+
+        /// <summary>
+        /// An edit in the main property grid, as the grid makes it: through its property tab's
+        /// descriptor, then its PropertyValueChanged.
+        /// </summary>
         [Fact]
         public void PropertyChangeUndoesAndRedoes()
         {
             McField field;
             McDesigner designer = new McDesigner();
-            designer.OpenTemplate(NewTemplate("sheet.jpg", out field));
-            PropertyDescriptor options = new McPropertyTab().GetProperties(new DesignerContext(designer), field, null)["Options"];
-            options.SetValue(field, 4);
-            // As the property grid does after an edit.
-            Invoke(designer, "UpdateView");
+            MainPropertyGrid tool = new MainPropertyGrid();
+            tool.Designer = designer;
+            using (Form form = new Form())
+            {
+                form.Controls.Add(tool);
+                form.Controls.Add(designer);
+                form.Show();
+                designer.OpenTemplate(NewTemplate("sheet.jpg", out field));
+                designer.Selection.SelectedObject = field;
 
-            designer.Undo();
-            Assert.Equal(1, field.Options);
-            designer.Redo();
-            Assert.Equal(4, field.Options);
+                PropertyGrid grid = (PropertyGrid)tool.Controls[0];
+                GridItem root = grid.SelectedGridItem;
+                while (root.Parent != null)
+                    root = root.Parent;
+                GridItem options = FindItem(root, "Options");
+                options.PropertyDescriptor.SetValue(field, 4);
+                typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(grid, new object[] { new PropertyValueChangedEventArgs(options, 1) });
+
+                designer.Undo();
+                Assert.Equal(1, field.Options);
+                designer.Redo();
+                Assert.Equal(4, field.Options);
+            }
         }
 
         [Fact]

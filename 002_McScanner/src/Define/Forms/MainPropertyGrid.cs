@@ -37,6 +37,17 @@ namespace McScanner.Define.Forms {
 
 
         /// <summary>
+        /// A PropertyGrid whose own default tab is McPropertyTab: Mono puts its default tab back and
+        /// keeps it selected when Init removes it, so the properties were never listed through
+        /// McPropertyTab there.
+        /// </summary>
+        private class McPropertyGrid : PropertyGrid {
+            protected override Type DefaultTabType {
+                get { return typeof(McPropertyTab); }
+            }
+        }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="MainPropertyGrid"/> class.
         /// </summary>
         public MainPropertyGrid() {
@@ -136,7 +147,7 @@ namespace McScanner.Define.Forms {
         /// </summary>
         private void InitializeComponent() {
             this.components = new Container();
-            this.propertyGrid = new PropertyGrid();
+            this.propertyGrid = new McPropertyGrid();
             this.comboBox = new ComboBox();
             this.cl = new ControlLocalizer(this.components);
             this.SuspendLayout();
@@ -250,6 +261,8 @@ namespace McScanner.Define.Forms {
 
         private void UpdateSelectedObject() {
             this.updateFlag = true;
+            foreach (IComponent component in this.Designer.Selection.SelectedObjects)
+                component.Site = this.Designer;
             this.propertyGrid.SelectedObjects = this.Designer.Selection.SelectedObjects;
             if (this.comboBox.Visible) {
                 // IndexOf gives -1 when the selection is not in the list, and index -1 clears the

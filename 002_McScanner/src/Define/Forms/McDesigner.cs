@@ -17,7 +17,7 @@ using System.Resources;
 namespace McScanner.Define.Forms
 {
     [ToolboxBitmap(typeof(McDesigner), "ReportDesigner.bmp")]
-    public class McDesigner : System.Windows.Forms.UserControl, IMcMainService, IServiceProvider, IMeasureUnitService
+    public class McDesigner : System.Windows.Forms.UserControl, IMcMainService, IServiceProvider, IMeasureUnitService, ISite
     {
         #region Fields
         private Action aboutAction;
@@ -2001,6 +2001,10 @@ namespace McScanner.Define.Forms
             return null;
             #endregion
         }
+
+        IComponent ISite.Component { get { return this; } }
+
+        bool ISite.DesignMode { get { return false; } }
 
         public void Undo()
         {

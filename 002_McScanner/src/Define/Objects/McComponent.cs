@@ -7,9 +7,10 @@ namespace McScanner.Define.Objects {
     /// Base for designer objects whose Name is persisted and whose renames are reported through
     /// PropertyChanged.
     /// </summary>
-    public class McComponent : Atom {
+    public class McComponent : Atom, IComponent {
         private string name;
         private PropertyChangedEventHandler propertyChangedHandler;
+        private ISite site;
 
         public McComponent() {
             this.name = string.Empty;
@@ -53,6 +54,20 @@ namespace McScanner.Define.Objects {
 
         protected void RaisePropertyChanged(string propertyName) {
             OnPropertyChanged(new PropertyChangedEventArgs(propertyName));
+        }
+
+        /// <summary>
+        /// The property grid asks the selected object's site for services (IMcMainService,
+        /// IMeasureUnitService); MainPropertyGrid sets it to the designer.
+        /// </summary>
+        ISite IComponent.Site {
+            get { return site; }
+            set { site = value; }
+        }
+
+        event System.EventHandler IComponent.Disposed { add { } remove { } }
+
+        void System.IDisposable.Dispose() {
         }
     }
 }
