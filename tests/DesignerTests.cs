@@ -38,6 +38,24 @@ namespace Tests
                 Type.GetTypeArray(args), null).Invoke(designer, args);
         }
 
+        /// <summary>
+        /// Runs a step while a timer hands each modal dialog it opens to answer.
+        /// </summary>
+        private static void Answering(System.Action step, Action<Form> answer)
+        {
+            Timer timer = new Timer();
+            timer.Interval = 100;
+            timer.Tick += delegate
+            {
+                foreach (Form form in new System.Collections.ArrayList(Application.OpenForms))
+                    if (form.Modal)
+                        answer(form);
+            };
+            timer.Start();
+            step();
+            timer.Stop();
+        }
+
         [Fact]
         public void VectorArithmeticAndSnapping()
         {
@@ -144,29 +162,135 @@ namespace Tests
             designer.OpenTemplate(NewTemplate(image, out field));
 
             int items = -1;
-            Timer answer = new Timer();
-            answer.Interval = 100;
-            answer.Tick += delegate
+            Answering(() => Invoke(designer, "SaveMarks"), form =>
             {
-                foreach (Form form in new System.Collections.ArrayList(Application.OpenForms))
+                ConfirmSaveMark confirm = form as ConfirmSaveMark;
+                if (confirm != null)
                 {
-                    ConfirmSaveMark confirm = form as ConfirmSaveMark;
-                    if (confirm != null)
-                    {
-                        items = confirm.ListCombo[0].Items.Count;
-                        confirm.ListCombo[0].SelectedIndex = 1;
-                        confirm.DialogResult = DialogResult.OK;
-                    }
-                    else if (form.Modal)
-                        form.Close();
+                    items = confirm.ListCombo[0].Items.Count;
+                    confirm.ListCombo[0].SelectedIndex = 1;
                 }
-            };
-            answer.Start();
-            Invoke(designer, "SaveMarks");
-            answer.Stop();
+                form.DialogResult = DialogResult.OK;
+            });
 
             Assert.Equal(2, items);
             Assert.Equal(2, designer.Document.Pages[0].MarkType);
+        }
+
+        [Fact]
+        public void CopyPasteDeleteAndUndo()
+        {
+            McField field;
+            McDesigner designer = new McDesigner();
+            McTemplate template = NewTemplate("sheet.jpg", out field);
+            designer.OpenTemplate(template);
+            designer.Selection.SelectedObject = field;
+            Answering(delegate
+            {
+                designer.Actions["CopyObjects"].ExecuteAction();
+                designer.Actions["PasteObjects"].ExecuteAction();
+            }, form => form.Close());
+            Assert.Equal(2, template.Pages[0].Controls.Count);
+            Assert.NotSame(field, designer.Selection.Main);
+
+            designer.Actions["DeleteObjects"].ExecuteAction();
+            Assert.Same(field, Assert.Single(template.Pages[0].Controls));
+            designer.Undo();
+            Assert.Equal(2, template.Pages[0].Controls.Count);
+            designer.Undo();
+            Assert.Same(field, Assert.Single(template.Pages[0].Controls));
+        }
+
+        [Fact]
+        public void PagesSwitchDeleteAndUndo()
+        {
+            McField field;
+            McDesigner designer = new McDesigner();
+            McTemplate template = NewTemplate("sheet.jpg", out field);
+            McPage second = new McPage();
+            second.Name = "mcPage2";
+            second.PageOrder = 1;
+            template.Pages.Add(second);
+            designer.OpenTemplate(template);
+
+            designer.PageNumber = 1;
+            Assert.Same(second, designer.CurrentPage);
+            designer.Actions["DeletePage"].ExecuteAction();
+            Assert.Same(template.Pages[0], Assert.Single(template.Pages));
+            Assert.Equal(0, designer.PageNumber);
+            designer.Undo();
+            Assert.Same(second, template.Pages[1]);
+            Assert.Equal(1, designer.PageNumber);
+        }
+
+        [Fact]
+        public void ViewZoomsModesAndGrid()
+        {
+            McField field;
+            McDesigner designer = new McDesigner();
+            McTemplate template = NewTemplate("sheet.jpg", out field);
+            designer.OpenTemplate(template);
+
+            designer.Actions["Zoom200"].ExecuteAction();
+            Assert.Equal(2f, designer.Zoom.Scale);
+            designer.Actions["WholePage"].ExecuteAction();
+            Assert.Equal(ZoomMode.WholePage, designer.Zoom.Mode);
+            designer.Actions["PanMode"].ExecuteAction();
+            Assert.True(designer.Actions["PanMode"].Checked);
+            designer.Actions["ShowGrid"].ExecuteAction();
+            Assert.True(template.ShowGrid);
+            designer.Undo();
+            Assert.False(template.ShowGrid);
+        }
+
+        /// <summary>
+        /// What the window's Closing (and Escape) ask of the designer: a modified template asks,
+        /// Cancel keeps it open, No lets it go.
+        /// </summary>
+        [Fact]
+        public void ClosingAModifiedTemplateAsks()
+        {
+            McField field;
+            McDesigner designer = new McDesigner();
+            designer.OpenTemplate(NewTemplate("sheet.jpg", out field));
+            Assert.True(designer.CheckSaveDocument());
+            designer.Actions["ShowGrid"].ExecuteAction();
+
+            bool kept = false, closed = false;
+            Answering(() => kept = !designer.CheckSaveDocument(), form => form.DialogResult = DialogResult.Cancel);
+            Answering(() => closed = designer.CheckSaveDocument(), form => form.DialogResult = DialogResult.No);
+            Assert.True(kept);
+            Assert.True(closed);
+        }
+
+        [Fact]
+        public void HelpAboutOpens()
+        {
+            McDesigner designer = new McDesigner();
+            Form shown = null;
+            Answering(() => designer.Actions["About"].ExecuteAction(), form => { shown = form; form.Close(); });
+            Assert.IsType<About>(shown);
+        }
+
+        /// <summary>
+        /// Saving a template again copies each page image onto itself, which Mono empties.
+        /// </summary>
+        [Fact]
+        public void SavingAgainKeepsThePageImages()
+        {
+            PubVars.CurrentDir = Path.Combine(Path.GetTempPath(), "designer-save");
+            string file = Path.Combine(PubVars.CurrentDir, "Templates", "again.xml");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            using (Bitmap sheet = new Bitmap(827, 1170))
+                sheet.Save(file + ".0.bmp", ImageFormat.Bmp);
+            long size = new FileInfo(file + ".0.bmp").Length;
+            McField field;
+            McDesigner designer = new McDesigner();
+            designer.AttachDocument(file, NewTemplate(file + ".0.bmp", out field));
+
+            Answering(() => designer.SaveDocument(), form => form.Close());
+            Assert.Equal(size, new FileInfo(file + ".0.bmp").Length);
+            Assert.True(File.Exists(file));
         }
     }
 }

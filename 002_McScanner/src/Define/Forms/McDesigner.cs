@@ -2466,9 +2466,10 @@ namespace McScanner.Define.Forms
                 template.Pages[p].ImageFile = System.IO.Path.GetFileName(newFile);
                 try
                 {   //If source file and target file is the same drop off the error
-                    // Copy errors, including a source equal to the target, are ignored; the page
-                    // still points at the new name.
-                    System.IO.File.Copy(oldFile, newFile, true);
+                    // Copy errors are ignored; the page still points at the new name. A source
+                    // equal to the target (saving again) is not copied: Mono empties such a file.
+                    if (oldFile != newFile)
+                        System.IO.File.Copy(oldFile, newFile, true);
                 }
                 catch { }
                 Bitmap bmp = template.Pages[p].GetBitmap(false);
