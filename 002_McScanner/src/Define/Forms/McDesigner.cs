@@ -17,7 +17,7 @@ using System.Resources;
 namespace McScanner.Define.Forms
 {
     [ToolboxBitmap(typeof(McDesigner), "ReportDesigner.bmp")]
-    public class McDesigner : System.Windows.Forms.UserControl, IMcMainService, IServiceProvider, IMeasureUnitService
+    public class McDesigner : System.Windows.Forms.UserControl, IMcMainService, IServiceProvider, IMeasureUnitService, ISite
     {
         #region Fields
         private Action aboutAction;
@@ -2002,6 +2002,10 @@ namespace McScanner.Define.Forms
             #endregion
         }
 
+        IComponent ISite.Component { get { return this; } }
+
+        bool ISite.DesignMode { get { return false; } }
+
         public void Undo()
         {
             #region McDesigner.Undo - Procedure
@@ -2462,9 +2466,10 @@ namespace McScanner.Define.Forms
                 template.Pages[p].ImageFile = System.IO.Path.GetFileName(newFile);
                 try
                 {   //If source file and target file is the same drop off the error
-                    // Copy errors, including a source equal to the target, are ignored; the page
-                    // still points at the new name.
-                    System.IO.File.Copy(oldFile, newFile, true);
+                    // Copy errors are ignored; the page still points at the new name. A source
+                    // equal to the target (saving again) is not copied: Mono empties such a file.
+                    if (oldFile != newFile)
+                        System.IO.File.Copy(oldFile, newFile, true);
                 }
                 catch { }
                 Bitmap bmp = template.Pages[p].GetBitmap(false);
