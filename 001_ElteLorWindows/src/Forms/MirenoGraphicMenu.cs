@@ -65,6 +65,11 @@ namespace ElteLor.Windows.Forms
         private void MeasureItem(object sender, MeasureItemEventArgs e)
         {
             MenuItem item = (MenuItem)sender;
+            if (!item.Visible)
+            {
+                e.ItemHeight = 0;
+                return;
+            }
             if (item.Text == "-")
             {
                 e.ItemHeight = 5;
@@ -79,6 +84,8 @@ namespace ElteLor.Windows.Forms
         private void DrawItem(object sender, DrawItemEventArgs e)
         {
             MenuItem item = (MenuItem)sender;
+            if (!item.Visible)
+                return;
             Graphics g = e.Graphics;
             Rectangle r = e.Bounds;
             bool selected = (e.State & DrawItemState.Selected) != 0 && item.Enabled;
@@ -97,6 +104,8 @@ namespace ElteLor.Windows.Forms
             if (images != null && index != null && (int)index < images.Images.Count)
             {
                 Image img = images.Images[(int)index];
+                if (item.Checked)
+                    g.DrawRectangle(SystemPens.Highlight, r.X + 1, r.Y + 1, IconWidth - 3, r.Height - 3);
                 if (item.Enabled)
                     g.DrawImage(img, r.X + (IconWidth - img.Width) / 2, r.Y + (r.Height - img.Height) / 2);
                 else
