@@ -155,7 +155,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// Runs act while closing every MsgBox and ViewForm it opens; returns their texts, and
+        /// Runs act while closing every MsgBox, ViewForm and ViewMatrix it opens; returns their texts, and
         /// the closed forms in closed.
         /// </summary>
         static string Dismiss(Action act, List<Form> closed = null)
@@ -166,7 +166,7 @@ namespace Tests
             timer.Tick += delegate
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
-                    if (f is MsgBox || f is ViewForm)
+                    if (f is MsgBox || f is ViewForm || f is ViewMatrix)
                     {
                         seen += string.Join(" ", Texts(f)) + "\n";
                         if (closed != null) closed.Add(f);
@@ -185,6 +185,13 @@ namespace Tests
             foreach (Control child in c.Controls)
                 foreach (string s in Texts(child))
                     yield return s;
+        }
+
+        /// <summary>Whether every column of the grid is as wide as the text of each of its cells.</summary>
+        static bool Fits(DataGridView grid)
+        {
+            return grid.Rows.Cast<DataGridViewRow>().SelectMany(r => r.Cells.Cast<DataGridViewCell>()).All(c =>
+                TextRenderer.MeasureText(c.FormattedValue.ToString(), grid.DefaultCellStyle.Font ?? grid.Font).Width <= c.OwningColumn.Width);
         }
 
         static object Call(object target, string method, params object[] args)
@@ -354,6 +361,11 @@ namespace Tests
             Progress p = new Progress(ScanFolder(tpl, sheets, Path.Combine(dir, "out"), ".txt"));
             p.Show();
             DataGridView grid = (DataGridView)Get(p, "dataGrid1");
+            // Scaled to the font, the buttons stay inside their box and the box inside the form,
+            // and the answer columns fit their text.
+            Assert.True(((Control)Get(p, "bnExit")).Right <= ((Control)Get(p, "groupBox1")).ClientSize.Width);
+            Assert.True(((Control)Get(p, "groupBox1")).Right <= p.ClientSize.Width);
+            Assert.True(Fits(grid));
             Rectangle cell = grid.GetCellDisplayRectangle(5, 1, false);
             Call(p, "dataGrid1_MouseDown", grid, new MouseEventArgs(MouseButtons.Left, 1, cell.X + 2, cell.Y + 2, 0));
             List<Form> shown = new List<Form>();
@@ -375,17 +387,34 @@ namespace Tests
         // --- DoScanFile ---
 
         [Fact]
-        public void DoScanFileListsOneRowPerField()
+        public void DoScanFileListsOneRowPerFieldAndItsMatrix()
         {
-            string tpl = SavedTemplate(new[] { Abcd() });
-            string sheet = Sheet("s.bmp", Size.Empty, false, Answers(0, 0, 2, 2, 2, 3, 3, 1));
+            string tpl = SavedTemplate(new[] { Abcd() }, new[] { Abcd() });
+            string first = Sheet(Path.Combine("one", "a.bmp"), Size.Empty, false, Answers(0, 0, 2, 2, 2, 3, 3, 1));
+            // The first answer of b.bmp fills its whole cell, so that its darkness takes three digits.
+            string second = Sheet(Path.Combine("one", "b.bmp"), Size.Empty, false,
+                Answers(1, 2, 2, 1, 3, 0).Concat(new[] { new Rectangle(At.X + 3 * Cell, At.Y, Cell, Cell) }).ToArray());
+            FieldInfo debug = typeof(Progress).Assembly.GetType("McScanner.Program").GetField("Debug");
+            debug.SetValue(null, "1");
             DoScanFile form = new DoScanFile();
             form.Show();
-            form.txtSDir.Text = sheet;
+            form.txtSDir.Text = second;
             form.txtFStandard.Text = tpl;
             Dismiss(() => Call(form, "button1_Click", null, EventArgs.Empty));
             DataTable rows = (DataTable)Get(form, "grdSource");
-            Assert.Equal("A-*B ", rows.Rows.Cast<DataRow>().Single()["Val"]);
+            Assert.Equal(new[] { "A-*B ", "DCBA " }, rows.Rows.Cast<DataRow>().Select(r => (string)r["Val"]));
+            Assert.Equal(new[] { first, second }, form.Designer.Document.Pages.Cast<McPage>().Select(pg => pg.ImageFile));
+
+            DataGridView grid = (DataGridView)Get(form, "grdResult");
+            grid.CurrentCell = grid[1, 1];
+            List<Form> shown = new List<Form>();
+            Dismiss(() => Call(form, "grdResult_CellDoubleClick", null, null), shown);
+            debug.SetValue(null, "");
+            ViewMatrix matrix = (ViewMatrix)shown.Single();
+            DataGridView cells = (DataGridView)Get(matrix, "grdMatrix");
+            Assert.Equal(1, matrix.cboField.SelectedIndex);
+            Assert.Equal(new[] { 4, 5 }, new[] { cells.RowCount, cells.ColumnCount });
+            Assert.True(Fits(cells));
 
             File.WriteAllText(tpl, "not a template");
             Assert.Contains("Mẫu có lỗi", Dismiss(() => Call(form, "button1_Click", null, EventArgs.Empty)));

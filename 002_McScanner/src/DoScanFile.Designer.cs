@@ -757,7 +757,8 @@ namespace McScanner
                 
                 pre[i].ScanResult(ref row);
                 DataRow r;
-                for (int j = 5; j < result.Columns.Count; j++)
+                // Page i adds the rows of its own fields, whose columns follow the earlier pages'.
+                for (int j = 5 + defs[i].StartIndex; j < 5 + defs[i].StartIndex + defs[i].ListFields.Count; j++)
                 {
                     r = grdSource.NewRow();
                     r["STT"] = j - 4;
@@ -765,6 +766,7 @@ namespace McScanner
                     r["Val"] = row[j];
                     grdSource.Rows.Add(r);
                 }
+                Designer.Document.Pages[i].ImageFile = ListFile[i];
                 Designer.Document.Pages[i].Diff = new Point(pre[i].Dx, pre[i].Dy);
                 bmp.Dispose();
                 GC.Collect();

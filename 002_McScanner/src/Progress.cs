@@ -314,6 +314,9 @@ namespace McScanner
             Program.Debuging = false;
             // The form cannot grow past its starting size.
             MaximumSize = this.Size;
+            // The layout of Progress_Resize is redone once scaling to the font is over: run
+            // while the form scaled, it was scaled again with the controls (seen under Mono).
+            Progress_Resize(null, null);
             this.Text = Common.FormatText(this.Text);
             Opacity = 0;
 			McTemplate def = null;
@@ -383,6 +386,9 @@ namespace McScanner
 			util.CreateGridColumns(dataGrid1, resultFile);
 			
 			dataGrid1.DataSource = result;
+			// Columns are fitted to the rows here and after each scanned row: Mono fits them only
+			// when they are added, to the empty grid.
+			dataGrid1.AutoResizeColumns();
 			dataGrid1.ContextMenu = contextMenu2;
 			
 			MirenoGraphicMenu men = new MirenoGraphicMenu();
@@ -505,6 +511,7 @@ namespace McScanner
 
 				try
 				{
+					dataGrid1.AutoResizeColumns();
 					if(dataGrid1.CurrentCell.RowIndex != 0) dataGrid1.CurrentCell = dataGrid1[0,0];
 				}
 				catch{}
@@ -759,7 +766,7 @@ namespace McScanner
 
 		private void groupBox1_Resize(object sender, EventArgs e)
 		{
-			progg.Width = groupBox1.Width - 220;
+			progg.Width = groupBox1.Width - 2 * progg.Left - bnStart.Width - bnStop.Width - bnExit.Width - 8;
 			bnStart.Left = progg.Left + progg.Width + 4;
 			bnStop.Left = bnStart.Left + bnStart.Width + 2;
 			bnExit.Left = bnStop.Left + bnStop.Width + 2;

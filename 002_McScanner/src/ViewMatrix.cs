@@ -175,6 +175,7 @@ namespace McScanner
         private void ViewMatrix_Load(object sender, EventArgs e)
         {
             this.Text = Common.FormatText(this.Text);
+            grdMatrix.AutoResizeColumns();
         }
 
         /// <summary>
@@ -211,6 +212,9 @@ namespace McScanner
             tMatrix.DefaultView.AllowEdit = false;
             tMatrix.DefaultView.AllowDelete = false;
             grdMatrix.DataSource = tMatrix;
+            // Here and on load (the first field is chosen before the form shows), the columns are
+            // fitted to their cells: Mono fits them only as they are added, before they are filled.
+            grdMatrix.AutoResizeColumns();
         }
 
         private void bnExit_Click(object sender, EventArgs e)
