@@ -38,24 +38,6 @@ namespace Tests
                 Type.GetTypeArray(args), null).Invoke(designer, args);
         }
 
-        /// <summary>
-        /// Runs a step while a timer hands each modal dialog it opens to answer.
-        /// </summary>
-        private static void Answering(System.Action step, Action<Form> answer)
-        {
-            Timer timer = new Timer();
-            timer.Interval = 100;
-            timer.Tick += delegate
-            {
-                foreach (Form form in new System.Collections.ArrayList(Application.OpenForms))
-                    if (form.Modal)
-                        answer(form);
-            };
-            timer.Start();
-            step();
-            timer.Stop();
-        }
-
         [Fact]
         public void VectorArithmeticAndSnapping()
         {
@@ -162,7 +144,7 @@ namespace Tests
             designer.OpenTemplate(NewTemplate(image, out field));
 
             int items = -1;
-            Answering(() => Invoke(designer, "SaveMarks"), form =>
+            Dialogs.Answering(() => Invoke(designer, "SaveMarks"), form =>
             {
                 ConfirmSaveMark confirm = form as ConfirmSaveMark;
                 if (confirm != null)
@@ -185,7 +167,7 @@ namespace Tests
             McTemplate template = NewTemplate("sheet.jpg", out field);
             designer.OpenTemplate(template);
             designer.Selection.SelectedObject = field;
-            Answering(delegate
+            Dialogs.Answering(delegate
             {
                 designer.Actions["CopyObjects"].ExecuteAction();
                 designer.Actions["PasteObjects"].ExecuteAction();
@@ -257,8 +239,8 @@ namespace Tests
             designer.Actions["ShowGrid"].ExecuteAction();
 
             bool kept = false, closed = false;
-            Answering(() => kept = !designer.CheckSaveDocument(), form => form.DialogResult = DialogResult.Cancel);
-            Answering(() => closed = designer.CheckSaveDocument(), form => form.DialogResult = DialogResult.No);
+            Dialogs.Answering(() => kept = !designer.CheckSaveDocument(), form => form.DialogResult = DialogResult.Cancel);
+            Dialogs.Answering(() => closed = designer.CheckSaveDocument(), form => form.DialogResult = DialogResult.No);
             Assert.True(kept);
             Assert.True(closed);
         }
@@ -268,7 +250,7 @@ namespace Tests
         {
             McDesigner designer = new McDesigner();
             Form shown = null;
-            Answering(() => designer.Actions["About"].ExecuteAction(), form => { shown = form; form.Close(); });
+            Dialogs.Answering(() => designer.Actions["About"].ExecuteAction(), form => { shown = form; form.Close(); });
             Assert.IsType<About>(shown);
         }
 
@@ -288,7 +270,7 @@ namespace Tests
             McDesigner designer = new McDesigner();
             designer.AttachDocument(file, NewTemplate(file + ".0.bmp", out field));
 
-            Answering(() => designer.SaveDocument(), form => form.Close());
+            Dialogs.Answering(() => designer.SaveDocument(), form => form.Close());
             Assert.Equal(size, new FileInfo(file + ".0.bmp").Length);
             Assert.True(File.Exists(file));
         }

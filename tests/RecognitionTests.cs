@@ -150,41 +150,8 @@ namespace Tests
             Set(p, "SaveExt", saveExt);
             PubVars.Resolution = new ScannerUtils(def).GetResolution();
             Directory.CreateDirectory(output);
-            Dismiss(() => Call(p, "DoScanAll", sheets));
+            Dialogs.Answering(() => Call(p, "DoScanAll", sheets));
             return p.resultFile;
-        }
-
-        /// <summary>
-        /// Runs act while closing every MsgBox, ViewForm and ViewMatrix it opens; returns their texts, and
-        /// the closed forms in closed.
-        /// </summary>
-        static string Dismiss(Action act, List<Form> closed = null)
-        {
-            string seen = "";
-            Timer timer = new Timer();
-            timer.Interval = 20;
-            timer.Tick += delegate
-            {
-                foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
-                    if (f is MsgBox || f is ViewForm || f is ViewMatrix)
-                    {
-                        seen += string.Join(" ", Texts(f)) + "\n";
-                        if (closed != null) closed.Add(f);
-                        f.Close();
-                    }
-            };
-            timer.Start();
-            try { act(); }
-            finally { timer.Stop(); }
-            return seen;
-        }
-
-        static IEnumerable<string> Texts(Control c)
-        {
-            yield return c.Text;
-            foreach (Control child in c.Controls)
-                foreach (string s in Texts(child))
-                    yield return s;
         }
 
         /// <summary>Whether every column of the grid is as wide as the text of each of its cells.</summary>
@@ -252,7 +219,7 @@ namespace Tests
             string sheet = Sheet("s.bmp", new Size(12, 9), true, Answers(0, 0, 1, 1, 2, 2, 3, 3));
             PrepareExec exec = null;
             string line = null;
-            Dismiss(() => line = Scan(t, 0, sheet, out exec));
+            Dialogs.Answering(() => line = Scan(t, 0, sheet, out exec));
             Assert.Equal(new Point(12, 9), new Point(exec.Dx, exec.Dy));
             Assert.Equal("ABCD ", line);
             Assert.Equal(ErrorCode.None, PubVars.ErrCode);
@@ -267,7 +234,7 @@ namespace Tests
             string sheet = Sheet("s.bmp", Size.Empty, false, Answers(0, 3, 1, 2, 2, 1, 3, 0));
             PrepareExec exec = null;
             string line = null;
-            Dismiss(() => line = Scan(t, 0, sheet, out exec));
+            Dialogs.Answering(() => line = Scan(t, 0, sheet, out exec));
             Assert.Equal(ErrorCode.MarkNotFound, PubVars.ErrCode);
             Assert.Equal(0, exec.Dx);
             Assert.Equal("DCBA ", line);
@@ -291,7 +258,7 @@ namespace Tests
             Assert.Contains("A-*B", File.ReadAllText(result.Substring(0, result.Length - 4) + ".csv"));
 
             DataTable table = null;
-            Assert.Equal("", Dismiss(() => table = OpenFile.Open(result)));
+            Assert.Equal("", Dialogs.Answering(() => table = OpenFile.Open(result)));
             Assert.Equal(new[] { "A-*B ", "DCBA " }, table.Rows.Cast<DataRow>().Select(r => (string)r["Field0"]));
             Assert.Equal("03- ", table.Rows[0]["Field1"]);
             Assert.Equal("000002", table.Rows[1]["STT"]);
@@ -304,10 +271,10 @@ namespace Tests
             project.Show();
             project.txtSDir.Text = project.txtSaveDir.Text = dir;
             project.txtFStandard.Text = Path.Combine(dir, "none.xml");
-            Assert.Contains("File định nghĩa", Dismiss(() => Call(project, "btnOK_Click", null, EventArgs.Empty)));
+            Assert.Contains("File định nghĩa", Dialogs.Answering(() => Call(project, "btnOK_Click", null, EventArgs.Empty)));
             project.txtFStandard.Text = SavedTemplate(new[] { Abcd() });
             project.txtMulti.Text = "";
-            Assert.Contains("1 ký tự", Dismiss(() => Call(project, "btnOK_Click", null, EventArgs.Empty)));
+            Assert.Contains("1 ký tự", Dialogs.Answering(() => Call(project, "btnOK_Click", null, EventArgs.Empty)));
             Assert.NotEqual(DialogResult.Yes, project.DialogResult);
 
             project.txtMulti.Text = "#";
@@ -323,13 +290,13 @@ namespace Tests
             string result = Path.Combine(dir, "r.txt");
             File.WriteAllText(result, "");
             DataTable table = new DataTable();
-            Assert.Contains("log file", Dismiss(() => table = OpenFile.Open(result)));
+            Assert.Contains("log file", Dialogs.Answering(() => table = OpenFile.Open(result)));
             Assert.Null(table);
 
             File.WriteAllText(result + ".log", "<logs><add key=\"Template\" value=\"" + Path.Combine(dir, "none.xml") +
                 "\"/><add key=\"directory\" value=\"" + dir + "\"/></logs>");
             table = new DataTable();
-            Assert.Contains("file mẫu", Dismiss(() => table = OpenFile.Open(result)));
+            Assert.Contains("file mẫu", Dialogs.Answering(() => table = OpenFile.Open(result)));
             Assert.Null(table);
         }
 
@@ -369,7 +336,7 @@ namespace Tests
             Rectangle cell = grid.GetCellDisplayRectangle(5, 1, false);
             Call(p, "dataGrid1_MouseDown", grid, new MouseEventArgs(MouseButtons.Left, 1, cell.X + 2, cell.Y + 2, 0));
             List<Form> shown = new List<Form>();
-            Dismiss(() => Call(p, "mnuEditFld_Click", null, EventArgs.Empty), shown);
+            Dialogs.Answering(() => Call(p, "mnuEditFld_Click", null, EventArgs.Empty), f => { shown.Add(f); f.Close(); });
             p.Close();
 
             McTemplate doc = ((ViewForm)shown.Single()).Designer.Document;
@@ -400,7 +367,7 @@ namespace Tests
             form.Show();
             form.txtSDir.Text = second;
             form.txtFStandard.Text = tpl;
-            Dismiss(() => Call(form, "button1_Click", null, EventArgs.Empty));
+            Dialogs.Answering(() => Call(form, "button1_Click", null, EventArgs.Empty));
             DataTable rows = (DataTable)Get(form, "grdSource");
             Assert.Equal(new[] { "A-*B ", "DCBA " }, rows.Rows.Cast<DataRow>().Select(r => (string)r["Val"]));
             Assert.Equal(new[] { first, second }, form.Designer.Document.Pages.Cast<McPage>().Select(pg => pg.ImageFile));
@@ -408,7 +375,7 @@ namespace Tests
             DataGridView grid = (DataGridView)Get(form, "grdResult");
             grid.CurrentCell = grid[1, 1];
             List<Form> shown = new List<Form>();
-            Dismiss(() => Call(form, "grdResult_CellDoubleClick", null, null), shown);
+            Dialogs.Answering(() => Call(form, "grdResult_CellDoubleClick", null, null), f => { shown.Add(f); f.Close(); });
             debug.SetValue(null, "");
             ViewMatrix matrix = (ViewMatrix)shown.Single();
             DataGridView cells = (DataGridView)Get(matrix, "grdMatrix");
@@ -417,7 +384,7 @@ namespace Tests
             Assert.True(Fits(cells));
 
             File.WriteAllText(tpl, "not a template");
-            Assert.Contains("Mẫu có lỗi", Dismiss(() => Call(form, "button1_Click", null, EventArgs.Empty)));
+            Assert.Contains("Mẫu có lỗi", Dialogs.Answering(() => Call(form, "button1_Click", null, EventArgs.Empty)));
             form.Close();
         }
 

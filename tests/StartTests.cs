@@ -48,32 +48,6 @@ namespace Tests
             Common.LoadCommonParams();
         }
 
-        /// <summary>
-        /// Runs act while closing, as they open, the dialogs it shows; returns their texts.
-        /// </summary>
-        static string Dismiss(Action act, Func<Form, bool> which)
-        {
-            string seen = "";
-            var timer = new Timer { Interval = 20 };
-            timer.Tick += delegate
-            {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(which).ToArray())
-                {
-                    seen += string.Join(" ", Texts(f)) + "\n";
-                    f.Close();
-                }
-            };
-            timer.Start();
-            try { act(); }
-            finally { timer.Stop(); }
-            return seen;
-        }
-
-        static IEnumerable<string> Texts(Control c)
-        {
-            return new[] { c.Text }.Concat(c.Controls.Cast<Control>().SelectMany(Texts));
-        }
-
         [Fact]
         public void StartReadsTheSettingsBesideTheExe()
         {
@@ -91,7 +65,7 @@ namespace Tests
         public void RefusedLicenceOpensRegisterThenRunsAsATrial()
         {
             var main = new MainForm();
-            string register = Dismiss(main.Show, f => f is Register);
+            string register = Dialogs.Answering(main.Show);
             Assert.Contains(FreeImage.MachineID(), register);
             Assert.EndsWith("*****Bản Chạy Thử*****", main.Text);
             main.Dispose();
@@ -100,7 +74,7 @@ namespace Tests
             var dialog = new Register();
             dialog.Show();
             dialog.Controls.OfType<TextBox>().Last().Text = "ABCD-1234";
-            string said = Dismiss(() => dialog.Controls.OfType<Button>().First().PerformClick(), f => f is ElteLor.Windows.Forms.MsgBox);
+            string said = Dialogs.Answering(() => dialog.Controls.OfType<Button>().First().PerformClick());
             Assert.Contains("không đúng", said);
             using (RegistryKey key = Registry.ClassesRoot.OpenSubKey(FreeImage.REG_KEY))
                 Assert.Equal("ABCD-1234", key.GetValue(FreeImage.ProductName));
@@ -114,7 +88,7 @@ namespace Tests
             PubVars.CurrentDir = Path.GetTempPath();
             var main = new MainForm();
             MenuItem help = main.Menu.MenuItems.Cast<MenuItem>().Last().MenuItems.Cast<MenuItem>().First(m => m.Shortcut == Shortcut.F1);
-            string said = Dismiss(help.PerformClick, f => f is ElteLor.Windows.Forms.MsgBox);
+            string said = Dialogs.Answering(help.PerformClick);
             PubVars.CurrentDir = dir;
             Assert.Contains(Path.Combine(Path.GetTempPath(), "SumatraPDF.exe"), said);
             main.Dispose();
