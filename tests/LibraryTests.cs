@@ -124,6 +124,7 @@ namespace Tests
             var form = new Form();
             var grid = new MirenoDataGrid();
             form.Controls.Add(grid);
+            grid.GetDefaultStyle("T");
             grid.DataSource = table;
             form.Show();
             var find = new MirenoFind(grid, table.Rows.Count, 0, "Name");
@@ -131,6 +132,30 @@ namespace Tests
             grid.CurrentCell = new DataGridCell(2, 0);
             Assert.Equal(0, find.FindNext("AN"));
             Assert.Equal(-1, find.FindNext("Minh"));
+            form.Close();
+        }
+
+        [Fact]
+        public void LastColumnFillsTheGridBesideTheScrollBar()
+        {
+            var table = new DataTable("T");
+            table.Columns.Add("A");
+            table.Columns.Add("B");
+            for (int i = 0; i < 30; i++)
+                table.Rows.Add(i, i);
+            var form = new Form { ClientSize = new System.Drawing.Size(400, 300) };
+            var grid = new MirenoDataGrid { Size = new System.Drawing.Size(300, 200) };
+            form.Controls.Add(grid);
+            var style = grid.GetDefaultStyle("T");
+            style.GridColumnStyles.Add(new MirenoGridTextBoxColumn { MappingName = "A", Width = 80 });
+            style.GridColumnStyles.Add(new MirenoGridTextBoxColumn { MappingName = "B", Width = 50 });
+            grid.DataSource = table;
+            form.Show();
+            style.GridColumnStyles[0].Width = 150;
+            int rest = grid.Width - grid.GetCellBounds(0, 0).X - 4 - SystemInformation.VerticalScrollBarWidth - 150;
+            Assert.Equal(rest - 1, style.GridColumnStyles[1].Width);
+            // Moving into the last column does not throw.
+            grid.CurrentCell = new DataGridCell(0, 1);
             form.Close();
         }
 

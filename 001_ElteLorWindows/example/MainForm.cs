@@ -155,8 +155,6 @@ namespace ElteLor.Windows.Example
             colSubject.MappingName = "SubjectId";
             colSubject.Width = 120;
             ts.GridColumnStyles.AddRange(new DataGridColumnStyle[] { colText, colAnswer, colSubject });
-            // The last column takes the rest of the width whenever a column is resized.
-            grid.SetColumnWidthChangedEvent(true);
             grid.DataSource = question;
         }
 

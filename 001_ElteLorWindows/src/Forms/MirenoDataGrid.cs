@@ -107,7 +107,9 @@ namespace ElteLor.Windows.Forms
             {
                 usedWidth += coll[i].Width;
             }
-            coll[last].Width = widthChange - usedWidth;
+            // One pixel stays free: Mono's grid takes a column that ends right at its edge for one
+            // cut off, and scrolls to it past the end of its hidden horizontal scroll bar.
+            coll[last].Width = widthChange - usedWidth - 1;
         }
         /// <summary>
         /// Finds the vertical scrollbar among the child controls; reports false when none is found.
@@ -116,7 +118,7 @@ namespace ElteLor.Windows.Forms
         {
             foreach (System.Windows.Forms.Control ctrl in aControl.Controls)
             {
-                if (ctrl.GetType().Equals(typeof(VScrollBar)) == true)
+                if (ctrl is VScrollBar)
                 {
                     return ctrl.Visible;
                 }
@@ -128,6 +130,8 @@ namespace ElteLor.Windows.Forms
         private void InitializeComponent()
         {
             ((ISupportInitialize)(this)).BeginInit();
+            this.DataSourceChanged += new EventHandler(this.MirenoDataGrid_DataSourceChanged);
+            this.StyleChanged += new EventHandler(this.MirenoDataGrid_StyleChanged);
             ((ISupportInitialize)(this)).EndInit();
         }
 
