@@ -36,6 +36,11 @@ namespace Tests
             Assert.Equal(DialogResult.Yes, Click(three, "btn3"));
             three = new MsgBox("Lưu?", "t", MsgBoxButton.YesNoCancel, MsgBoxIcon.Warning);
             Assert.Equal(DialogResult.Cancel, Click(three, "btn1"));
+            // T, the letter of "&Trở lại", answers Cancel.
+            three = new MsgBox("Lưu?", "t", MsgBoxButton.YesNoCancel, MsgBoxIcon.Warning);
+            typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(three, new object[] { new KeyEventArgs(Keys.T) });
+            Assert.Equal(DialogResult.Cancel, three.DialogResult);
 
             var ok = new MsgBox("Xong", MsgBoxIcon.Error);
             Assert.Equal(MsgBox.csOK, ok.Controls["btn1"].Text);
@@ -146,6 +151,9 @@ namespace Tests
             var form = new Form { ClientSize = new System.Drawing.Size(400, 300) };
             var grid = new MirenoDataGrid { Size = new System.Drawing.Size(300, 200) };
             form.Controls.Add(grid);
+            // Delete on a grid bound to nothing asks nothing and does not throw.
+            var delete = Message.Create(IntPtr.Zero, 256, (IntPtr)Keys.Delete, IntPtr.Zero);
+            grid.PreProcessMessage(ref delete);
             var style = grid.GetDefaultStyle("T");
             style.GridColumnStyles.Add(new MirenoGridTextBoxColumn { MappingName = "A", Width = 80 });
             style.GridColumnStyles.Add(new MirenoGridTextBoxColumn { MappingName = "B", Width = 50 });
@@ -156,6 +164,13 @@ namespace Tests
             Assert.Equal(rest - 1, style.GridColumnStyles[1].Width);
             // Moving into the last column does not throw.
             grid.CurrentCell = new DataGridCell(0, 1);
+            // Delete asks; closing the question without Yes keeps the rows.
+            Assert.StartsWith("Xác nhận", Dialogs.Answering(() => grid.PreProcessMessage(ref delete)));
+            Assert.Equal(30, table.Rows.Count);
+            // Binding a grid that has no table style of its own does not throw.
+            var plain = new MirenoDataGrid();
+            form.Controls.Add(plain);
+            plain.DataSource = table;
             form.Close();
         }
 
@@ -187,19 +202,25 @@ namespace Tests
             string file = Path.GetTempFileName();
             File.WriteAllText(file, "<localization><section id='Main'><string id='Text'>Cửa sổ</string>" +
                 "<object id='ok'><string id='Text'>Đồng ý</string></object></section>" +
-                "<section id='CommonStrings'><string id='Hello'>Xin chào {0}</string></section></localization>");
+                "<section id='CommonStrings'><string id='Hello'>Xin chào {0}</string>" +
+                "<string id='RightToLeft'>Yes</string></section></localization>");
             var form = new Form();
             var ok = new Button { Name = "ok", Text = "OK" };
             form.Controls.Add(ok);
-            var localizer = new ControlLocalizer { Section = "Main", Control = form };
+            var localizer = new ControlLocalizer { Section = "Main", Control = form, NeedMirror = true };
             LocalizationManager.Load(file);
             Assert.Equal("Cửa sổ", form.Text);
             Assert.Equal("Đồng ý", ok.Text);
             Assert.Equal("Xin chào An", LocalizationManager.GetFormattedString("Hello", "Hi {0}", "An"));
             Assert.Equal("x", LocalizationManager.GetString("Main", "Missing", "x"));
+            // A right-to-left language mirrors the button once, however often the form is localized.
+            LocalizationManager.Load(file);
+            Assert.Equal(form.ClientSize.Width - ok.Width, ok.Left);
             // Back to the built-in language: the saved originals come back.
             LocalizationManager.Load("");
             Assert.Equal("OK", ok.Text);
+            Assert.Equal("", form.Text);
+            Assert.Equal(0, ok.Left);
             localizer.Dispose();
         }
     }

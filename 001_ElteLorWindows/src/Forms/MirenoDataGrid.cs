@@ -230,8 +230,9 @@ namespace ElteLor.Windows.Forms
         private void MirenoDataGrid_StyleChanged(object sender, EventArgs e)
         {
             // Attaches the handlers when fitting is on and none are attached, or removes them when
-            // fitting is off and some are attached; otherwise does nothing.
-            if (_AutoFitLastColumn && nWidthChangedEventCounter == 0 || !_AutoFitLastColumn && nWidthChangedEventCounter > 0)
+            // fitting is off and some are attached; otherwise, or while the grid has no table
+            // style, does nothing.
+            if (TableStyles.Count > 0 && (_AutoFitLastColumn && nWidthChangedEventCounter == 0 || !_AutoFitLastColumn && nWidthChangedEventCounter > 0))
                 SetColumnWidthChangedEvent(_AutoFitLastColumn);
         }
 
@@ -285,12 +286,12 @@ namespace ElteLor.Windows.Forms
         public override bool PreProcessMessage(ref Message msg)
         {
             Keys key = ((Keys)((int)msg.WParam)) & Keys.KeyCode;
-            // 256 is WM_KEYDOWN. Returning true drops the Delete key when the user answers No; the
-            // prompt only shows when the bound DataView allows deletes.
+            // 256 is WM_KEYDOWN. Returning true drops the Delete key unless the user answers Yes;
+            // the prompt only shows when the grid is bound through a DataView that allows deletes.
             if (msg.Msg == 256 && key == Keys.Delete)
             {
-                // The cast assumes DataSource is bound through a DataView.
-                if (((DataView)((CurrencyManager)BindingContext[DataSource]).List).AllowDelete && MsgBox.Show("Xóa các dòng đã chọn?", "Xác nhận", MsgBoxButton.csYesNo) == DialogResult.No) return true;
+                DataView view = DataSource == null ? null : ((CurrencyManager)BindingContext[DataSource, DataMember]).List as DataView;
+                if (view != null && view.AllowDelete && MsgBox.Show("Xóa các dòng đã chọn?", "Xác nhận", MsgBoxButton.csYesNo) != DialogResult.Yes) return true;
             }
             return base.PreProcessMessage(ref msg);
         }

@@ -50,15 +50,17 @@ namespace ElteLor.Windows.Forms
 			msg = msg.Replace("\t","    ");
 			string []value = msg.Split("\n".ToCharArray());
 			int templen=0;
-			int maxlength = (int)this.CreateGraphics().MeasureString(value[0],lblMessage.Font).Width;
+			Graphics g = this.CreateGraphics();
+			int maxlength = (int)g.MeasureString(value[0],lblMessage.Font).Width;
 			for(int i = 1;i<value.Length;i++)
 			{
-				templen = (int)this.CreateGraphics().MeasureString(value[i],lblMessage.Font).Width;
+				templen = (int)g.MeasureString(value[i],lblMessage.Font).Width;
 				if(templen>maxlength)
 				{
 					maxlength = templen;
 				}
 			}
+			g.Dispose();
 			if(maxlength>200)
 			{
 				return maxlength-200;
@@ -391,6 +393,7 @@ namespace ElteLor.Windows.Forms
 		/// <summary>
 		/// KeyPreview is on, so these keys reach the form before the focused button. Setting
 		/// DialogResult on a modal form closes it with that result; Escape closes with Cancel.
+		/// KeyValue is the key code, the same for small and capital letters.
 		/// </summary>
 		private void frmMsgDlg_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
@@ -399,24 +402,25 @@ namespace ElteLor.Windows.Forms
 				Close();
 				return;
 			}
-			if ((e.KeyValue==67) | (e.KeyValue==99))
+			if (e.KeyValue==67)
 			{
 				this.DialogResult=DialogResult.Yes;
 				return;
 			}
-			if ((e.KeyValue==72) | (e.KeyValue==104))
+			if (e.KeyValue==72)
 			{
 				this.DialogResult=DialogResult.Cancel;
 				return;
 			}
-			if ((e.KeyValue==75) | (e.KeyValue==107) )
+			if (e.KeyValue==75)
 			{
 				this.DialogResult=DialogResult.No;
 				return;
 			}
-			if ((e.KeyValue==84) | (e.KeyValue==116) )
+			// T is the letter of both csOK and csCancel: it answers the button shown.
+			if (e.KeyValue==84)
 			{
-				this.DialogResult=DialogResult.OK;
+				this.DialogResult=(this.btn1.Text == csCancel) ? DialogResult.Cancel : DialogResult.OK;
 				return;
 			}
 		}
@@ -426,49 +430,49 @@ namespace ElteLor.Windows.Forms
 		#region Methods
 		public static DialogResult Show(string msg)
 		{
-			MsgBox aDialog = new MsgBox(msg);
-			return aDialog.ShowDialog();
+			using (MsgBox aDialog = new MsgBox(msg))
+				return aDialog.ShowDialog();
 		}
 		public static DialogResult Show(string msg, string title)
 		{
-			MsgBox aDialog = new MsgBox(msg,title);
-			return aDialog.ShowDialog();
+			using (MsgBox aDialog = new MsgBox(msg,title))
+				return aDialog.ShowDialog();
 		}
 		public static DialogResult Show(string msg,string title, Form owner)
 		{
-			MsgBox aDialog = new MsgBox(msg ,title);
-			return aDialog.ShowDialog();
+			using (MsgBox aDialog = new MsgBox(msg ,title))
+				return aDialog.ShowDialog(owner);
 		}
 		public static DialogResult Show(string msg,string title,MsgBoxIcon icon)
 		{
-			MsgBox aDialog = new MsgBox(msg,title,icon);
-			return aDialog.ShowDialog();
+			using (MsgBox aDialog = new MsgBox(msg,title,icon))
+				return aDialog.ShowDialog();
 		}
 		public static DialogResult Show(string msg, MsgBoxIcon icon)
 		{
-			MsgBox aDialog = new MsgBox(msg, icon);
-			return aDialog.ShowDialog();
+			using (MsgBox aDialog = new MsgBox(msg, icon))
+				return aDialog.ShowDialog();
 		}
 		public static DialogResult Show(string msg, MsgBoxButton b)
 		{
-			MsgBox aDialog = new MsgBox(msg, b);
-			return aDialog.ShowDialog();
+			using (MsgBox aDialog = new MsgBox(msg, b))
+				return aDialog.ShowDialog();
 		}
 		public static DialogResult Show(string msg, string title, MsgBoxButton b)
 		{
-			MsgBox aDialog = new MsgBox(msg, title, b);
-			return aDialog.ShowDialog();
+			using (MsgBox aDialog = new MsgBox(msg, title, b))
+				return aDialog.ShowDialog();
 		}
 
 		public static DialogResult Show(string msg, MsgBoxButton b, MsgBoxIcon icon)
 		{
-			MsgBox aDialog = new MsgBox(msg, b, icon);
-			return aDialog.ShowDialog();
+			using (MsgBox aDialog = new MsgBox(msg, b, icon))
+				return aDialog.ShowDialog();
 		}
 		public static DialogResult Show(string msg, string title, MsgBoxButton b, MsgBoxIcon icon)
 		{
-			MsgBox aDialog = new MsgBox(msg, title, b, icon);
-			return aDialog.ShowDialog();
+			using (MsgBox aDialog = new MsgBox(msg, title, b, icon))
+				return aDialog.ShowDialog();
 		}
 		#endregion
 	}

@@ -63,7 +63,7 @@ namespace ElteLor.Windows.Forms
 
             if (ownerForm != null)
             {
-                progressForm.RemoveOwnedForm(this.ownerForm);
+                this.ownerForm.RemoveOwnedForm(progressForm);
             }
 
             progressForm.Dispose();
@@ -294,7 +294,6 @@ namespace ElteLor.Windows.Forms
             // effect and never throws.
             try
             {
-                progressForm.progressBar.StartMarquee();
                 if (progressForm != null)
                 {
                     if (progressForm.InvokeRequired)

@@ -10,10 +10,11 @@ namespace ElteLor.Windows.Forms
         #region StartWait
         /// <summary>
         /// Shows a marquee wait window with an empty title and the cancel button disabled; all
-        /// calls share one static instance.
+        /// calls share one static instance, so a window still open is closed first.
         /// </summary>
         public static void StartWait(Form owner)
         {
+            StopWait();
             progess = new StiProgressInformation(owner);
             progess.Start("");
             progess.StartMarquee();

@@ -280,9 +280,12 @@ namespace ElteLor.Windows.Localization
 				LocalizationManager.LocalizeControl( this.control, this.section );
 
 				// 如果是RTL书写的语言而且需要从左到右镜像化，那么就镜像化控件
-				if ( this.NeedMirror && LocalizationManager.RightToLeft )
+				// Mirroring is its own inverse, so it runs only when the wanted state changes:
+				// once into a right-to-left language, once more on the way back.
+				if ( ( this.NeedMirror && LocalizationManager.RightToLeft ) != this.mirrored )
 				{
 					this.Mirror( this.control );
+					this.mirrored = !this.mirrored;
 				}
 			}
 
@@ -305,6 +308,11 @@ namespace ElteLor.Windows.Localization
 		/// 从右向左书写镜像化
 		/// </summary>
 		private bool needMirror;
+
+		/// <summary>
+		/// Whether the control's children are mirrored now
+		/// </summary>
+		private bool mirrored;
 
 		/// <summary>
 		/// 需要本地化的节点名称

@@ -33,7 +33,8 @@ namespace ElteLor.Windows.Localization
         private LocalizationManager() { }
 
         /// <summary>
-        /// Read only by LoadLastLocalization; doubled backslashes are collapsed before it is used.
+        /// Read only by LoadLastLocalization; doubled backslashes after its first character are
+        /// collapsed before it is used.
         /// </summary>
         public static string LocFilePath;
         #region 事件
@@ -275,17 +276,17 @@ namespace ElteLor.Windows.Localization
         {
             // An empty name returns to the built-in language and drops the document. Later
             // LocalizeControl calls then restore the saved originals.
-            defaultLanguage = ( fileName == string.Empty );
             if (fileName != string.Empty)
             {
-                // Errors from reading or parsing the file propagate to the caller.
-                // LoadLastLocalization swallows them.
+                // Errors from reading or parsing the file propagate to the caller, leaving the
+                // language as it was. LoadLastLocalization swallows them.
                 StartNavigate(new XPathDocument(fileName));
             }
             else
             {
                 document = null;
             }
+            defaultLanguage = ( fileName == string.Empty );
             try
             {
                 currentLocalizationFile = fileName;
@@ -305,9 +306,10 @@ namespace ElteLor.Windows.Localization
             {
                 string fileName = LocFilePath;
                 // Repeats until no pair is left. Example: four backslashes become two, then one.
-                while (fileName.IndexOf(@"\\") >= 0)
+                // The first character is kept, so a network path \\server\share stays whole.
+                while (fileName.LastIndexOf(@"\\") > 0)
                 {
-                    fileName = fileName.Replace(@"\\", @"\");
+                    fileName = fileName[0] + fileName.Substring(1).Replace(@"\\", @"\");
                 }
                 // An empty path leaves the current language unchanged.
                 if (fileName != "")
@@ -368,6 +370,20 @@ namespace ElteLor.Windows.Localization
 
                 // 恢复控件的属性值
                 LocalizeSubControlsFromHash(control, sectionHash);
+
+                // The root's own saved properties, such as a form's caption, come back too.
+                foreach (String keyName in sectionHash.Keys)
+                {
+                    string[] strs = keyName.Split('.');
+                    if (strs[0] == control.Name)
+                    {
+                        PropertyInfo propInfo = control.GetType().GetProperty(strs[1]);
+                        if (propInfo != null)
+                        {
+                            propInfo.SetValue(control, sectionHash[keyName], null);
+                        }
+                    }
+                }
             }
         }
 

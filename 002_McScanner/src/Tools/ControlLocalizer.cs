@@ -42,6 +42,7 @@ namespace McScanner.Tools
 		private Control control = null;
 		private EventHandler onLocalize;
 		private bool needMirror = false;
+		private bool mirrored = false;
 		private string section = string.Empty;
 
 		#endregion
@@ -207,8 +208,12 @@ namespace McScanner.Tools
 			if (control != null && !DesignMode)
 			{
 				LocalizationManager.LocalizeControl(control, section); 
-				if (NeedMirror && LocalizationManager.RightToLeft)
+				// Mirroring is its own inverse, so it runs only when the wanted state changes.
+				if ((NeedMirror && LocalizationManager.RightToLeft) != mirrored)
+				{
 					Mirror(control);
+					mirrored = !mirrored;
+				}
 			}
 			// Fires even when there is no control or in design mode.
 			OnLocalize();

@@ -142,13 +142,15 @@ namespace McScanner.Tools {
         public static void Load(string fileName) {
             // An empty file name means the built-in language. The document is dropped so that
             // LocalizeControl restores the captured defaults instead.
-            defaultLanguage = fileName == string.Empty;
             if(fileName != string.Empty) {
                 StartNavigate(new XPathDocument(fileName));
             }
             else {
                 document = null;
             }
+            // Set only once the file is read: a missing or malformed file throws above and
+            // leaves the language as it was.
+            defaultLanguage = fileName == string.Empty;
             try {
                 currentLocalizationFile = fileName;
             }
@@ -163,9 +165,10 @@ namespace McScanner.Tools {
                 string lastFile;
                 lastFile = Common.ReadSetting("StringFile");
                 // Doubled backslashes in the stored setting are collapsed repeatedly until none
-                // remain. For example, "C:\\\\a" becomes "C:\a".
-                while(lastFile.IndexOf(@"\\") >= 0) {
-                    lastFile = lastFile.Replace(@"\\", @"\");
+                // remain. For example, "C:\\\\a" becomes "C:\a". The first character is kept, so
+                // a network path "\\server\share" stays whole.
+                while(lastFile.LastIndexOf(@"\\") > 0) {
+                    lastFile = lastFile[0] + lastFile.Substring(1).Replace(@"\\", @"\");
                 }
                 if(lastFile != string.Empty) {
                     try {
@@ -203,6 +206,15 @@ namespace McScanner.Tools {
                     return;
                 Hashtable defaultHash = GetSectionHashtable(section);
                 LocalizeSubControlsFromHash(control, defaultHash);
+                // The root's own captured defaults, such as a form's caption, come back too.
+                foreach(string key in defaultHash.Keys) {
+                    string[] s = key.Split(new char[] { '.' });
+                    if(s[0] == control.Name) {
+                        PropertyInfo info = control.GetType().GetProperty(s[1]);
+                        if(info != null)
+                            info.SetValue(control, defaultHash[key], null);
+                    }
+                }
             }
         }
 

@@ -88,9 +88,9 @@ namespace DorbeLia.Utilities
             //打开设备
             if (EZTwain.OpenSource(pSourceName))
             {
-                // The feeder is selected whatever pIsADF is; pIsADF only decides multi-transfer
+                // The feeder only with ADF, else the flatbed; pIsADF also decides multi-transfer
                 // and whether the loop repeats.
-                EZTwain.SelectFeeder(true);
+                EZTwain.SelectFeeder(pIsADF);
                 EZTwain.SetPixelType(pPixelType);      //0 Black and White, 1 Gray, 2 Red,Green and Blue(RGB)
                 EZTwain.SetBitDepth(pBitDepth);        //1 to 1000 level
                 EZTwain.SetResolution(pResolution);    //dpi
