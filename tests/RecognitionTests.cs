@@ -6,6 +6,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using ElteLor.Data;
 using ElteLor.Windows.Forms;
@@ -134,23 +135,32 @@ namespace Tests
         }
 
         /// <summary>
-        /// Recognises the folder as Progress does once its project dialog is answered; returns
-        /// the result file.
+        /// Recognises the folder as Progress does once its project dialog is answered: on a
+        /// thread of its own, here with cross-thread calls to the controls refused; returns the
+        /// result file.
         /// </summary>
         static string ScanFolder(string tpl, string sheets, string output, string saveExt)
         {
-            Progress p = new Progress();
-            McTemplate def = (McTemplate)new XmlSerializationManager().DeSerialize(tpl);
-            Set(p, "defs", Enumerable.Range(0, def.Pages.Count).Select(i => new PageParams(def, i)).ToArray());
-            Set(p, "result", new ScannerUtils(def).CreateTableResult());
-            Set(p, "SDir", sheets);
-            Set(p, "SaveDir", output);
-            Set(p, "DefineFile", tpl);
-            Set(p, "ImageExt", def.ImageExt);
-            Set(p, "SaveExt", saveExt);
-            PubVars.Resolution = new ScannerUtils(def).GetResolution();
             Directory.CreateDirectory(output);
-            Dialogs.Answering(() => Call(p, "DoScanAll", sheets));
+            Progress p = new Progress();
+            Dialogs.Answering(() => p.Show(), f =>
+            {
+                Project project = (Project)f;
+                project.txtSDir.Text = sheets;
+                project.txtFStandard.Text = tpl;
+                project.txtSaveDir.Text = output;
+                project.SaveFormat.Value = saveExt;
+                Call(project, "btnOK_Click", null, EventArgs.Empty);
+            });
+            Exception error = null;
+            Thread scan = new Thread(() => { try { Call(p, "DoScanAll", sheets); } catch (Exception e) { error = e; } });
+            Control.CheckForIllegalCrossThreadCalls = true;
+            scan.Start();
+            while (!scan.Join(10))
+                Application.DoEvents();
+            Control.CheckForIllegalCrossThreadCalls = false;
+            p.Close();
+            Assert.Null(error);
             return p.resultFile;
         }
 
@@ -164,11 +174,6 @@ namespace Tests
         static object Call(object target, string method, params object[] args)
         {
             return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
-        }
-
-        static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
         }
 
         static object Get(object target, string field)
@@ -223,6 +228,15 @@ namespace Tests
             Assert.Equal(new Point(12, 9), new Point(exec.Dx, exec.Dy));
             Assert.Equal("ABCD ", line);
             Assert.Equal(ErrorCode.None, PubVars.ErrCode);
+
+            // Without a mark, auto shift follows a field moved half a cell right or down, from the
+            // dots printed in its cells (their darkness is the field's StdDark).
+            Rectangle[] dots = Enumerable.Range(0, 16).Select(i => new Rectangle(At.X + i % 4 * Cell + 8, At.Y + i / 4 * Cell + 8, 4, 4)).ToArray();
+            McField f = Abcd();
+            using (Bitmap b = new Bitmap(Sheet("t.bmp", Size.Empty, false, dots)))
+                f.StdDark = Helper.CountDark(b, f, 0)[0][0];
+            foreach (Size moved in new[] { new Size(10, 0), new Size(0, 10) })
+                Assert.Equal("ABCD ", Scan(Template(null, f), 0, Sheet("m.bmp", moved, false, dots.Concat(Answers(0, 0, 1, 1, 2, 2, 3, 3)).ToArray()), out exec));
         }
 
         [Fact]
@@ -322,7 +336,8 @@ namespace Tests
         {
             string tpl = SavedTemplate(new[] { Abcd() }, new[] { Abcd() });
             string sheets = Path.Combine(dir, "sheets");
-            foreach (string name in new[] { "a1", "a2", "b1" })
+            // c1, a sheet's first page without its second, is left out.
+            foreach (string name in new[] { "a1", "a2", "b1", "c1" })
                 Sheet(Path.Combine("sheets", name + ".bmp"), Size.Empty, false, Answers(0, 0));
             string b2 = Sheet(Path.Combine("sheets", "b2.bmp"), Size.Empty, false, Answers(0, 3, 1, 2, 2, 1, 3, 0));
             Progress p = new Progress(ScanFolder(tpl, sheets, Path.Combine(dir, "out"), ".txt"));
@@ -374,14 +389,21 @@ namespace Tests
 
             DataGridView grid = (DataGridView)Get(form, "grdResult");
             grid.CurrentCell = grid[1, 1];
-            List<Form> shown = new List<Form>();
-            Dialogs.Answering(() => Call(form, "grdResult_CellDoubleClick", null, null), f => { shown.Add(f); f.Close(); });
+            List<object[]> shown = new List<object[]>();
+            Dialogs.Answering(() => Call(form, "grdResult_CellDoubleClick", null, null), f =>
+            {
+                // Read while it is shown: the matrix form is disposed once closed.
+                DataGridView cells = (DataGridView)Get(f, "grdMatrix");
+                shown.Add(new object[] { ((ViewMatrix)f).cboField.SelectedIndex, cells.RowCount, cells.ColumnCount, Fits(cells) });
+                f.Close();
+            });
             debug.SetValue(null, "");
-            ViewMatrix matrix = (ViewMatrix)shown.Single();
-            DataGridView cells = (DataGridView)Get(matrix, "grdMatrix");
-            Assert.Equal(1, matrix.cboField.SelectedIndex);
-            Assert.Equal(new[] { 4, 5 }, new[] { cells.RowCount, cells.ColumnCount });
-            Assert.True(Fits(cells));
+            // The field of page 2, its matrix fitted to its text.
+            Assert.Equal(new object[] { 1, 4, 5, true }, shown.Single());
+
+            // The first page of a sheet whose second page is missing is refused.
+            form.txtSDir.Text = Sheet(Path.Combine("one", "c.bmp"), Size.Empty, false);
+            Assert.Contains("Không đủ file ảnh", Dialogs.Answering(() => Call(form, "button1_Click", null, EventArgs.Empty)));
 
             File.WriteAllText(tpl, "not a template");
             Assert.Contains("Mẫu có lỗi", Dialogs.Answering(() => Call(form, "button1_Click", null, EventArgs.Empty)));

@@ -737,6 +737,11 @@ namespace McScanner
             }
             while ((idx % defs.Length) != 0)
                 idx--;
+            if (idx + defs.Length > files.Length)
+            {
+                MsgBox.Show("Không đủ file ảnh cho các trang của mẫu!", PubVars.ProNameBrief);
+                return;
+            }
             for (int i = idx; i < idx + defs.Length; i++)
                 ListFile[i-idx] = files[i];
 
@@ -748,12 +753,18 @@ namespace McScanner
                 bmp = FreeImage.LoadBitmap(files[idx + i]);
                 if (bmp.VerticalResolution != bmp.HorizontalResolution || bmp.VerticalResolution != PubVars.Resolution)
                     if (MsgBox.Show("File: " + files[idx + i] + " sai độ phân giải. Tiếp tục?", PubVars.ProNameBrief, MsgBoxButton.YesNo, MsgBoxIcon.Question) == DialogResult.No)
+                    {
+                        bmp.Dispose();
                         return;
+                    }
 
                 pre[i] = new PrepareExec(bmp, defs[i]);
                 if (PubVars.ErrCode == ErrorCode.MarkNotFound &&
                     MsgBox.Show("File: " + files[idx + i] + " không thấy dấu nhận dạng.\nChấm không dùng dấu nhận dạng?", PubVars.ProNameBrief, MsgBoxButton.YesNo, MsgBoxIcon.Question) == DialogResult.No)
+                {
+                    bmp.Dispose();
                     return;
+                }
                 
                 pre[i].ScanResult(ref row);
                 DataRow r;
@@ -781,12 +792,13 @@ namespace McScanner
 
         private void grdResult_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
-            if (Program.Debug != "1") return;
+            // Nothing is shown before a scan has listed its fields.
+            if (Program.Debug != "1" || grdResult.CurrentCell == null) return;
 
             ViewMatrix frm = new ViewMatrix();
             frm.RelMatrix = new ArrayList();
             frm.StdDark = new ArrayList();
-            for (int i = 0; i < pre.Length; i++)
+            for (int i = 0; i < pre.Length && pre[i] != null; i++)
                 for (int j = 0; j < pre[i].ViewMatrix.Count; j++)
                 {
                     frm.RelMatrix.Add(pre[i].ViewMatrix[j]);
@@ -795,6 +807,7 @@ namespace McScanner
                 }
             frm.cboField.SelectedIndex = grdResult.CurrentCell.RowIndex;
             frm.ShowDialog(this);
+            frm.Dispose();
         }
         #endregion
 

@@ -176,10 +176,10 @@ namespace McScanner
             }
             int squareWidth = f.Width / count[0].Length;
             // The average edge value becomes a pixel shift by scaling it to one cell. With diffpow
-            // 0 the shift is linear. Otherwise it is squared but keeps the opposite sign. Example:
-            // r = 0.5 with cells 20 wide gives 10 when linear, or -5 when squared.
+            // 0 the shift is linear. Otherwise it is squared but keeps its sign. Example: r = 0.5
+            // with cells 20 wide gives 10 when linear, or 5 when squared.
             if (diffpow == 0) return (int)(r * squareWidth);
-            return (int)(r * (-r) * squareWidth);
+            return (int)(r * System.Math.Abs(r) * squareWidth);
         }
 
         private int GetYDiff(Define.Objects.McField f)
@@ -227,7 +227,7 @@ namespace McScanner
             // height.
             int squareHeight = f.Height / count.Length;
             if (diffpow == 0) return (int)(r * squareHeight);
-            return (int)(r * (-r) * squareHeight);
+            return (int)(r * System.Math.Abs(r) * squareHeight);
         }
 
         private void CalculateMatrix()
@@ -255,10 +255,10 @@ namespace McScanner
                     // auto shift is skipped.
                     while ((System.Math.Abs(ydf) >= 4 || System.Math.Abs(xdf) >= 4) && ok == true && run++ < 3)
                     {
-                        // The shift is applied to f as read at the start, not added to the
-                        // previous try. Each try therefore replaces the last one rather than
-                        // accumulating.
-                        RelMatrix[f.FieldNum] = Helper.CountDark(b, Helper.CopyField(f, xdf, ydf), f.StdDark);
+                        // The shift is measured from the last read, so it is added to the field
+                        // of the previous try: the tries accumulate.
+                        f = Helper.CopyField(f, xdf, ydf);
+                        RelMatrix[f.FieldNum] = Helper.CountDark(b, f, f.StdDark);
                         if (Program.Debug == "1" && Program.Debuging)
                         {
                             ViewMatrix[f.FieldNum] = Helper.CountDark(b, f, 0f);

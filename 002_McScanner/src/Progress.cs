@@ -414,14 +414,16 @@ namespace McScanner
 			CurentDir = dir;
 			resultFile = file;
 
-			statusBarPanel1.Text = "Đang Quét";
-			statusBarPanel2.Text = dir;
+			// DoScan runs on the scan thread: the form's controls and the table bound to its grid
+			// are changed on the form's own thread.
+			Invoke((MethodInvoker)delegate { statusBarPanel1.Text = "Đang Quét"; statusBarPanel2.Text = dir; });
 			FileInfo fi = new FileInfo(file);
 			tw = fi.CreateText();
 		
 			//Get All File in fders:
 			string[] fileList = Directory.GetFiles(dir, "*"+ImageExt);
 			Array.Sort(fileList);
+			Array.Resize(ref fileList, fileList.Length - fileList.Length % defs.Length);
 			System.Drawing.Bitmap bitmap = null;
 			string rndKey = FreeImage.RandString();
 			PubVars.IsValid = FreeImage.ToCmp(rndKey).Equals(FreeImage.FVXv3("MCSCANNER", rndKey));
@@ -432,8 +434,7 @@ namespace McScanner
             string strLine = "";
 
 			// The files are taken in sorted order, in groups of defs.Length, one group per answer
-			// sheet. The indexing fileList[i+j] assumes the file count is a multiple of the page
-			// count.
+			// sheet. Images past the last whole group were left out of fileList above.
 			for(int i=0; i<fileList.Length && (PubVars.IsValid || PubVars.DemoCount <20); i+=defs.Length)
 			{
 				PubVars.ErrCode = ErrorCode.None;
@@ -457,7 +458,7 @@ namespace McScanner
 					{
 						if(!resAsked)
 						{
-							if(MsgBox.Show("File: " + fileList[i+j] + " sai độ phân giải. Tiếp tục?", PubVars.ProNameBrief, MsgBoxButton.YesNo, MsgBoxIcon.Question) == DialogResult.No) {return;}
+							if(MsgBox.Show("File: " + fileList[i+j] + " sai độ phân giải. Tiếp tục?", PubVars.ProNameBrief, MsgBoxButton.YesNo, MsgBoxIcon.Question) == DialogResult.No) {tw.Close(); return;}
 							resAsked = true;
 						}
 						PubVars.ErrCode = ErrorCode.InvalidResolution;
@@ -507,14 +508,17 @@ namespace McScanner
 				strLine += "//" + rs;
 				row["Diff"] = rs;
 				// New rows are inserted at index 0, so the grid lists the newest sheet first.
-				result.Rows.InsertAt(row, 0);
-
-				try
+				Invoke((MethodInvoker)delegate
 				{
-					dataGrid1.AutoResizeColumns();
-					if(dataGrid1.CurrentCell.RowIndex != 0) dataGrid1.CurrentCell = dataGrid1[0,0];
-				}
-				catch{}
+					result.Rows.InsertAt(row, 0);
+
+					try
+					{
+						dataGrid1.AutoResizeColumns();
+						if(dataGrid1.CurrentCell.RowIndex != 0) dataGrid1.CurrentCell = dataGrid1[0,0];
+					}
+					catch{}
+				});
                 // Text line layout: error code, page count minus one, 6-digit serial, padded
                 // source name, answers, then "//" and the offset block.
                 tw.WriteLine(err + " " + (defs.Length - 1).ToString() + " " + (count + 1).ToString().PadLeft(6, '0') + " " + s + " " + strLine);
@@ -524,7 +528,7 @@ namespace McScanner
 
 				// Percent done is pages read over total files. With 3 pages, 5 sheets done and 30
 				// files: 3*5*(100/30) = 50.
-				progg.Value = (int)Math.Round(defs.Length*(count+1)*(100/(float)fileList.Length),0);
+				Invoke((MethodInvoker)delegate { progg.Value = (int)Math.Round(defs.Length*(count+1)*(100/(float)fileList.Length),0); });
 				PubVars.DemoCount++;
 				if(PubVars.DemoCount == 100) PubVars.DemoCount =0;
 				if(!PubVars.IsValid && PubVars.DemoCount >=20)
@@ -573,7 +577,7 @@ namespace McScanner
 		{
 			if(Directory.GetFiles(startDir, "*"+ImageExt).Length>0)
 			{
-				result.Rows.Clear();
+				Invoke((MethodInvoker)delegate { result.Rows.Clear(); });
 				DoScan(startDir);
 			}
 			if(!chkScanChild.Checked) return;
@@ -590,11 +594,9 @@ namespace McScanner
 		{
 			string rndKey = FreeImage.RandString();
 			PubVars.IsValid = FreeImage.ToCmp(rndKey).Equals(FreeImage.FVXv3("MCSCANNER", rndKey));
-			chkScanChild.Enabled = false;
+			Invoke((MethodInvoker)delegate { chkScanChild.Enabled = false; });
 			DoScanAll(SDir);
-			bnStop.Enabled = false;
-			progg.Value = 0;
-			bnStart.Enabled = false;
+			Invoke((MethodInvoker)delegate { bnStop.Enabled = false; progg.Value = 0; bnStart.Enabled = false; });
 			ElteLor.Windows.Forms.MsgBox.Show("Đã quét xong " + TotalForm.ToString() + " form", PubVars.ProNameBrief);
 		}
 		#region Events
