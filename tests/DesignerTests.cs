@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using McScanner;
 using McScanner.Define.Forms;
@@ -56,6 +57,7 @@ namespace Tests
             McField field;
             McTemplate template = NewTemplate("sheet.jpg", out field);
             template.Pages[0].MarkType = 3;
+            template.Title = "Test 1";
             field.Options = 4;
             StringWriter text = new StringWriter();
             new XmlSerializationManager().Serialize(template, text);
@@ -67,6 +69,11 @@ namespace Tests
             Assert.Equal(new Vector(120, 240), back.Location);
             Assert.Equal(new Vector(300, 150), back.Size);
             Assert.Equal(4, back.Options);
+
+            MemoryStream binary = new MemoryStream();
+            new BinaryFormatter().Serialize(binary, template);
+            binary.Position = 0;
+            Assert.Equal("Test 1", ((McTemplate)new BinaryFormatter().Deserialize(binary)).Title);
         }
 
         private static GridItem FindItem(GridItem item, string name)
@@ -243,6 +250,17 @@ namespace Tests
             Dialogs.Answering(() => closed = designer.CheckSaveDocument(), form => form.DialogResult = DialogResult.No);
             Assert.True(kept);
             Assert.True(closed);
+
+            // A saved template whose folder is gone: Yes fails to save, so it stays open and keeps
+            // its page image.
+            string image = Path.Combine(Path.GetTempPath(), "designer-close.bmp");
+            using (Bitmap sheet = new Bitmap(827, 1170))
+                sheet.Save(image, ImageFormat.Bmp);
+            designer.AttachDocument(Path.Combine(Path.GetTempPath(), "designer-gone", "close.xml"), NewTemplate(image, out field));
+            designer.Actions["ShowGrid"].ExecuteAction();
+            Dialogs.Answering(() => kept = !designer.CheckSaveDocument(), form => form.DialogResult = DialogResult.Yes);
+            Assert.True(kept);
+            Assert.Equal(image, designer.Document.Pages[0].ImageFile);
         }
 
         [Fact]
@@ -273,6 +291,13 @@ namespace Tests
             Dialogs.Answering(() => designer.SaveDocument(), form => form.Close());
             Assert.Equal(size, new FileInfo(file + ".0.bmp").Length);
             Assert.True(File.Exists(file));
+
+            // Save, undo, then a different edit: no longer the saved template.
+            designer.Actions["ShowGrid"].ExecuteAction();
+            Dialogs.Answering(() => designer.SaveDocument(), form => form.Close());
+            designer.Undo();
+            designer.Actions["SnapToGrid"].ExecuteAction();
+            Assert.True(designer.IsModified);
         }
     }
 }

@@ -12,7 +12,8 @@ namespace McScanner.Commands {
         private CommandCollection commands;
 
         /// <summary>
-        /// Integer, which contains position of last <see cref="CommandStack.Save"/> method call.
+        /// Integer, which contains position of last <see cref="CommandStack.Save"/> method call
+        /// (-2 once the commands up to it were thrown away).
         /// </summary>
         private int modifiedPosition;
 
@@ -46,8 +47,9 @@ namespace McScanner.Commands {
         /// <param name="command">The command.</param>
         public void Add(Command command) {
             // A new command throws away any undone commands above the current position, so they
-            // can no longer be redone.
+            // can no longer be redone; a saved point among them can no longer be reached.
             if (this.CanRedo()) {
+                if (this.modifiedPosition > this.position) this.modifiedPosition = -2;
                 this.commands.RemoveRange(this.position + 1, this.commands.Count - this.position - 1);
             }
 

@@ -38,7 +38,8 @@ namespace McScanner.Define.Forms
 			, string toolTip, bool showTextInToolBar, EventHandler execute, Shortcut shortcut)
 		{
 			// add this action to the associated ActionCollection, if any
-			collection.Add(this);
+			if (collection != null)
+				collection.Add(this);
 
 			// store off the rest of the parameters
 			this.name = name;

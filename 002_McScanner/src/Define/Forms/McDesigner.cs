@@ -539,8 +539,8 @@ namespace McScanner.Define.Forms
 
         /// <summary>
         /// Returns false only when the user cancels, or chose to save but the document still counts
-        /// as a new file afterwards, such as when Save As was dismissed; callers abort their own
-        /// action on false.
+        /// as modified afterwards, such as when Save As was dismissed or the save failed; callers
+        /// abort their own action on false.
         /// </summary>
         public bool CheckSaveDocument()
         {
@@ -554,7 +554,7 @@ namespace McScanner.Define.Forms
             if (res == DialogResult.Yes)
             {
                 SaveDocument();
-                return !newFile;
+                return !IsModified;
             }
             return true;
             #endregion
@@ -2344,6 +2344,7 @@ namespace McScanner.Define.Forms
             Point lp = Helper.IdentifyMark(bmp, 1);
             Point rp = Helper.IdentifyMark(bmp, 2);
             Point bp = Helper.IdentifyMark(bmp, 3);
+            bmp.Dispose();
             cbo.Tag = 0;
             if (!lp.Equals(Point.Empty)) cbo.Items.Add("Lưu dấu nhận dạng bên trái");
             else
@@ -2394,8 +2395,8 @@ namespace McScanner.Define.Forms
 
         /// <summary>
         /// Averages the lowest fraction of cell values: all values are sorted ascending and the
-        /// first round(count × percent) are averaged. For 4×5 cells at 0.5, the 10 smallest of 20
-        /// are averaged. A percent above 1 is clamped to 1.
+        /// first round(count × percent), at least one, are averaged. For 4×5 cells at 0.5, the 10
+        /// smallest of 20 are averaged. A percent above 1 is clamped to 1.
         /// </summary>
         private float StandardDark(float[][] std, float percent)
         {
@@ -2406,7 +2407,7 @@ namespace McScanner.Define.Forms
             try
             {
                 percent = percent > 1 ? 1 : percent;
-                totalCell = (Int32)Math.Round(totalCell * percent);
+                totalCell = Math.Max(1, (Int32)Math.Round(totalCell * percent));
                 Int32 ind = 0;
                 for (Int32 i = 0; i < std.Length; i++)
                     for (Int32 j = 0; j < std[i].Length; j++)
@@ -2420,8 +2421,7 @@ namespace McScanner.Define.Forms
             }
             catch
             {
-                // On any error the sum is set to 1. The return still divides by totalCell, which
-                // is 0 when the percent rounds down to no cells, giving a non-finite result.
+                // On any error the sum is set to 1. The return still divides by totalCell.
                 result = 1;
             }
             return result / totalCell;
@@ -2466,12 +2466,12 @@ namespace McScanner.Define.Forms
                 template.Pages[p].ImageFile = System.IO.Path.GetFileName(newFile);
                 try
                 {   //If source file and target file is the same drop off the error
-                    // Copy errors are ignored; the page still points at the new name. A source
-                    // equal to the target (saving again) is not copied: Mono empties such a file.
+                    // On a copy error the page keeps its old image. A source equal to the target
+                    // (saving again) is not copied: Mono empties such a file.
                     if (oldFile != newFile)
                         System.IO.File.Copy(oldFile, newFile, true);
                 }
-                catch { }
+                catch { template.Pages[p].ImageFile = oldFile; }
                 Bitmap bmp = template.Pages[p].GetBitmap(false);
                 McPage pg = template.Pages[p];
                 Common.SortOnPage(ref pg);
@@ -2481,6 +2481,7 @@ namespace McScanner.Define.Forms
                     f.FieldNum = i++;
                     f.StdDark = StandardDark(bmp, f);
                 }
+                bmp.Dispose();
             }
             // Success is decided by the global error code set during the steps above, and the code
             // is reset so the next save starts clean.
@@ -2516,11 +2517,13 @@ namespace McScanner.Define.Forms
                     return;
                 }
 
-                if (newImage.VerticalResolution != page.GetBitmap().VerticalResolution)
-                {
-                    MsgBox.Show("File ảnh này khác độ phân giải!");
-                    return;
-                }
+                using (newImage)
+                using (Bitmap current = page.GetBitmap())
+                    if (newImage.VerticalResolution != current.VerticalResolution)
+                    {
+                        MsgBox.Show("File ảnh này khác độ phân giải!");
+                        return;
+                    }
                 docFileName = string.Empty;
                 newFile = true;
                 page.MarkType = 0;

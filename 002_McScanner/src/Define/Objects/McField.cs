@@ -311,14 +311,14 @@ namespace McScanner.Define.Objects
 				// The names are swapped against GridSize, so vertical lines are spaced by cell
 				// width across its Y count and horizontal lines by cell height across its X count.
 				int rows=max.Y,cols=max.X;
-				Pen pen=new Pen(new SolidBrush(Color.Red),1);
+				Pen pen=Pens.Red;
 				for(int i=1;i<rows;i++)
 					g.DrawLine(pen,i*cw,0,i*cw,this.Size.Y);
 				for(int j=1;j<cols;j++)
 					g.DrawLine(pen,0,j*ch,this.Size.X,j*ch);				
 				if(value!=null)
 				{
-					pen=new Pen(new SolidBrush(Color.Blue));
+					pen=Pens.Blue;
 					string ans=value.ToString();
 					int k=0;
 					// Each answer type picks its own option alphabet; YesNo has just "1", so only

@@ -41,6 +41,7 @@ namespace McScanner.Define.Objects
                 Graphics g = Graphics.FromImage(copy);
                 g.DrawImage(bitmap, 0, 0);
                 g.Dispose();
+                bitmap.Dispose();
                 return copy;
             }
         }

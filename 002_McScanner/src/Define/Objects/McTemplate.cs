@@ -110,14 +110,14 @@ namespace McScanner.Define.Objects {
         }
 
         [Category("Định dạng lưới")]
-        [DefaultValue(true)]
+        [DefaultValue(false)]
         public bool ShowGrid {
             get { return showGrid; }
             set { showGrid = value; }
         }
 
         [Category("Định dạng lưới")]
-        [DefaultValue(true)]
+        [DefaultValue(false)]
         public bool SnapToGrid {
             get { return snapToGrid; }
             set { snapToGrid = value; }
@@ -141,6 +141,7 @@ namespace McScanner.Define.Objects {
             this.GridStep = t.GridStep;
             this.MetricUnit = t.MetricUnit;
             this.Name = t.Name;
+            this.Title = t.Title;
             this.SnapToGrid = t.SnapToGrid;
             this.ShowGrid = t.ShowGrid;
             this.IsTemplate = t.IsTemplate;

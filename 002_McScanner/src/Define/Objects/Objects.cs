@@ -246,6 +246,7 @@ namespace McScanner.Define.Objects
                         createError = true;
                         return;
                     }
+                    image1.Dispose();
                     ImageFile = openFileDialog.FileName;
                 }
                 else
@@ -468,6 +469,7 @@ namespace McScanner.Define.Objects
                 rightMark = Helper.IdentifyMark(b, 2);
             if (markType == 3)
                 bottMark = Helper.IdentifyMark(b, 3);
+            b.Dispose();
         }
 
         public bool ThumbnailCallback()
@@ -496,7 +498,10 @@ namespace McScanner.Define.Objects
                 PictureBox pb = new PictureBox();
                 pb.Bounds = new Rectangle(0, 0, b.Width, b.Height);
                 pb.Image = (Bitmap)b.Clone();
+                b.Dispose();
                 b = new Bitmap(pb.Image);
+                pb.Image.Dispose();
+                pb.Dispose();
                 if (markType == 3)
                 {
                     Helper.DrawMark(ref b, AddPoint(leftMark, this.Diff), 0, Color.Red);
