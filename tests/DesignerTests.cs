@@ -38,6 +38,17 @@ namespace Tests
                 Type.GetTypeArray(args), null).Invoke(designer, args);
         }
 
+        private static object View(McDesigner designer, string method, params object[] args)
+        {
+            object view = typeof(McDesigner).GetProperty("ViewController", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(designer, null);
+            return view.GetType().GetMethod(method, Type.GetTypeArray(args)).Invoke(view, args);
+        }
+
+        private static void Mouse(McDesigner designer, string method, MouseButtons button, Vector at)
+        {
+            Invoke(designer, method, designer, new MouseEventArgs(button, 1, (int)Math.Round(at.X), (int)Math.Round(at.Y), 0));
+        }
+
         [Fact]
         public void VectorArithmeticAndSnapping()
         {
@@ -48,6 +59,7 @@ namespace Tests
             Assert.Equal(new Vector(10, 20), a.Quant(10, 10));
             Assert.Equal(new Vector(20, 16), new Vector(17, 16).QuantX(10));
             Assert.Equal(25.4f, new Vector(1, 0).ConvertUnits(Unit.Inch, Unit.Millimeter).X, 3);
+            Assert.Equal(new VectorRect(-4, -6, 18, 22), new VectorRect(0, 0, 10, 10).Inflate(new Vector(4, 6)));
         }
 
         [Fact]
@@ -111,6 +123,35 @@ namespace Tests
                 Assert.Equal(1, field.Options);
                 designer.Redo();
                 Assert.Equal(4, field.Options);
+
+                // A resize on the grid redoes to the bounds it applied.
+                designer.Document.SnapToGrid = true;
+                VectorRect before = field.Bounds;
+                Vector corner = ((VectorRect)View(designer, "ObjectBounds2Screen", field)).BottomRight;
+                Mouse(designer, "paintBox_MouseDown", MouseButtons.Left, corner);
+                Mouse(designer, "paintBox_MouseMove", MouseButtons.Left, corner + new Vector(7, 5));
+                Mouse(designer, "paintBox_MouseUp", MouseButtons.Left, corner + new Vector(7, 5));
+                VectorRect resized = field.Bounds;
+                designer.Undo();
+                Assert.Equal(before, field.Bounds);
+                designer.Redo();
+                Assert.Equal(resized, field.Bounds);
+
+                // Another button in the add mode places nothing, and the next undo is the resize.
+                designer.InsertControl(typeof(McField));
+                Mouse(designer, "paintBox_MouseDown", MouseButtons.Middle, corner);
+                Mouse(designer, "paintBox_MouseUp", MouseButtons.Middle, corner);
+                designer.Undo();
+                Assert.Equal(before, field.Bounds);
+
+                // The toolbox picks the field tool while the document is not a template.
+                DesignerToolBox toolbox = new DesignerToolBox();
+                toolbox.Designer = designer;
+                designer.Document.IsTemplate = false;
+                toolbox.UpdateTool(new MainToolArgs { Init = true });
+                toolbox.SetFieldClick();
+                Assert.Equal("AddMouseMode", typeof(McDesigner).GetProperty("MouseMode", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .GetValue(designer, null).GetType().Name);
             }
         }
 
@@ -203,6 +244,24 @@ namespace Tests
             designer.Undo();
             Assert.Same(second, template.Pages[1]);
             Assert.Equal(1, designer.PageNumber);
+
+            // The page tabs redraw a tab picked from code, and paint when cut below the picked tab.
+            Control tabs = (Control)Activator.CreateInstance(typeof(McDesigner).Assembly.GetType("McScanner.Define.Forms.MainPageTab"), true);
+            using (Form form = new Form())
+            {
+                form.Controls.Add(tabs);
+                form.Show();
+                tabs.GetType().GetProperty("Tabs").SetValue(tabs, new[] { "Trang 1", "Trang 2" }, null);
+                Application.DoEvents();
+                bool painted = false;
+                tabs.Controls[0].Paint += delegate { painted = true; };
+                tabs.GetType().GetProperty("Index").SetValue(tabs, 1, null);
+                Application.DoEvents();
+                Assert.True(painted);
+                tabs.GetType().GetProperty("Tabs").SetValue(tabs, new[] { "Trang 1" }, null);
+                using (Graphics g = tabs.CreateGraphics())
+                    tabs.GetType().GetMethod("DrawTabs", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tabs, new object[] { g });
+            }
         }
 
         [Fact]
@@ -223,6 +282,21 @@ namespace Tests
             Assert.True(template.ShowGrid);
             designer.Undo();
             Assert.False(template.ShowGrid);
+
+            // A field taller than the view, made visible while its bottom lies below it, shows its top.
+            string image = Path.Combine(Path.GetTempPath(), "designer-view.bmp");
+            using (Bitmap sheet = new Bitmap(827, 1170))
+                sheet.Save(image, ImageFormat.Bmp);
+            designer = new McDesigner();
+            using (Form form = new Form())
+            {
+                form.Controls.Add(designer);
+                form.Show();
+                designer.OpenTemplate(NewTemplate(image, out field));
+                designer.Zoom = new Zoom(8f);
+                View(designer, "EnsureVisible", field);
+                Assert.True(((VectorRect)View(designer, "ObjectBounds2Screen", field)).Top >= 0);
+            }
         }
 
         /// <summary>

@@ -153,9 +153,13 @@ namespace McScanner.Define.Forms
         /// <param name="e">Event arguments.</param>
         public override void MouseUp( MouseModeArgs e)
         {
+            // A MouseDown that placed nothing began no command group and added no object.
+            bool placed = drag;
             base.MouseUp(e);
             // Returns to select mode after a single placement.
             Designer.MouseMode = MainMouseMode.Select;
+            if (!placed)
+                return;
             
             // If the size of object is zero we set some other value
             if (newObject.Size.Width == 0 || newObject.Size.Height == 0)

@@ -169,9 +169,9 @@ namespace McScanner.Define.Forms
 		}
 		public void SetFieldClick()
 		{
-			// Buttons[0] is one of the placeholders when the list is built, but the click handler
-			// ignores which button was pressed and always selects McField.
-			ToolBarButtonClickEventArgs e = new ToolBarButtonClickEventArgs(objectsToolBar.Buttons[0]) ;
+			// The click handler ignores which button was pressed and always selects McField, so no
+			// button is passed; the toolbar has none while the document is not a template.
+			ToolBarButtonClickEventArgs e = new ToolBarButtonClickEventArgs(null) ;
 			objectsToolBar_ButtonClick(this,e);
 		}
 		private void objectsToolBar_MouseMove(object sender, MouseEventArgs e)

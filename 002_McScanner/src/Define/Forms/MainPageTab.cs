@@ -75,7 +75,7 @@ namespace McScanner.Define.Forms {
                     if (value >= 0 && (value < this.TabCount || this.TabCount == 0)) {
                         this.index = value;
                         this.ensureVisible = true;
-                        this.Invalidate();
+                        this.tabPanel.Invalidate();
                     }
                     else {
                         throw new IndexOutOfRangeException("Tab index must be from 0 to " + (this.Tabs.Length - 1));
@@ -88,7 +88,7 @@ namespace McScanner.Define.Forms {
         /// Gets or sets the min width of the tab.
         /// </summary>
         /// <value>The min width of the tab.</value>
-        [System.ComponentModel.DefaultValue(32)]
+        [System.ComponentModel.DefaultValue(50)]
         public int MinTabWidth {
             get {
                 return this.minTabWidth;
@@ -122,6 +122,8 @@ namespace McScanner.Define.Forms {
             set {
                 if (this.tabs != value) {
                     this.tabs = value;
+                    // An index past the new end moves to the last tab, or to 0 when there are none.
+                    if (this.index >= value.Length) this.index = Math.Max(0, value.Length - 1);
                     this.ensureVisible = true;
                     this.tabPanel.Invalidate();
                 }

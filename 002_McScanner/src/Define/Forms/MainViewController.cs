@@ -476,7 +476,8 @@ namespace McScanner.Define.Forms
                 catch
                 {
                     // If drawing fails, the page's own bitmap is drawn instead.
-                    g.DrawImage(page.GetBitmap(true), 0, 0, rect.Width, rect.Height);
+                    using (Bitmap pageImage = page.GetBitmap(true))
+                        g.DrawImage(pageImage, 0, 0, rect.Width, rect.Height);
                 }
                 finally
                 {

@@ -44,7 +44,9 @@ namespace McScanner.Define.Forms
 			return new SelectMouseMode()
 				{
 					Designer = this.Designer,
-					controlType = this.controlType
+					controlType = this.controlType,
+					// A mode made for a control type shows the pen, as that constructor sets it.
+					cursor = (this.controlType == null) ? Cursors.Arrow : McCursors.Pen
 				};
 		}
 
@@ -168,8 +170,8 @@ namespace McScanner.Define.Forms
 				Vector point = ViewController
 						.ScreenToPage(new Vector((float)e.X, (float)e.Y));
 				
-				// With no drag in progress, the cursor shows which handle is under the mouse.
-				if (Selection.IsControllerPoint(point, out control, out mode, 
+				// With no drag or lasso in progress, the cursor shows which handle is under the mouse.
+				if (!this.lassoMode && Selection.IsControllerPoint(point, out control, out mode, 
 						4f / ViewController.ScaleFactor / this.ViewController.Zoom.Scale))
 				{
 					switch(mode)
@@ -355,13 +357,13 @@ namespace McScanner.Define.Forms
 				Vector vector;
 				if(dragMode != DragMode.Move)
 				{
-					// The resize has already been applied live; this only records the old and new
-					// bounds for undo.
-					if(resizeRectOld != resizeRect)
+					// The resize has already been applied live, made positive and snapped; this
+					// only records the old and the applied bounds for undo.
+					if(resizeRectOld != Selection.Main.Bounds)
 					{
 						this.Designer.AddCommand(
 							new ChangePropertyCommand(Selection.Main, "Bounds", 
-								resizeRect, resizeRectOld)
+								Selection.Main.Bounds, resizeRectOld)
 						);
 					}
 				}

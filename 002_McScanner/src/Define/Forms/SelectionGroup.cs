@@ -214,7 +214,7 @@ namespace McScanner.Define.Forms
 
         public void Clear()
         {
-            if (!IsEmpty)
+            if (!IsEmpty || selectedObject != null)
             {
                 selectedObjects.Clear();
                 selectedObject = null;

@@ -28,13 +28,13 @@ namespace McScanner.Define.Forms
         }
 
         /// <summary>
-        /// Any explicit zoom switches to Scale mode, so CalculateZoom stops refitting. The 0.1..100
-        /// clamp is applied at the next notification.
+        /// Any explicit zoom switches to Scale mode, so CalculateZoom stops refitting. The scale is
+        /// clamped to 0.1..100 before the origin is shifted for it.
         /// </summary>
         public override void ChangeZoom(Point center, float scale)
         {
             this.zoomMode = ZoomMode.Scale;
-            this.ChangeZoomScale(center, scale);
+            this.ChangeZoomScale(center, Math.Min(100f, Math.Max(0.1f, scale)));
             this.Invalidate();
         }
 
@@ -158,6 +158,8 @@ namespace McScanner.Define.Forms
                 {
                     origin.X -= rect.Right - rect2.Right;
                 }
+                // The object moves with the origin, so top and left are checked where it now is.
+                rect.Location += origin - this.Origin;
                 if (rect.Top < rect2.Top)
                 {
                     origin.Y -= rect.Top - rect2.Top;

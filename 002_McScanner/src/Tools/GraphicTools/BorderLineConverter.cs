@@ -19,7 +19,7 @@ namespace McScanner.Tools.GraphicTools
 		{
 			if( type == typeof( string ) )
 				return true;
-			return base.CanConvertTo(context, type);
+			return base.CanConvertFrom(context, type);
 		}
 
 		public override bool CanConvertTo(ITypeDescriptorContext context, Type type)

@@ -92,6 +92,7 @@ namespace McScanner.Tools.GraphicTools
 				case "point": return Unit.Point;
 				case "millimeter": return Unit.Millimeter;
 				case "centimeter": return Unit.Centimeter;
+				case "internalunit": return Unit.InternalUnit;
 				default: return new Unit(string.Empty, 0);
 			}
 		}

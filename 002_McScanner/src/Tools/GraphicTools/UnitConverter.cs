@@ -24,7 +24,7 @@ namespace McScanner.Tools.GraphicTools
             // Unit.FromName.
             if (type == typeof(string))
                 return true;
-            return base.CanConvertTo(context, type);
+            return base.CanConvertFrom(context, type);
         }
 
 

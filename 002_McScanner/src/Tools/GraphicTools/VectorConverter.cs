@@ -20,7 +20,7 @@ namespace McScanner.Tools.GraphicTools {
         /// <param name="type">The type.</param>
         /// <returns>True if possible convert.</returns>
         public override bool CanConvertFrom(ITypeDescriptorContext context, Type type) {
-            return type == typeof(string) || base.CanConvertTo(context, type);
+            return type == typeof(string) || base.CanConvertFrom(context, type);
         }
 
         /// <summary>

@@ -355,9 +355,9 @@ namespace McScanner.Tools.GraphicTools
 
 		public VectorRect Inflate(Vector vect){
 
-            // The left edge moves by the full vector and the size shrinks by half of it; vector
-            // (4,6) on (0,0,10,10) gives (4,6,8,7).
-            return new VectorRect(Left + vect.Width, Top + vect.Height, (Width - (vect.Width)/2.0f), (Height - (vect.Height)/2.0f));
+            // Every edge moves outward by the vector, so the size grows by twice it; vector
+            // (4,6) on (0,0,10,10) gives (-4,-6,18,22).
+            return new VectorRect(Left - vect.Width, Top - vect.Height, (Width + (vect.Width)*2.0f), (Height + (vect.Height)*2.0f));
 		}
 
 		#endregion
