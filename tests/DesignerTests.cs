@@ -67,6 +67,13 @@ namespace Tests
             Assert.Equal(new Vector(120, 240), back.Location);
             Assert.Equal(new Vector(300, 150), back.Size);
             Assert.Equal(4, back.Options);
+
+            // An element with no property to fill, a string written as an element and a page of an
+            // unknown type are passed over: the pages after them are still read.
+            string other = "<Notes><item type=\"Note\" /></Notes><Title /><Pages>" +
+                "<item type=\"Note\"><Controls><item type=\"Note\" /></Controls></item>";
+            loaded = (McTemplate)new XmlSerializationManager().DeSerialize(new StringReader(text.ToString().Replace("<Pages>", other)));
+            Assert.Equal(3, ((McPage)Assert.Single(loaded.Pages)).MarkType);
         }
 
         private static GridItem FindItem(GridItem item, string name)

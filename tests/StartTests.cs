@@ -59,6 +59,8 @@ namespace Tests
             Assert.Equal("_", Common.ReadSetting("Blank"));
             Common.WriteSetting("Blank", "-");
             Assert.Equal("", Common.ReadSetting("NoSuchKey"));
+            // Localized values are cast to their property's type; one that cannot be cast gives null.
+            Assert.Null(McScanner.Tools.TypeUtils.CastType(DateTime.Today, typeof(Guid)));
         }
 
         [Fact]

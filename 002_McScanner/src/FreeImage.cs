@@ -64,6 +64,9 @@ namespace McScanner
         [DllImport("gdi32.dll")]
         public static extern IntPtr CreateCompatibleDC(IntPtr hdcScr);
 
+        [DllImport("gdi32.dll")]
+        public static extern bool DeleteObject(IntPtr hObject);
+
         [DllImport("ElteLorPp.dll")]
         public static extern string FVXv3(string pProductID, string pRegKey, string strCtrl);
 
@@ -97,8 +100,13 @@ namespace McScanner
                 hDib1 = FreeImage.CreateDIBitmap(IntPtr.Zero, FreeImage.FreeImage_GetInfoHeader(ret1), 4u, FreeImage.FreeImage_GetBits(ret1), FreeImage.FreeImage_GetInfo(ret1), 0u);
 
                 // When the DIB could not be created, bm stays null and the caller receives null.
+                // Otherwise the GDI bitmap and its temporary Image are freed once copied.
                 if (hDib1 != IntPtr.Zero)
-                    bm = new Bitmap(Image.FromHbitmap(hDib1));
+                {
+                    using (Image img = Image.FromHbitmap(hDib1))
+                        bm = new Bitmap(img);
+                    FreeImage.DeleteObject(hDib1);
+                }
                 // The FreeImage handle is released once the GDI bitmap has been copied into a
                 // managed Bitmap.
                 FreeImage.FreeImage_Unload(ret1);

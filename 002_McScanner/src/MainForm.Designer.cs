@@ -686,6 +686,10 @@ namespace McScanner
                 {
                     this.toolWindowTabControl.TabPages.Remove(this.documentTreeTabPage);
                 }
+                else if (!this.toolWindowTabControl.TabPages.Contains(this.documentTreeTabPage))
+                {
+                    this.toolWindowTabControl.TabPages.Add(this.documentTreeTabPage);
+                }
             }
             else
             {
@@ -734,6 +738,8 @@ namespace McScanner
             }
             McScanner.Define.Forms.MainToolBar toolbar = new McScanner.Define.Forms.MainToolBar();
             menu.Init(mainMenu, toolbar.images);
+            // Only its image list is kept, for the menu icons.
+            toolbar.Dispose();
             menu.AddIcon(newMenuItem, 10);
             menu.AddIcon(openMenuItem, 9);
             menu.AddIcon(saveMenuItem, 12);

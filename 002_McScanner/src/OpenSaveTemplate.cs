@@ -316,9 +316,9 @@ namespace McScanner
 			{
 				string s=FileName;
 				// Compares only the bare name with the list, which holds names as found on disk
-				// including their extension.
+				// including their extension; case is ignored, as in Windows file names.
 				s=System.IO.Path.GetFileName(s);
-				if(lstFile.Items.IndexOf(s)>=0)
+				if(lstFile.FindStringExact(s)>=0)
 					if(MsgBox.Show("Tập tin mẫu này có rồi!. Lưu chồng?",PubVars.ProNameBrief,MsgBoxButton.YesNo)!=DialogResult.Yes)
 						return;
 			}
@@ -348,9 +348,9 @@ namespace McScanner
 					try
 					{
 						// Each template is read before deleting so its page images, stored beside
-						// it, can go too; a file that fails to load stays in the list and on disk.
+						// it, can go too; a file that fails to load, or a page image path that
+						// fails, leaves the template in the list and on disk.
 						obj=(McScanner.Define.Objects.McTemplate)new Tools.XmlSerializationManager().DeSerialize(path+fl.ToString());
-						this.lstFile.Items.Remove(fl);
 						foreach(McScanner.Define.Objects.McPage pg in obj.Pages)
 						{
 							// Only the file name part of an image path is used, so images are
@@ -362,6 +362,7 @@ namespace McScanner
 							File.Delete(path+delfile);
 						}
 						File.Delete(path+fl.ToString());
+						this.lstFile.Items.Remove(fl);
 					}
 					catch{}
 				}

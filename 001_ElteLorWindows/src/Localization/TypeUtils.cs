@@ -20,7 +20,15 @@ namespace ElteLor.Windows.Localization
                 return c.ConvertFrom(value);
             if (!(value is IConvertible))
                 return null;
-            object castedValue = Convert.ChangeType(value, destinationType);
+            object castedValue;
+            try
+            {
+                castedValue = Convert.ChangeType(value, destinationType);
+            }
+            catch (InvalidCastException)
+            {
+                return null;
+            }
             return destinationType.IsInstanceOfType(castedValue) ? castedValue : null;
         }
     }

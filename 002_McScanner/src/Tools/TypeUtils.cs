@@ -41,7 +41,16 @@ namespace McScanner.Tools
 			// convert by base
 			if (!(value is IConvertible))
 				return null;
-			object castedValue = Convert.ChangeType(value, destinationType);
+			object castedValue;
+			try
+			{
+				castedValue = Convert.ChangeType(value, destinationType);
+			}
+			catch (InvalidCastException)
+			{
+				// No conversion between the two types, as from a date to a Guid
+				return null;
+			}
 			// I don`t know why convert doesn`t convert by subclass cast
 			if (castedValue.GetType().IsSubclassOf(destinationType))
 				return castedValue;

@@ -117,7 +117,7 @@ namespace McScanner.Tools
             }
             else
             {
-                instance = t.TypeInitializer.Invoke(null);
+                instance = Activator.CreateInstance(t);
             }
 
             PropertyInfo[] writeableFeatures = t.GetProperties();

@@ -222,10 +222,10 @@ namespace McScanner.Tools
 
         public object DeSerialize(string fileName)
         {
-            Stream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
-            object o = DeSerialize(stream);
-            stream.Close();
-            return o;
+            using (Stream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
+            {
+                return DeSerialize(stream);
+            }
         }
 
         public object DeSerialize(Stream stream)
@@ -261,9 +261,10 @@ namespace McScanner.Tools
             string s = r.GetAttribute("type");
             Type t = TypeUtils.FindType(s);
             // An unknown type, or one that does not derive from Atom, yields null rather than an
-            // instance.
+            // instance; its element is skipped with its children.
             if (t == null || !typeof(Atom).IsAssignableFrom(t))
             {
+                SkipElement();
                 return null;
             }
             ConstructorInfo ci = t.GetConstructor(new Type[0]);
@@ -325,13 +326,15 @@ namespace McScanner.Tools
                                         {
                                             object child = DeSerializeGenieObject();
                                             object[] p = { child };
-                                            m.Invoke(householdObject, p);
+                                            // An item of a type that is not found is left out.
+                                            if (child != null)
+                                                m.Invoke(householdObject, p);
                                         }
                                     }
                                 }
                             }
                         }
-                        if (pi.PropertyType.IsSubclassOf(typeof(Atom)))
+                        if (typeof(Atom).IsAssignableFrom(pi.PropertyType))
                         {
                             object child = DeSerializeGenieObject();
                             pi.SetValue(o, child, null);
@@ -343,6 +346,13 @@ namespace McScanner.Tools
                             object child = DeSerializeImage();
                             pi.SetValue(o, child, null);
                         }
+                    }
+                    // An element nothing above has read, for an unknown property or a collection
+                    // that cannot be filled, is skipped with its children, so the properties after
+                    // it are still read.
+                    if (r.NodeType == XmlNodeType.Element)
+                    {
+                        SkipElement();
                     }
                 }
             }
@@ -366,9 +376,9 @@ namespace McScanner.Tools
         private MethodInfo FindAddMethod(Type t)
         {
             MethodInfo m = t.GetMethod("Add");
-            // FindAddMethod assumes the type has an Add method. GetMethod throws if there are
-            // several overloads and returns null if there is none.
-            if (m.GetParameters().Length != 1)
+            // GetMethod throws if there are several overloads. A type without a public Add, such
+            // as an array or a string, gives null.
+            if (m == null || m.GetParameters().Length != 1)
             {
                 return null;
             }
@@ -383,6 +393,16 @@ namespace McScanner.Tools
         void ReadEndElement()
         {
             while (r.Read() && r.NodeType != XmlNodeType.EndElement) ;
+        }
+
+        /// <summary>
+        /// Moves from an element to its own end tag, past its children; an empty element stays.
+        /// </summary>
+        void SkipElement()
+        {
+            int depth = r.Depth;
+            if (!r.IsEmptyElement)
+                while (r.Read() && r.Depth > depth) ;
         }
         #endregion
     }
