@@ -86,6 +86,13 @@ namespace Tests
             new BinaryFormatter().Serialize(binary, template);
             binary.Position = 0;
             Assert.Equal("Test 1", ((McTemplate)new BinaryFormatter().Deserialize(binary)).Title);
+
+            // An element with no property to fill, a string written as an element and a page of an
+            // unknown type are passed over: the pages after them are still read.
+            string other = "<Notes><item type=\"Note\" /></Notes><Title /><Pages>" +
+                "<item type=\"Note\"><Controls><item type=\"Note\" /></Controls></item>";
+            loaded = (McTemplate)new XmlSerializationManager().DeSerialize(new StringReader(text.ToString().Replace("<Pages>", other)));
+            Assert.Equal(3, ((McPage)Assert.Single(loaded.Pages)).MarkType);
         }
 
         private static GridItem FindItem(GridItem item, string name)
