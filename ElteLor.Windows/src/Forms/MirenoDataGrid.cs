@@ -305,11 +305,11 @@ namespace ElteLor.Windows.Forms
         }
         public void Find()
         {
-            DataView dt = (DataView)((CurrencyManager)BindingContext[DataSource]).List;
+            DataView view = (DataView)((CurrencyManager)BindingContext[DataSource]).List;
             // Searches in the current column; the dialog gets the row count and that column's
             // header.
             int column = TableStyles[0].DataGrid.CurrentCell.ColumnNumber;
-            MirenoFind f = new MirenoFind(this, dt.Count, column, TableStyles[0].GridColumnStyles[column].HeaderText);
+            MirenoFind f = new MirenoFind(this, view.Count, column, TableStyles[0].GridColumnStyles[column].HeaderText);
             f.ShowDialog(this);
         }
     }

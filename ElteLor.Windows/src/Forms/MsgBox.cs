@@ -402,23 +402,23 @@ namespace ElteLor.Windows.Forms
 				Close();
 				return;
 			}
-			if (e.KeyValue==67)
+			if (e.KeyValue==(int)Keys.C)
 			{
 				this.DialogResult=DialogResult.Yes;
 				return;
 			}
-			if (e.KeyValue==72)
+			if (e.KeyValue==(int)Keys.H)
 			{
 				this.DialogResult=DialogResult.Cancel;
 				return;
 			}
-			if (e.KeyValue==75)
+			if (e.KeyValue==(int)Keys.K)
 			{
 				this.DialogResult=DialogResult.No;
 				return;
 			}
 			// T is the letter of both csOK and csCancel: it answers the button shown.
-			if (e.KeyValue==84)
+			if (e.KeyValue==(int)Keys.T)
 			{
 				this.DialogResult=(this.btn1.Text == csCancel) ? DialogResult.Cancel : DialogResult.OK;
 				return;

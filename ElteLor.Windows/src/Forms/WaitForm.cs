@@ -15,29 +15,29 @@ namespace ElteLor.Windows.Forms
         public static void StartWait(Form owner)
         {
             StopWait();
-            progess = new StiProgressInformation(owner);
-            progess.Start("");
-            progess.StartMarquee();
-            progess.SetAllowClose(false);
+            progress = new StiProgressInformation(owner);
+            progress.Start("");
+            progress.StartMarquee();
+            progress.SetAllowClose(false);
         }
         #endregion
         #region StopWait
         public static void StopWait()
         {
             // Does nothing if StartWait was never called.
-            if(progess!=null)
-            progess.Close();
+            if(progress!=null)
+            progress.Close();
         }
         #endregion
 
         #region SetDesc
         public static void SetDesc(string desc)
         {
-            progess.Update(desc);
+            progress.Update(desc);
         }
         #endregion
         #region Var
-        static StiProgressInformation progess;
+        static StiProgressInformation progress;
         #endregion
     }
 }

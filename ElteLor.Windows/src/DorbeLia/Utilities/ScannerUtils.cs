@@ -31,11 +31,11 @@ namespace DorbeLia.Utilities
         /// <summary>
         /// 弹出扫描设备选择框
         /// </summary>
-        /// <param name="pFormHanle">窗口句柄</param>
+        /// <param name="pFormHandle">窗口句柄</param>
         /// <returns></returns>
-        public static bool AQScannerGUISelectSource(System.IntPtr pFormHanle)
+        public static bool AQScannerGUISelectSource(System.IntPtr pFormHandle)
         {
-            return EZTwain.SelectImageSource(pFormHanle);
+            return EZTwain.SelectImageSource(pFormHandle);
         }
 
         /// <summary>
@@ -124,11 +124,11 @@ namespace DorbeLia.Utilities
                     // The first call reports the size it needs; a larger result means the 512-byte
                     // buffer was too small. Example: a 180000-byte page returns 180000, so a
                     // 180000-byte array is allocated and written again.
-                    int pingSize = EZTwain.DIB_WriteToBuffer(img, JpegFileFormat, jpgByte, jpgByte.Length);
-                    if (pingSize > bufSize)
+                    int jpegSize = EZTwain.DIB_WriteToBuffer(img, JpegFileFormat, jpgByte, jpgByte.Length);
+                    if (jpegSize > bufSize)
                     {
-                        jpgByte = new byte[pingSize];
-                        pingSize = EZTwain.DIB_WriteToBuffer(img, JpegFileFormat, jpgByte, pingSize);
+                        jpgByte = new byte[jpegSize];
+                        jpegSize = EZTwain.DIB_WriteToBuffer(img, JpegFileFormat, jpgByte, jpegSize);
                     }
 
                     mRetJpegs.Add(jpgByte);
