@@ -33,7 +33,7 @@ namespace McScanner.Define.Forms
         private ControlLocalizer cl;
         private CommandStack commands;
         private System.ComponentModel.Container components = null;
-        private CompositeCommand compositeCommnad;
+        private CompositeCommand compositeCommand;
         private MainPageTab designerPageTab;
         private string docFileName;
         private McTemplate document;
@@ -109,7 +109,7 @@ namespace McScanner.Define.Forms
             badNames = new ArrayList();
             newFile = false;
             docFileName = string.Empty;
-            compositeCommnad = null;
+            compositeCommand = null;
             inCommand = 0;
             toolsArgs = new MainToolArgs();
             lastPos = -1;
@@ -123,11 +123,11 @@ namespace McScanner.Define.Forms
             PrepareActions();
             ResetView();
 
-            MirenoGraphicMenu gm = new MirenoGraphicMenu();
+            MirenoGraphicMenu graphicMenu = new MirenoGraphicMenu();
             if (PubVars.CodeTable.ToLower() == "abc")
-                gm.Font = new Font("_tahoma", 8.0f);
-            gm.Init(mouseModeMenu);
-            gm.Init(zoomMenu);
+                graphicMenu.Font = new Font("_tahoma", 8.0f);
+            graphicMenu.Init(mouseModeMenu);
+            graphicMenu.Init(zoomMenu);
             #endregion
         }
 
@@ -422,10 +422,10 @@ namespace McScanner.Define.Forms
         internal void AddCommand(Command cmd)
         {
             #region McDesigner.AddCommand - Procedure
-            if (compositeCommnad == null)
+            if (compositeCommand == null)
                 commands.Add(cmd);
             else
-                compositeCommnad.Commands.Add(cmd);
+                compositeCommand.Commands.Add(cmd);
             #endregion
         }
 
@@ -437,13 +437,13 @@ namespace McScanner.Define.Forms
         private void AddNames(McControl inContainer)
         {
             #region McDesigner.AddNames - Procedure
-            IContainerControl cc = inContainer as IContainerControl;
+            IContainerControl container = inContainer as IContainerControl;
             if (nameList.Contains(inContainer.Name))
                 badNames.Add(inContainer);
             else
                 nameList.Add(inContainer.Name, inContainer);
-            if (cc != null)
-                foreach (McControl child in cc.Controls)
+            if (container != null)
+                foreach (McControl child in container.Controls)
                 {
                     if (child is IContainerControl)
                         AddNames(child);
@@ -504,15 +504,15 @@ namespace McScanner.Define.Forms
         internal void BeginCommand()
         {
             #region McDesigner.BeginCommand - Procedure
-            if (compositeCommnad == null)
-                compositeCommnad = new CompositeCommand();
+            if (compositeCommand == null)
+                compositeCommand = new CompositeCommand();
             inCommand++;
             #endregion
         }
 
-        private void ChageZOrderCommand(McControl r, int oldPos)
+        private void ChangeZOrderCommand(McControl r, int oldPos)
         {
-            #region McDesigner.ChageZOrderCommand - Procedure
+            #region McDesigner.ChangeZOrderCommand - Procedure
             BeginCommand();
             AddCommand(new DeleteCommand(r, ((r.Parent as IContainerControl).Controls), oldPos));
             AddCommand(new AddCommand(r, (r.Parent as IContainerControl).Controls, GetReportControlPos(r)));
@@ -723,10 +723,10 @@ namespace McScanner.Define.Forms
         {
             #region McDesigner.EndCommand - Procedure
             inCommand--;
-            if ((compositeCommnad != null) && (compositeCommnad.Commands.Count != 0) && (inCommand == 0))
-                commands.Add(compositeCommnad);
+            if ((compositeCommand != null) && (compositeCommand.Commands.Count != 0) && (inCommand == 0))
+                commands.Add(compositeCommand);
             if (inCommand == 0)
-                compositeCommnad = null;
+                compositeCommand = null;
             #endregion
         }
 
@@ -1028,7 +1028,7 @@ namespace McScanner.Define.Forms
             this.Controls.Add(this.panel2);
             this.Name = "McDesigner";
             this.Size = new System.Drawing.Size(512, 300);
-            this.VisibleChanged += new System.EventHandler(this.ReportDesigner_VisibleChanged);
+            this.VisibleChanged += new System.EventHandler(this.McDesigner_VisibleChanged);
             this.panel2.ResumeLayout(false);
             this.panel3.ResumeLayout(false);
             this.ResumeLayout(false);
@@ -1161,7 +1161,7 @@ namespace McScanner.Define.Forms
             BeginCommand();
             try
             {
-                bool r = true;
+                bool nameAccepted = true;
                 if ((component is McControl) && (name == "Name"))
                 {
                     McControl c = component as McControl;
@@ -1173,14 +1173,14 @@ namespace McScanner.Define.Forms
                     c.Name = (string)oldValue; // to fix check name bug
 
                     if (!CheckName(s))
-                        r = false;
+                        nameAccepted = false;
                     else
                         if (!CheckExistName(s))
-                        r = false;
+                        nameAccepted = false;
                     else
                         c.Name = s;
                 }
-                if (r)
+                if (nameAccepted)
                 {
                     if (propsUpdate == null)
                         propsUpdate = new CompositeCommand();
@@ -1548,7 +1548,7 @@ namespace McScanner.Define.Forms
                         MakeNameList();
                         foreach (McControl r in clip.Controls)
                             AddNames(r);
-                        McControl[] rs = new McControl[clip.Controls.Count];
+                        McControl[] pastedControls = new McControl[clip.Controls.Count];
                         int j = 0;
                         foreach (McControl r in clip.Controls)
                         {
@@ -1561,10 +1561,10 @@ namespace McScanner.Define.Forms
                             container.Controls.Add(r);
                             AddCommand(new AddCommand(r, container.Controls, container.Controls.Count - 1));
 
-                            rs[j++] = r;
+                            pastedControls[j++] = r;
                         }
                         RenameBadNames();
-                        Selection.AddRange(rs);
+                        Selection.AddRange(pastedControls);
                         // The clipboard object is emptied so the inserted controls are no longer
                         // held by it.
                         clip.Controls.Clear();
@@ -1679,14 +1679,14 @@ namespace McScanner.Define.Forms
         /// </summary>
         private void addMenuItem_Click(object sender, EventArgs e)
         {
-            MainForm mf = (MainForm)this.Parent.Parent;
-            mf.designerToolBox.SetFieldClick();
-            MouseEventArgs me = new MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, this.location.X,
+            MainForm mainForm = (MainForm)this.Parent.Parent;
+            mainForm.designerToolBox.SetFieldClick();
+            MouseEventArgs mouseArgs = new MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, this.location.X,
                 this.location.Y, 0);
-            this.DoPaintBoxClick(me);
-            me = new MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, this.location.X + 10,
+            this.DoPaintBoxClick(mouseArgs);
+            mouseArgs = new MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, this.location.X + 10,
                 this.location.Y + 10, 0);
-            this.paintBox_MouseUp(null, me);
+            this.paintBox_MouseUp(null, mouseArgs);
         }
 
         /// <summary>
@@ -1746,7 +1746,7 @@ namespace McScanner.Define.Forms
             if (newSize != r.Size)
                 AddCommand(new ChangePropertyCommand(r, "Size", newSize, r.Size));
             // Read before EndCommand, which clears the composite when this is the outermost group.
-            bool result = compositeCommnad.Commands.Count > 0;
+            bool result = compositeCommand.Commands.Count > 0;
             r.Location = newPoint;
             r.Size = newSize;
             EndCommand();
@@ -1778,9 +1778,9 @@ namespace McScanner.Define.Forms
             #endregion
         }
 
-        private void ReportDesigner_VisibleChanged(object sender, EventArgs e)
+        private void McDesigner_VisibleChanged(object sender, EventArgs e)
         {
-            #region McDesigner.ReportDesigner_VisibleChanged - Procedure
+            #region McDesigner.McDesigner_VisibleChanged - Procedure
             if (Visible) paintBox.Focus();
             #endregion
         }
@@ -1793,11 +1793,11 @@ namespace McScanner.Define.Forms
         private void ResetView()
         {
             #region McDesigner.ResetView - Procedure
-            ViewController viewController = NewViewController();
-            viewController.ClientSize = this.paintBox.Size;
+            ViewController newController = NewViewController();
+            newController.ClientSize = this.paintBox.Size;
             // ClientSize is set before the controller is assigned, because the setter calls
             // UpdateView, which relies on a valid size.
-            ViewController = viewController;
+            ViewController = newController;
             MouseMode = MainMouseMode.Select;
             RefreshCursor();
 
@@ -1831,9 +1831,9 @@ namespace McScanner.Define.Forms
             #region McDesigner.SaveDocument - Procedure
             if (docFileName != string.Empty)
             {
-                for (int pC = 0; pC < Document.Pages.Count; pC++)
+                for (int pageIndex = 0; pageIndex < Document.Pages.Count; pageIndex++)
                 {
-                    Document.Pages[pC].CalculateForMarks();
+                    Document.Pages[pageIndex].CalculateForMarks();
                 }
                 SaveTemplate();
             }
@@ -2079,7 +2079,7 @@ namespace McScanner.Define.Forms
             {
                 string[] names = new string[Document.Pages.Count];
                 for (int i = 0; i < Document.Pages.Count; i++)
-                    names[i] = "Trang " + ((Document.Pages[i] as McPage).PageOrder + 1).ToString();
+                    names[i] = "Trang " + (Document.Pages[i].PageOrder + 1).ToString();
                 designerPageTab.Tabs = names;
                 designerPageTab.Index = PageNumber;
             }
@@ -2120,31 +2120,31 @@ namespace McScanner.Define.Forms
                 {
                     hRuler.StartPage = ViewController.ObjectBounds2Screen(CurrentPage).Left;
                     hRuler.PageLenght = ViewController.ObjectBounds2Screen(CurrentPage).Width;
-                    Vector ptm = ViewController.PointToScreen(new Vector(
+                    Vector nearMargins = ViewController.PointToScreen(new Vector(
                                                                   CurrentPage.Margins.Left,
                                                                   CurrentPage.Margins.Top
                                                                   )) - ViewController.ObjectBounds2Screen(CurrentPage).Location;
-                    Vector pbm = ViewController.PointToScreen(new Vector(
+                    Vector farMargins = ViewController.PointToScreen(new Vector(
                                                                   CurrentPage.Margins.Right,
                                                                   CurrentPage.Margins.Bottom
                                                                   )) - ViewController.ObjectBounds2Screen(CurrentPage).Location; ;
-                    hRuler.NearMargin = ptm.X;
-                    hRuler.FarMargin = pbm.X;
+                    hRuler.NearMargin = nearMargins.X;
+                    hRuler.FarMargin = farMargins.X;
                     hRuler.Divisions = 2;
                     // Screen pixels per measure unit at the current zoom. The ruler step is the
                     // number of units closest to 20 pixels, at least 1; e.g. 4 px per unit gives a
                     // step of 5.
-                    float mk = Document.MetricUnit.K * ViewController.ScaleFactor * Zoom.Scale;
-                    float st = (float)Math.Max(Math.Round(20 / mk), 1);
-                    hRuler.UnitSize = mk;
-                    hRuler.Step = st;
+                    float pixelsPerUnit = Document.MetricUnit.K * ViewController.ScaleFactor * Zoom.Scale;
+                    float rulerStep = (float)Math.Max(Math.Round(20 / pixelsPerUnit), 1);
+                    hRuler.UnitSize = pixelsPerUnit;
+                    hRuler.Step = rulerStep;
                     vRuler.StartPage = ViewController.ObjectBounds2Screen(CurrentPage).Top;
                     vRuler.PageLenght = ViewController.ObjectBounds2Screen(CurrentPage).Height;
-                    vRuler.NearMargin = ptm.Y;
-                    vRuler.FarMargin = pbm.Y;
+                    vRuler.NearMargin = nearMargins.Y;
+                    vRuler.FarMargin = farMargins.Y;
                     vRuler.Divisions = 2;
-                    vRuler.UnitSize = mk;
-                    vRuler.Step = st;
+                    vRuler.UnitSize = pixelsPerUnit;
+                    vRuler.Step = rulerStep;
 
                 }
                 finally
@@ -2301,12 +2301,12 @@ namespace McScanner.Define.Forms
         internal bool CheckName(string objectName)
         {
             #region McDesigner.CheckName - Func
-            bool r = !(objectName == null || objectName == string.Empty);
-            if (r)
+            bool isValid = !(objectName == null || objectName == string.Empty);
+            if (isValid)
                 foreach (char c in objectName)
-                    r = r && (char.IsLetterOrDigit(c) || c == '_');
-            if (!r) return r;
-            return r
+                    isValid = isValid && (char.IsLetterOrDigit(c) || c == '_');
+            if (!isValid) return isValid;
+            return isValid
                 && (objectName.Substring(0, 1) == "_" || char.IsLetter(objectName, 0));
             #endregion
         }
@@ -2341,17 +2341,17 @@ namespace McScanner.Define.Forms
         {
             #region McDesigner.CheckMarks - Procedure
             Bitmap bmp = new Bitmap(Document.Pages[page].ImageFile);
-            Point lp = Helper.IdentifyMark(bmp, 1);
-            Point rp = Helper.IdentifyMark(bmp, 2);
-            Point bp = Helper.IdentifyMark(bmp, 3);
+            Point leftMark = Helper.IdentifyMark(bmp, 1);
+            Point rightMark = Helper.IdentifyMark(bmp, 2);
+            Point bottomMark = Helper.IdentifyMark(bmp, 3);
             bmp.Dispose();
             cbo.Tag = 0;
-            if (!lp.Equals(Point.Empty)) cbo.Items.Add("Lưu dấu nhận dạng bên trái");
+            if (!leftMark.Equals(Point.Empty)) cbo.Items.Add("Lưu dấu nhận dạng bên trái");
             else
                 cbo.Tag = 1;
-            if (!rp.Equals(Point.Empty)) cbo.Items.Add("Lưu dấu nhận dạng bên phải");
-            if (!lp.Equals(Point.Empty) && !rp.Equals(Point.Empty) && !bp.Equals(Point.Empty)) cbo.Items.Add("Lưu ba dấu nhận dạng");
-            if (lp.Equals(Point.Empty) && rp.Equals(Point.Empty) && bp.Equals(Point.Empty))
+            if (!rightMark.Equals(Point.Empty)) cbo.Items.Add("Lưu dấu nhận dạng bên phải");
+            if (!leftMark.Equals(Point.Empty) && !rightMark.Equals(Point.Empty) && !bottomMark.Equals(Point.Empty)) cbo.Items.Add("Lưu ba dấu nhận dạng");
+            if (leftMark.Equals(Point.Empty) && rightMark.Equals(Point.Empty) && bottomMark.Equals(Point.Empty))
             {
                 cbo.Enabled = false;
             }
@@ -2462,14 +2462,14 @@ namespace McScanner.Define.Forms
             for (Int32 p = 0; p < template.Pages.Count; p++)
             {
                 String oldFile = template.Pages[p].ImageFile;
-                String newFile = file + "." + p.ToString() + oldFile.Substring(oldFile.LastIndexOf("."));
-                template.Pages[p].ImageFile = System.IO.Path.GetFileName(newFile);
+                String newImageFile = file + "." + p.ToString() + oldFile.Substring(oldFile.LastIndexOf("."));
+                template.Pages[p].ImageFile = System.IO.Path.GetFileName(newImageFile);
                 try
                 {   //If source file and target file is the same drop off the error
                     // On a copy error the page keeps its old image. A source equal to the target
                     // (saving again) is not copied: Mono empties such a file.
-                    if (oldFile != newFile)
-                        System.IO.File.Copy(oldFile, newFile, true);
+                    if (oldFile != newImageFile)
+                        System.IO.File.Copy(oldFile, newImageFile, true);
                 }
                 catch { template.Pages[p].ImageFile = oldFile; }
                 Bitmap bmp = template.Pages[p].GetBitmap(false);
@@ -2485,9 +2485,9 @@ namespace McScanner.Define.Forms
             }
             // Success is decided by the global error code set during the steps above, and the code
             // is reset so the next save starts clean.
-            bool r = (PubVars.ErrCode == ErrorCode.None);
+            bool success = (PubVars.ErrCode == ErrorCode.None);
             PubVars.ErrCode = ErrorCode.None;
-            return r;
+            return success;
             #endregion
         }
 
