@@ -171,8 +171,7 @@ namespace McScanner.Define.Forms
 		{
 			// The click handler ignores which button was pressed and always selects McField, so no
 			// button is passed; the toolbar has none while the document is not a template.
-			ToolBarButtonClickEventArgs e = new ToolBarButtonClickEventArgs(null) ;
-			objectsToolBar_ButtonClick(this,e);
+			objectsToolBar_ButtonClick(this, new ToolBarButtonClickEventArgs(null));
 		}
 		private void objectsToolBar_MouseMove(object sender, MouseEventArgs e)
 		{
@@ -212,15 +211,15 @@ namespace McScanner.Define.Forms
 		}
 		private void UpdateView()
 		{
-            bool var_IsDocument = (Designer != null) && (Designer.Document != null);
-			foreach(ToolBarButton Button in objectsToolBar.Buttons)
+            bool hasDocument = (Designer != null) && (Designer.Document != null);
+			foreach(ToolBarButton button in objectsToolBar.Buttons)
 			{
                 // Buttons tagged with an int are the placeholders and stay disabled; the rest are
                 // enabled only while a document is open.
-                if (Button.Tag.GetType() != typeof(int))
-                    Button.Enabled = var_IsDocument;
+                if (button.Tag.GetType() != typeof(int))
+                    button.Enabled = hasDocument;
 			}
-			if (var_IsDocument)
+			if (hasDocument)
 			{
 				// Any mouse mode other than AddMouseMode means no tool is active, so every tool
 				// button is released.
@@ -228,16 +227,16 @@ namespace McScanner.Define.Forms
 				{
 					controlType = null;
 				}
-				foreach (ToolBarButton Button in this.objectsToolBar.Buttons)
+				foreach (ToolBarButton button in this.objectsToolBar.Buttons)
 				{
-                    if (Button.Tag.GetType() != typeof(int))
+                    if (button.Tag.GetType() != typeof(int))
                     {
-                        bool var_pushed = (this.controlType == (Type)Button.Tag);
+                        bool pushed = (this.controlType == (Type)button.Tag);
                         // Pushed is written only on change to avoid redrawing the button
                         // needlessly.
-                        if (Button.Pushed != var_pushed)
+                        if (button.Pushed != pushed)
                         {
-                            Button.Pushed = var_pushed;
+                            button.Pushed = pushed;
                         }
                     }
 				}

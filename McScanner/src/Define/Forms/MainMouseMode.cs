@@ -129,22 +129,22 @@ namespace McScanner.Define.Forms
                 if (!(control is McPage))
                 {
                     Rectangle bound = (Rectangle)ViewController.ObjectBounds2Screen(control);
-                    Color c1 = Color.LightSteelBlue;
-                    Color c2 = Color.Azure;
+                    Color cornerColor = Color.LightSteelBlue;
+                    Color edgeColor = Color.Azure;
                     if (control == Selection.Main)
-                        c1 = Color.SteelBlue;
-                    DrawController(e.Graphics, bound.Left, bound.Top, c1);
-                    DrawController(e.Graphics, bound.Right, bound.Bottom, c1);
-                    DrawController(e.Graphics, bound.Right, bound.Top, c1);
-                    DrawController(e.Graphics, bound.Left, bound.Bottom, c1);
+                        cornerColor = Color.SteelBlue;
+                    DrawController(e.Graphics, bound.Left, bound.Top, cornerColor);
+                    DrawController(e.Graphics, bound.Right, bound.Bottom, cornerColor);
+                    DrawController(e.Graphics, bound.Right, bound.Top, cornerColor);
+                    DrawController(e.Graphics, bound.Left, bound.Bottom, cornerColor);
 
-                    int x1 = bound.Left + (bound.Width / 2);
-                    int y1 = bound.Top + (bound.Height / 2);
+                    int midX = bound.Left + (bound.Width / 2);
+                    int midY = bound.Top + (bound.Height / 2);
 
-                    DrawController(e.Graphics, bound.Left, y1, c2);
-                    DrawController(e.Graphics, bound.Right, y1, c2);
-                    DrawController(e.Graphics, x1, bound.Top, c2);
-                    DrawController(e.Graphics, x1, bound.Bottom, c2);
+                    DrawController(e.Graphics, bound.Left, midY, edgeColor);
+                    DrawController(e.Graphics, bound.Right, midY, edgeColor);
+                    DrawController(e.Graphics, midX, bound.Top, edgeColor);
+                    DrawController(e.Graphics, midX, bound.Bottom, edgeColor);
 
                 }
             }

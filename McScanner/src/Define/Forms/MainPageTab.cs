@@ -141,12 +141,12 @@ namespace McScanner.Define.Forms {
             }
         }
 
-        private void DesignerPageTab_MouseDown(object sender, MouseEventArgs e) {
+        private void tabPanel_MouseDown(object sender, MouseEventArgs e) {
             this.mousePressed = true;
             this.startPageIndex = this.GetPageIndex(e.X);
         }
 
-        private void DesignerPageTab_Paint(object sender, PaintEventArgs e) {
+        private void tabPanel_Paint(object sender, PaintEventArgs e) {
             this.DrawTabs(e.Graphics);
         }
 
@@ -172,16 +172,16 @@ namespace McScanner.Define.Forms {
                 Pen pen = Pens.Black;
                 // Slant of the trapezoid sides, a tenth of the minimum tab width but at least 1
                 // pixel; for the default 50 it is 5.
-                int k = Math.Max(1, this.MinTabWidth / 10);
+                int slant = Math.Max(1, this.MinTabWidth / 10);
                 int pos1 = this.GetStartX() + this.WidthOnTab(ind);
                 // The right edge adds half the slant, so neighbouring tabs overlap and their
                 // slanted sides touch.
-                int pos2 = pos1 + this.tabsWidth[ind] + k / 2;
-                Point[] arr = new Point[] { new Point(pos1, 0), new Point(pos1 + k, this.Height - 1),
-                                       new Point(pos2 - k, this.Height - 1), new Point(pos2, 0) };
+                int pos2 = pos1 + this.tabsWidth[ind] + slant / 2;
+                Point[] corners = new Point[] { new Point(pos1, 0), new Point(pos1 + slant, this.Height - 1),
+                                       new Point(pos2 - slant, this.Height - 1), new Point(pos2, 0) };
 
-                g.FillPolygon(b, arr);
-                g.DrawLines(pen, arr);
+                g.FillPolygon(b, corners);
+                g.DrawLines(pen, corners);
 
                 using (StringFormat stringFormat = new StringFormat()) {
                     stringFormat.Alignment = StringAlignment.Center;
@@ -214,9 +214,9 @@ namespace McScanner.Define.Forms {
         private void EnsureActiveTabVisible() {
             if (!this.ensureVisible) return;
 
-            int k = Math.Max(1, this.MinTabWidth / 10);
+            int slant = Math.Max(1, this.MinTabWidth / 10);
             int pos = this.WidthOnTab(this.Index);
-            int pos2 = pos + this.tabsWidth[this.Index] + k / 2;
+            int pos2 = pos + this.tabsWidth[this.Index] + slant / 2;
 
             if (pos2 + this.GetStartX() > this.tabPanel.Width) {
                 // The last tab scrolls fully right. Windows scroll bars top out at Maximum -
@@ -225,7 +225,7 @@ namespace McScanner.Define.Forms {
                     this.hScrollBar.Value = this.hScrollBar.Maximum - this.hScrollBar.LargeChange + 1;
                 }
                 else {
-                    this.hScrollBar.Value = pos2 - this.tabPanel.Width + k / 2;
+                    this.hScrollBar.Value = pos2 - this.tabPanel.Width + slant / 2;
                 }
             }
 
@@ -254,10 +254,9 @@ namespace McScanner.Define.Forms {
         }
 
         private int GetStartX() {
-            int pos = 0;
             // The scroll offset is only used while the bar is visible; when it is hidden, tabs
             // start at 0 whatever Value holds.
-            if (!this.hScrollBar.Visible) return pos;
+            if (!this.hScrollBar.Visible) return 0;
             return -this.hScrollBar.Value;
         }
 
@@ -284,11 +283,11 @@ namespace McScanner.Define.Forms {
             this.tabPanel.Size = new System.Drawing.Size(104, 24);
             this.tabPanel.TabIndex = 0;
             this.tabPanel.MouseUp += new System.Windows.Forms.MouseEventHandler(this.tabPanel_MouseUp);
-            this.tabPanel.Paint += new System.Windows.Forms.PaintEventHandler(this.DesignerPageTab_Paint);
+            this.tabPanel.Paint += new System.Windows.Forms.PaintEventHandler(this.tabPanel_Paint);
             this.tabPanel.MouseEnter += new System.EventHandler(this.tabPanel_MouseLeave);
             this.tabPanel.MouseMove += new System.Windows.Forms.MouseEventHandler(this.tabPanel_MouseMove);
             this.tabPanel.MouseLeave += new System.EventHandler(this.tabPanel_MouseLeave);
-            this.tabPanel.MouseDown += new System.Windows.Forms.MouseEventHandler(this.DesignerPageTab_MouseDown);
+            this.tabPanel.MouseDown += new System.Windows.Forms.MouseEventHandler(this.tabPanel_MouseDown);
             // 
             // hScrollBar
             // 
@@ -339,10 +338,10 @@ namespace McScanner.Define.Forms {
             if (this.WidthOnTab(this.TabCount) > this.tabPanel.Width) {
                 this.hScrollBar.Visible = true;
                 this.hScrollBar.Enabled = true;
-                int k = this.WidthOnTab(this.TabCount) + Math.Max(1, this.MinTabWidth / 10) - this.tabPanel.Width;
+                int overflow = this.WidthOnTab(this.TabCount) + Math.Max(1, this.MinTabWidth / 10) - this.tabPanel.Width;
                 // Adds about half an average tab of slack to the overflow. Example: overflow 100
                 // with 4 tabs gives Maximum 112 and LargeChange 14.
-                this.hScrollBar.Maximum = k + k / this.TabCount / 2;
+                this.hScrollBar.Maximum = overflow + overflow / this.TabCount / 2;
                 this.hScrollBar.LargeChange = this.hScrollBar.Maximum / this.TabCount / 2;
                 this.hScrollBar.SmallChange = this.hScrollBar.Maximum / this.TabCount / 2;
             }

@@ -110,7 +110,7 @@ namespace McScanner.Define.Forms {
             }
         }
 
-        private void DesignerPropertyGrid_VisibleChanged(object sender, EventArgs e) {
+        private void MainPropertyGrid_VisibleChanged(object sender, EventArgs e) {
             if (!this.Visible) return;
             if (this.Designer == null) return;
 
@@ -186,7 +186,7 @@ namespace McScanner.Define.Forms {
             this.Name = "MainPropertyGrid";
             this.Padding = new Padding(2);
             this.Size = new Size(192, 248);
-            this.VisibleChanged += new EventHandler(this.DesignerPropertyGrid_VisibleChanged);
+            this.VisibleChanged += new EventHandler(this.MainPropertyGrid_VisibleChanged);
             this.ResumeLayout(false);
         }
         #endregion
@@ -267,8 +267,7 @@ namespace McScanner.Define.Forms {
             if (this.comboBox.Visible) {
                 // IndexOf gives -1 when the selection is not in the list, and index -1 clears the
                 // combo box selection.
-                int i = this.objects.IndexOf(this.propertyGrid.SelectedObject);
-                this.comboBox.SelectedIndex = i;
+                this.comboBox.SelectedIndex = this.objects.IndexOf(this.propertyGrid.SelectedObject);
             }
             this.updateFlag = false;
         }

@@ -92,7 +92,7 @@ namespace McScanner.Define.Forms
                 // The page is drawn 4 pixels below the client top, as PageHome sets Origin.Y to 4.
                 // The scroll bar is shown when the page is taller than the client less that
                 // margin, or when the client has no height.
-                if (ClientSize.Height - 4 < VisibleAreaSizeToScreen.Height ||
+                if (ClientSize.Height - MinMargin < VisibleAreaSizeToScreen.Height ||
                     ClientSize.Height <= 0)
                     return true;
                 return false;
@@ -138,7 +138,7 @@ namespace McScanner.Define.Forms
             get
             {
                 if (VScrollBarActive)
-                    return Math.Max((4 - Origin.Y) * GetVScrollK(), 0);
+                    return Math.Max((MinMargin - Origin.Y) * GetVScrollK(), 0);
                 return 0f;
             }
             set
@@ -152,7 +152,7 @@ namespace McScanner.Define.Forms
                     // Inverse of the getter. Example: client 400, page 800 screen pixels, so K =
                     // 400 / 408. A value of 400 gives Origin.Y = 4 - 408 = -404, and the page
                     // bottom lands at 396, 4 pixels above the client bottom, the same as PageEnd.
-                    Origin = new Vector(Origin.X, 4 - value / GetVScrollK());
+                    Origin = new Vector(Origin.X, MinMargin - value / GetVScrollK());
                 }
             }
         }
@@ -338,7 +338,7 @@ namespace McScanner.Define.Forms
         public override void MouseWheel(bool upDownFlag)
         {
             // Each wheel notch scrolls one eighth of the client height.
-            PageScroll(upDownFlag, 8);
+            PageScroll(upDownFlag, WheelStep);
         }
 
 
@@ -381,7 +381,7 @@ namespace McScanner.Define.Forms
         public override void PageEnd()
         {
             // Places the page bottom 4 pixels above the client bottom.
-            Origin = new Vector(Origin.X, ClientSize.Height - 4 - VisibleAreaSizeToScreen.Height);
+            Origin = new Vector(Origin.X, ClientSize.Height - MinMargin - VisibleAreaSizeToScreen.Height);
         }
 
 
@@ -390,34 +390,34 @@ namespace McScanner.Define.Forms
         /// </summary>
         public override void PageHome()
         {
-            Origin = new Vector(Origin.X, 4);
+            Origin = new Vector(Origin.X, MinMargin);
         }
 
 
         /// <summary>
         /// This method complements PageDown and PageUp methods.
         /// </summary>
-        /// <param name="flag">If true, scrolls to next page, else to previous page.</param>
+        /// <param name="up">If true, scrolls to next page, else to previous page.</param>
         /// <param name="step">Scroll step.</param>
-        private void PageScroll(bool flag, int step)
+        private void PageScroll(bool up, int step)
         {
             // The Origin change is batched between BeginUpdate and EndUpdate. finally makes sure
             // EndUpdate runs.
             BeginUpdate();
             try
             {
-                if (flag)
+                if (up)
                 {
                     // Moves by client height / step while the top is above its home position.
                     // Otherwise it snaps to PageHome.
-                    if (Origin.Y < 4) Origin += new Vector(0, ClientSize.Height / step);
+                    if (Origin.Y < MinMargin) Origin += new Vector(0, ClientSize.Height / step);
                     else PageHome();
                 }
                 else
                 {
                     // Moves by client height / step while the bottom is below its end position.
                     // Otherwise it snaps to PageEnd.
-                    if (Origin.Y + 4 > ClientSize.Height - VisibleAreaSizeToScreen.Height) Origin -= new Vector(0, ClientSize.Height / step);
+                    if (Origin.Y + MinMargin > ClientSize.Height - VisibleAreaSizeToScreen.Height) Origin -= new Vector(0, ClientSize.Height / step);
 
                     else PageEnd();
                 }
@@ -449,7 +449,7 @@ namespace McScanner.Define.Forms
                 return;
             // The container keeps the unit and transforms set below local to this paint.
             // EndContainer restores the caller's state.
-            GraphicsContainer contaner = g.BeginContainer();
+            GraphicsContainer container = g.BeginContainer();
             g.PageUnit = GraphicsUnit.Document;
             // Origin is in screen pixels. Dividing by ScaleFactor turns it into document units
             // before the zoom scale applies.
@@ -461,7 +461,7 @@ namespace McScanner.Define.Forms
             Bitmap image;
             try
             {
-                rect = (RectangleF)new VectorRect(CurrentPage.Location, CurrentPage.TemplateSize);
+                rect = new VectorRect(CurrentPage.Location, CurrentPage.TemplateSize);
 
                 // ViewedBitmap, when set, is drawn in place of the page's own bitmap.
                 image = (ViewedBitmap == null) ? page.GetBitmap(true) : ViewedBitmap;
@@ -489,8 +489,8 @@ namespace McScanner.Define.Forms
                 DrawMargins(g);
                 g.DrawRectangle(pen, 0, 0, CurrentPage.Bounds.Width, CurrentPage.Bounds.Height);
                 g.DrawRectangle(pen, 0, 0, rect.Width, rect.Height);
-                page.Paint(new PaintArguments(g, (VectorRect)Rectangle.Empty, ShowObjectBounds));
-                g.EndContainer(contaner);
+                page.Paint(new PaintArguments(g, Rectangle.Empty, ShowObjectBounds));
+                g.EndContainer(container);
             }
             finally
             {

@@ -54,9 +54,9 @@ namespace McScanner.Define.Forms
 		/// Collects every element, nested ones included, whose screen bounds lie wholly inside the
 		/// lasso rectangle.
 		/// </summary>
-		private void GetControlList(McContainer rr)
+		private void GetControlList(McContainer container)
 		{
-			foreach (McControl control in rr.Controls)
+			foreach (McControl control in container.Controls)
 			{
 				if (this.boundRect.Contains((RectangleF)this.ViewController.ObjectBounds2Screen(control)))
 				{
@@ -75,21 +75,21 @@ namespace McScanner.Define.Forms
 			{
 				return;
 			}
-			bool flag = (e.Keys & Keys.Shift) != Keys.None;
-			bool flag2 = (e.Keys & Keys.Control) != Keys.None;
+			bool shift = (e.Keys & Keys.Shift) != Keys.None;
+			bool ctrl = (e.Keys & Keys.Control) != Keys.None;
 			McControl objectAt = this.ViewController.GetObjectAt(new Point(e.X, e.Y));
-			McControl control2 = null;
-			Vector point = this.ViewController.ScreenToPage(new Vector((float)e.X,(float)e.Y));
+			McControl handleControl = null;
+			Vector point = this.ViewController.ScreenToPage(new Vector(e.X,e.Y));
 			DragMode mode;
 			// Handle grabs win over plain selection. The 4-pixel hit tolerance is turned into page
 			// units, so the grab area keeps the same screen size at any zoom.
-			if (Selection.IsControllerPoint(point, out control2, out mode, 4f / ViewController.ScaleFactor / this.ViewController.Zoom.Scale))
+			if (Selection.IsControllerPoint(point, out handleControl, out mode, 4f / ViewController.ScaleFactor / this.ViewController.Zoom.Scale))
 			{
-				Selection.Main = control2;
+				Selection.Main = handleControl;
 				this.dragMode = mode;
 				// Keep the starting bounds so MouseUp can tell whether anything changed.
-				this.resizeRectOld = control2.Bounds;
-				this.resizeRect = control2.Bounds;
+				this.resizeRectOld = handleControl.Bounds;
+				this.resizeRect = handleControl.Bounds;
 				this.drag = true;
 				this.dragStartX = e.X;
 				this.dragStartY = e.Y;
@@ -98,10 +98,10 @@ namespace McScanner.Define.Forms
 			else
 			{
 				// Ctrl, or a press on the bare page, starts a lasso instead of picking an element.
-				if (flag2 || (objectAt is McPage))
+				if (ctrl || (objectAt is McPage))
 				{
-					this.fromSelection = new PointF((float)e.X, (float)e.Y);
-					this.toSelection = new PointF((float)e.X, (float)e.Y);
+					this.fromSelection = new PointF(e.X, e.Y);
+					this.toSelection = new PointF(e.X, e.Y);
 					this.lassoMode = true;
 				}
 				else
@@ -114,7 +114,7 @@ namespace McScanner.Define.Forms
 							// element never joins the page in one selection.
 							if (!(Selection.Main is McPage))
 							{
-								Selection.Select(objectAt, flag);
+								Selection.Select(objectAt, shift);
 							}
 							else
 							{
@@ -123,24 +123,24 @@ namespace McScanner.Define.Forms
 						}
 						else if (Selection.Main != objectAt)
 						{
-							if (!flag)
+							if (!shift)
 							{
 								Selection.Main = objectAt;
 							}
 							else
 							{
-								Selection.Select(objectAt, flag);
+								Selection.Select(objectAt, shift);
 							}
 						}
-						else if (flag && Selection.Selection.Count <= 1)
+						else if (shift && Selection.Selection.Count <= 1)
 						{
 							// Shift-clicking the only selected element drops back to selecting the
 							// whole page.
 							Selection.Select(Designer.Document.Pages[this.Designer.PageNumber]);
 						}
-						else if (flag && Selection.Selection.Count > 1)
+						else if (shift && Selection.Selection.Count > 1)
 						{
-							Selection.Select(objectAt, flag);
+							Selection.Select(objectAt, shift);
 						}
 						if(Selection.Selection.Count > 0)
 						{
@@ -168,7 +168,7 @@ namespace McScanner.Define.Forms
 				McControl control;
 				
 				Vector point = ViewController
-						.ScreenToPage(new Vector((float)e.X, (float)e.Y));
+						.ScreenToPage(new Vector(e.X, e.Y));
 				
 				// With no drag or lasso in progress, the cursor shows which handle is under the mouse.
 				if (!this.lassoMode && Selection.IsControllerPoint(point, out control, out mode, 
@@ -198,7 +198,7 @@ namespace McScanner.Define.Forms
 				
 				if(this.lassoMode)
 				{
-					this.toSelection = new PointF((float)e.X, (float)e.Y);
+					this.toSelection = new PointF(e.X, e.Y);
 					this.Designer.InvalidateView();
 				}
 				
@@ -277,10 +277,10 @@ namespace McScanner.Define.Forms
 						}
 						// Dragging an edge past the opposite one gives a negative size; normalise
 						// it before applying.
-						VectorRect rect2 = this.resizeRect.PositiveRectangle();
+						VectorRect newBounds = this.resizeRect.PositiveRectangle();
 						if(!Designer.GridEnabled)
 						{
-							Selection.Main.Bounds = rect2;
+							Selection.Main.Bounds = newBounds;
 						}
 						else
 						{
@@ -290,15 +290,15 @@ namespace McScanner.Define.Forms
 									|| dragMode == DragMode.ReSizeBL || dragMode == DragMode.ReSizeBR
 									|| dragMode == DragMode.ReSizeTL || dragMode == DragMode.ReSizeTR)
 							{
-								rect2 = rect2.QuantX(Designer.GridStep);
+								newBounds = newBounds.QuantX(Designer.GridStep);
 							}
 							if(dragMode == DragMode.ReSizeT || dragMode == DragMode.ReSizeB 
 									|| dragMode == DragMode.ReSizeBL || dragMode == DragMode.ReSizeBR
 									|| dragMode == DragMode.ReSizeTL || dragMode == DragMode.ReSizeTR)
 							{
-								rect2 = rect2.QuantY(Designer.GridStep);
+								newBounds = newBounds.QuantY(Designer.GridStep);
 							}
-							Selection.Main.Bounds = rect2;
+							Selection.Main.Bounds = newBounds;
 						}
 						this.dragStartX = e.X;
 						this.dragStartY = e.Y;
@@ -312,10 +312,10 @@ namespace McScanner.Define.Forms
 			}
 			// Only reached when no drag is active: the status bar shows the name of the element
 			// under the mouse.
-			McControl control3 = this.ViewController.GetObjectAt(new Point(e.X, e.Y));
-			if (control3 != null)
+			McControl hovered = this.ViewController.GetObjectAt(new Point(e.X, e.Y));
+			if (hovered != null)
 			{
-				this.Designer.SetStatusText(control3.Name);
+				this.Designer.SetStatusText(hovered.Name);
 			}
 			else
 			{
@@ -345,10 +345,10 @@ namespace McScanner.Define.Forms
 				}
 				else
 				{
-					this.toSelection = new PointF((float)e.X, (float)e.Y);
+					this.toSelection = new PointF(e.X, e.Y);
 					// Shift adds the lasso result to the selection; without it the selection is
 					// replaced.
-					this.SelectObjects((e.Keys & Keys.Shift) == 0);
+					this.SelectObjects((e.Keys & Keys.Shift) == Keys.None);
 				}
 				this.lassoMode = false;
 			}
@@ -382,13 +382,13 @@ namespace McScanner.Define.Forms
 					}
 					if(!vector.IsEmpty)
 					{
-						foreach(McControl control2 in Selection.Selection)
+						foreach(McControl control in Selection.Selection)
 						{
 							// The elements have already moved; each entry stores the current
 							// location and the location before the drag, found by subtracting the
 							// offset.
-							this.Designer.AddCommand(new ChangePropertyCommand(control2, "Location", 
-								control2.Location, control2.Location - vector));
+							this.Designer.AddCommand(new ChangePropertyCommand(control, "Location", 
+								control.Location, control.Location - vector));
 						}				
 					}
 				}
@@ -420,7 +420,7 @@ namespace McScanner.Define.Forms
 					if(!(control is McPage))
 					{
 						VectorRect rect = ViewController
-								.ObjectBounds2Screen(control as McControl);
+								.ObjectBounds2Screen(control);
 						using(HatchBrush brush = new HatchBrush(HatchStyle.Percent25, 
 								System.Drawing.Color.FromArgb(0x80, System.Drawing.Color.Black), 
 								System.Drawing.Color.FromArgb(0x80, System.Drawing.Color.White)))
@@ -430,13 +430,13 @@ namespace McScanner.Define.Forms
 						// Red guide lines run along every edge of the dragged element across the
 						// whole view to help with alignment.
 						e.Graphics.DrawLine(System.Drawing.Pens.Red, rect.Left, 0f,
-								rect.Left, (float)ViewController.ClientSize.Height);
+								rect.Left, ViewController.ClientSize.Height);
 						e.Graphics.DrawLine(System.Drawing.Pens.Red, rect.Right, 0f, 
-								rect.Right, (float)ViewController.ClientSize.Height);
+								rect.Right, ViewController.ClientSize.Height);
 						e.Graphics.DrawLine(System.Drawing.Pens.Red, 0f, rect.Top, 
-								(float)ViewController.ClientSize.Width, rect.Top);
+								ViewController.ClientSize.Width, rect.Top);
 						e.Graphics.DrawLine(System.Drawing.Pens.Red, 0f, rect.Bottom, 
-								(float)ViewController.ClientSize.Width, rect.Bottom);
+								ViewController.ClientSize.Width, rect.Bottom);
 					}
 				}
 			}

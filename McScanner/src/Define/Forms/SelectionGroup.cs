@@ -118,13 +118,13 @@ namespace McScanner.Define.Forms
             {
                 if (MainSelection.Count > 0)
                 {
-                    object[] objArray = new object[MainSelection.Count];
-                    int num = 0;
+                    object[] result = new object[MainSelection.Count];
+                    int index = 0;
                     foreach (McControl control in MainSelection)
                     {
-                        objArray[num++] = control;
+                        result[index++] = control;
                     }
-                    return objArray;
+                    return result;
                 }
                 else
                 {
@@ -301,10 +301,10 @@ namespace McScanner.Define.Forms
         {
             // The offset is taken from Main, and every control in the main selection moves by the
             // same amount.
-            Vector vector = mainPosition - Main.Location;
+            Vector offset = mainPosition - Main.Location;
             foreach (McControl control in MainSelection)
             {
-                control.Location = control.Location + vector;
+                control.Location = control.Location + offset;
             }
         }
 

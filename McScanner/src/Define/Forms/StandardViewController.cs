@@ -24,7 +24,7 @@ namespace McScanner.Define.Forms
         {
             this.zoomMode = ZoomMode.PageWidth;
             this.zoomScale = 1f;
-            this.origin = new Vector(4f, 4f);
+            this.origin = new Vector(MinMargin, MinMargin);
         }
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace McScanner.Define.Forms
         public override void ChangeZoom(Point center, float scale)
         {
             this.zoomMode = ZoomMode.Scale;
-            this.ChangeZoomScale(center, Math.Min(100f, Math.Max(0.1f, scale)));
+            this.ChangeZoomScale(center, Math.Min(MaxZoom, Math.Max(MinZoom, scale)));
             this.Invalidate();
         }
 
@@ -46,23 +46,23 @@ namespace McScanner.Define.Forms
         /// </summary>
         private void CalculateOrigin()
         {
-            if ((this.ClientSize.Width - 4) > this.VisibleAreaSizeToScreen.X)
+            if ((this.ClientSize.Width - MinMargin) > this.VisibleAreaSizeToScreen.X)
             {
                 this.origin.X = (this.ClientSize.Width / 2) - (this.VisibleAreaSizeToScreen.X / 2f);
             }
             else
             {
-                this.origin.X = Math.Min((float)4f, (float)this.Origin.X);
-                this.origin.X = Math.Max((float)((this.ClientSize.Width - 4) - this.VisibleAreaSizeToScreen.X), (float)this.origin.X);
+                this.origin.X = Math.Min(MinMargin, this.Origin.X);
+                this.origin.X = Math.Max((float)((this.ClientSize.Width - MinMargin) - this.VisibleAreaSizeToScreen.X), (float)this.origin.X);
             }
-            if ((this.ClientSize.Height - 4) > this.VisibleAreaSizeToScreen.Y)
+            if ((this.ClientSize.Height - MinMargin) > this.VisibleAreaSizeToScreen.Y)
             {
                 this.origin.Y = (this.ClientSize.Height / 2) - (this.VisibleAreaSizeToScreen.Y / 2f);
             }
             else
             {
-                this.origin.Y = Math.Min((float)4f, (float)this.Origin.Y);
-                this.origin.Y = Math.Max((float)((this.ClientSize.Height - 4) - this.VisibleAreaSizeToScreen.Y), (float)this.origin.Y);
+                this.origin.Y = Math.Min(MinMargin, this.Origin.Y);
+                this.origin.Y = Math.Max((float)((this.ClientSize.Height - MinMargin) - this.VisibleAreaSizeToScreen.Y), (float)this.origin.Y);
             }
         }
 
@@ -74,25 +74,24 @@ namespace McScanner.Define.Forms
         private void CalculateZoom()
         {
             ZoomMode mode = this.zoomMode;
-            ZoomMode mode2 = mode;
-            if (mode2 == ZoomMode.WholePage)
+            if (mode == ZoomMode.WholePage)
             {
                 // Divided by ScaleFactor because Size2Screen multiplies by it again.
-                float val = ((this.ClientSize.Width - 8) / this.MaxPageSize.Width) / ScaleFactor;
-                float num2 = ((this.ClientSize.Height - 8) / this.MaxPageSize.Height) / ScaleFactor;
-                this.ChangeZoomScale(Math.Min(val, num2));
+                float widthScale = ((this.ClientSize.Width - 8) / this.MaxPageSize.Width) / ScaleFactor;
+                float heightScale = ((this.ClientSize.Height - 8) / this.MaxPageSize.Height) / ScaleFactor;
+                this.ChangeZoomScale(Math.Min(widthScale, heightScale));
             }
-            else if (mode2 == ZoomMode.PageWidth)
+            else if (mode == ZoomMode.PageWidth)
             {
                 this.ChangeZoomScale(((this.ClientSize.Width - 8) / this.VisibleAreaSize.Width) / ScaleFactor);
             }
-            if (this.zoomScale < 0.1f)
+            if (this.zoomScale < MinZoom)
             {
-                this.zoomScale = 0.1f;
+                this.zoomScale = MinZoom;
             }
-            if (this.zoomScale > 100f)
+            if (this.zoomScale > MaxZoom)
             {
-                this.zoomScale = 100f;
+                this.zoomScale = MaxZoom;
             }
         }
 
@@ -101,7 +100,7 @@ namespace McScanner.Define.Forms
         /// </summary>
         private void ChangeZoomScale(float newZoomScale)
         {
-            this.ChangeZoomScale(new Point(4, 4), newZoomScale);
+            this.ChangeZoomScale(new Point(MinMargin, MinMargin), newZoomScale);
         }
 
         /// <summary>
@@ -112,11 +111,11 @@ namespace McScanner.Define.Forms
         /// </summary>
         protected virtual void ChangeZoomScale(Point center, float newZoomScale)
         {
-            int num = this.GapHeight(center);
-            this.origin.Y += num;
+            int gap = this.GapHeight(center);
+            this.origin.Y += gap;
             this.origin = new Vector(center) - ((new Vector(center) - this.Origin) * (newZoomScale / this.Zoom.Scale));
             this.zoomScale = newZoomScale;
-            this.origin.Y -= num;
+            this.origin.Y -= gap;
         }
 
         /// <summary>
@@ -148,7 +147,7 @@ namespace McScanner.Define.Forms
             try
             {
                 VectorRect rect = this.ObjectBounds2Screen(control);
-                VectorRect rect2 = new VectorRect(new Vector(0f, 0f), (Vector)this.ClientSize);
+                VectorRect rect2 = new VectorRect(new Vector(0f, 0f), this.ClientSize);
                 Vector origin = this.Origin;
                 if (rect.Bottom > rect2.Bottom)
                 {
@@ -175,8 +174,8 @@ namespace McScanner.Define.Forms
                 {
                     // Puts the object's top 4 pixels below the client top and resets the
                     // horizontal scroll to the left margin.
-                    origin.Y -= rect.Top - 4f;
-                    origin.X = 4f;
+                    origin.Y -= rect.Top - MinMargin;
+                    origin.X = MinMargin;
                 }
                 this.Origin = origin;
             }
@@ -227,18 +226,18 @@ namespace McScanner.Define.Forms
         /// </summary>
         public override void ZoomWindow(Rectangle rect)
         {
-            int num = this.GapHeight((Point)new VectorRect(rect).Center);
+            int gap = this.GapHeight((Point)new VectorRect(rect).Center);
             float t = Math.Max((float)(((float)rect.Width) / ((float)this.ClientSize.Width)), (float)(((float)rect.Height) / ((float)this.ClientSize.Height)));
-            if ((this.Zoom.Scale / t) > 100f)
+            if ((this.Zoom.Scale / t) > MaxZoom)
             {
-                t = this.Zoom.Scale / 100f;
+                t = this.Zoom.Scale / MaxZoom;
             }
-            this.origin.Y += num;
+            this.origin.Y += gap;
             this.origin = this.origin - new Vector(rect.Location);
             this.origin /= t;
             // Moves the origin so the rectangle's centre lands at the client centre.
             this.origin += new Vector(this.ClientSize) / 2f - new Vector(rect.Size) / 2f / t;
-            this.origin.Y -= num;
+            this.origin.Y -= gap;
             this.zoomMode = ZoomMode.Scale;
             this.zoomScale = this.Zoom.Scale / t;
             this.Invalidate();
@@ -276,7 +275,7 @@ namespace McScanner.Define.Forms
             {
                 // Active only when the content is wider than the client minus the margin. A client
                 // width of 0 also disables it.
-                return ((this.ClientSize.Width - 4) < this.VisibleAreaSizeToScreen.X) && (this.ClientSize.Width > 0);
+                return ((this.ClientSize.Width - MinMargin) < this.VisibleAreaSizeToScreen.X) && (this.ClientSize.Width > 0);
             }
         }
 
@@ -298,7 +297,7 @@ namespace McScanner.Define.Forms
                 }
                 // The scroll range is always 0..client width. GetHScrollK maps it onto the origin
                 // range.
-                return (float)this.ClientSize.Width;
+                return this.ClientSize.Width;
             }
         }
 
@@ -310,7 +309,7 @@ namespace McScanner.Define.Forms
                 {
                     return 0f;
                 }
-                return ((4f - this.origin.X) * this.GetHScrollK());
+                return ((MinMargin - this.origin.X) * this.GetHScrollK());
             }
             set
             {
@@ -325,7 +324,7 @@ namespace McScanner.Define.Forms
                         value = this.HScrollBarMaximum;
                     }
                     // Clamps the value, then inverts the getter's formula back into an origin.
-                    this.Origin = new Vector(4f - (value / this.GetHScrollK()), this.Origin.Y);
+                    this.Origin = new Vector(MinMargin - (value / this.GetHScrollK()), this.Origin.Y);
                 }
             }
         }

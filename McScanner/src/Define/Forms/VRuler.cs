@@ -22,18 +22,18 @@ namespace McScanner.Define.Forms
 			for(int i=-(int)(StartPage/(UnitSize*Step))-1;i<=(int)((Height-FreeSpace-StartPage)/(UnitSize*Step));i++)
 			{
 				float y = FreeSpace+StartPage+UnitSize*Step*i;
-				string m = (i*Step).ToString();
+				string label = (i*Step).ToString();
 				// Labels are centred on their tick and skipped where they would overlap the top
 				// FreeSpace band.
-				float y2 = y-Font.Height/2;
-				if(y2 > FreeSpace)
-					e.Graphics.DrawString(m, Font, Brushes.Black, 4, y2, StringFormat.GenericDefault);
+				float labelY = y-Font.Height/2;
+				if(labelY > FreeSpace)
+					e.Graphics.DrawString(label, Font, Brushes.Black, 4, labelY, StringFormat.GenericDefault);
 				e.Graphics.DrawLine(Pens.Black, Width, y, Width-10, y);
 				for(int j=1;j<Divisions;j++)
 				{
 					// Minor ticks split each labelled step into Divisions equal parts.
-					float y3 = y+UnitSize*Step/Divisions*j;
-					e.Graphics.DrawLine(Pens.Black, Width, y3, Width-6, y3);
+					float divisionY = y+UnitSize*Step/Divisions*j;
+					e.Graphics.DrawLine(Pens.Black, Width, divisionY, Width-6, divisionY);
 				}
 			}
 			// The FreeSpace corner is painted last so it covers any ticks drawn underneath it.

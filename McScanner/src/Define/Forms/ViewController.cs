@@ -13,12 +13,11 @@ namespace McScanner.Define.Forms
     internal abstract class ViewController
     {
         /// <summary>
-        /// These limits match the literals 100 and 0.1 that StandardViewController uses when it
-        /// clamps the scale. MinMargin matches its 4-pixel margins.
+        /// The limits StandardViewController clamps the scale to, and the views' margin in pixels.
         /// </summary>
         public const float MaxZoom = 100f;    
         public const int MinMargin = 4;
-        public const float MinZoom = 0.1f;  // 0.1f
+        public const float MinZoom = 0.1f;
         public const int WheelStep = 8;
         private McScanner.Define.Objects.McTemplate document = null;
 
