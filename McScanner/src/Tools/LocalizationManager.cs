@@ -231,11 +231,9 @@ namespace McScanner.Tools {
                         // property pair may appear only once per section.
                         sectionHash.Add(control.Name + "." + name, defaultValue);
                     }
-                    object standartAndSimpleValue;
                     // The XML text is converted to the property's type before assignment. A
                     // property not found on the control is skipped.
-                    standartAndSimpleValue = TypeUtils.CastType(iterator.Current.Value, info.PropertyType);
-                    info.SetValue(control, standartAndSimpleValue, null);
+                    info.SetValue(control, TypeUtils.CastType(iterator.Current.Value, info.PropertyType), null);
 
                 }
             }
@@ -259,9 +257,7 @@ namespace McScanner.Tools {
                                 object defaultValue = info.GetValue(subControl, null);
                                 sectionHash.Add(subControl.Name + "." + name, defaultValue);
                             }
-                            object standartAndSimpleValue;
-                            standartAndSimpleValue = TypeUtils.CastType(iterator.Current.Value, info.PropertyType);
-                            info.SetValue(subControl, standartAndSimpleValue, null);
+                            info.SetValue(subControl, TypeUtils.CastType(iterator.Current.Value, info.PropertyType), null);
                         }
                     }
                 }
@@ -275,13 +271,12 @@ namespace McScanner.Tools {
                     // Keys must have the form "Name.Property". Only the first two parts of the
                     // split are used.
                     string[] s = key.Split(new char[] { '.' });
-                    string part1 = s[0];
-                    string part2 = s[1];
-                    if(part1 == subControl.Name) {
-                        PropertyInfo info = subControl.GetType().GetProperty(part2);
+                    string controlName = s[0];
+                    string propertyName = s[1];
+                    if(controlName == subControl.Name) {
+                        PropertyInfo info = subControl.GetType().GetProperty(propertyName);
                         if(info != null) {
-                            object v = sectionHash[key];
-                            info.SetValue(subControl, v, null);
+                            info.SetValue(subControl, sectionHash[key], null);
                         }
                     }
                 }

@@ -48,7 +48,7 @@ namespace McScanner.Tools
             // Only InstanceDescriptor is left at this point, and the value must be non-null.
             Type type = value.GetType();
             ConstructorInfo ctor = null;
-            AutoConstructorAttribute constritemAttrib = null;
+            AutoConstructorAttribute autoConstructorAttribute = null;
 
             // Takes the first public constructor marked AutoConstructor. If several are marked,
             // the winner depends on reflection order.
@@ -59,7 +59,7 @@ namespace McScanner.Tools
                 object[] attribs = c.GetCustomAttributes(typeof(AutoConstructorAttribute), true);
                 if (attribs.Length > 0)
                 {
-                    constritemAttrib = attribs[0] as AutoConstructorAttribute;
+                    autoConstructorAttribute = attribs[0] as AutoConstructorAttribute;
                     ctor = c;
                     break;
                 }
@@ -70,7 +70,7 @@ namespace McScanner.Tools
             if (ctor == null)
                 return null;
 
-            if (constritemAttrib.Kind != ElteLor.Windows.Localization.AutoConstructorKind.Special)
+            if (autoConstructorAttribute.Kind != ElteLor.Windows.Localization.AutoConstructorKind.Special)
                 return null;
 
             ParameterInfo[] parameters = ctor.GetParameters();
@@ -101,13 +101,13 @@ namespace McScanner.Tools
         /// </summary>
         public override object CreateInstance(ITypeDescriptorContext context, IDictionary propertyValues)
         {
-            object properties = context.PropertyDescriptor.GetValue(context.Instance);
-            if (properties == null)
+            object currentValue = context.PropertyDescriptor.GetValue(context.Instance);
+            if (currentValue == null)
             {
                 return null;
             }
 
-            Type t = properties.GetType();
+            Type t = currentValue.GetType();
 
             object instance;
 

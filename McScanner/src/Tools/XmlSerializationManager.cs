@@ -21,12 +21,12 @@ namespace McScanner.Tools
 
         #region serialize methods
 
-        public void Serialize(object serilizableObject, string fileName)
+        public void Serialize(object serializableObject, string fileName)
         {
             w = new XmlTextWriter(fileName, Encoding.UTF8);
             try
             {
-                SerializeRoot(serilizableObject);
+                SerializeRoot(serializableObject);
             }
             finally
             {
@@ -37,12 +37,12 @@ namespace McScanner.Tools
             }
         }
 
-        public void Serialize(object serilizableObject, Stream stream)
+        public void Serialize(object serializableObject, Stream stream)
         {
             w = new XmlTextWriter(stream, Encoding.UTF8);
             try
             {
-                SerializeRoot(serilizableObject);
+                SerializeRoot(serializableObject);
             }
             finally
             {
@@ -51,12 +51,12 @@ namespace McScanner.Tools
             }
         }
 
-        public void Serialize(object serilizableObject, TextWriter writer)
+        public void Serialize(object serializableObject, TextWriter writer)
         {
             w = new XmlTextWriter(writer);
             try
             {
-                SerializeRoot(serilizableObject);
+                SerializeRoot(serializableObject);
             }
             finally
             {
@@ -65,17 +65,17 @@ namespace McScanner.Tools
             }
         }
 
-        private void SerializeRoot(object serilizableObject)
+        private void SerializeRoot(object serializableObject)
         {
             w.Formatting = Formatting.Indented;
             // Writes an XML declaration with standalone="yes". The whole object graph then goes
             // under a single "root" element.
             w.WriteStartDocument(true);
-            SerializeEntity(serilizableObject, "root");
+            SerializeEntity(serializableObject, "root");
             w.WriteEndDocument();
         }
 
-        private void SerializeGenieObject(object o, string tagName)
+        private void SerializeAtom(object o, string tagName)
         {
             w.WriteStartElement(tagName);
             // The full type name is written so that reading can find the type again and call its
@@ -126,7 +126,7 @@ namespace McScanner.Tools
             // before Image because a Metafile is also an Image.
             if (o is Atom)
             {
-                SerializeGenieObject(o, tagName);
+                SerializeAtom(o, tagName);
             }
             else if (o is IEnumerable)
             {
@@ -144,21 +144,21 @@ namespace McScanner.Tools
 
         private void SerializeEnumerable(object o, string tagName)
         {
-            bool flag = false;
+            bool elementStarted = false;
             IEnumerable e = o as IEnumerable;
             IEnumerator enumerator = e.GetEnumerator();
             while (enumerator.MoveNext())
             {
                 // The element is opened only when the first item arrives. An empty collection
                 // therefore writes no element at all.
-                if (!flag)
+                if (!elementStarted)
                 {
-                    flag = true;
+                    elementStarted = true;
                     w.WriteStartElement(tagName);
                 }
                 SerializeEntity(enumerator.Current, "item");
             }
-            if (flag)
+            if (elementStarted)
             {
                 w.WriteEndElement();
             }
@@ -188,10 +188,9 @@ namespace McScanner.Tools
                         }
                         g.ReleaseHdc(ipHdc);
                         byte[] bytes = ms.ToArray();
-                        int l = bytes.Length;
                         // The byte count is written as an attribute because the reader allocates
                         // its buffer from it before decoding the base64 content.
-                        w.WriteAttributeString("length", l.ToString());
+                        w.WriteAttributeString("length", bytes.Length.ToString());
                         w.WriteBase64(bytes, 0, bytes.Length);
                     }
                 }
@@ -203,11 +202,10 @@ namespace McScanner.Tools
         {
             w.WriteStartElement(tagName);
             Image image = (Image)o;
-            TypeConverter imgConvter = TypeDescriptor.GetConverter(typeof(Image));
+            TypeConverter imageConverter = TypeDescriptor.GetConverter(typeof(Image));
 
-            Byte[] bytes = (Byte[])imgConvter.ConvertTo(image, typeof(Byte[]));
-            int l = bytes.Length;
-            w.WriteAttributeString("length", l.ToString());
+            Byte[] bytes = (Byte[])imageConverter.ConvertTo(image, typeof(Byte[]));
+            w.WriteAttributeString("length", bytes.Length.ToString());
             w.WriteBase64(bytes, 0, bytes.Length);
             w.WriteEndElement();
         }
@@ -253,10 +251,10 @@ namespace McScanner.Tools
             // Skips the declaration and whitespace up to the first element, which is taken as the
             // root object.
             ReadElement();
-            return DeSerializeGenieObject();
+            return DeSerializeAtom();
         }
 
-        private object DeSerializeGenieObject()
+        private object DeSerializeAtom()
         {
             string s = r.GetAttribute("type");
             Type t = TypeUtils.FindType(s);
@@ -311,8 +309,8 @@ namespace McScanner.Tools
                         if (pi.PropertyType.GetInterface("IEnumerable") != null)
                         {
                             MethodInfo m = FindAddMethod(pi.PropertyType);
-                            object householdObject = pi.GetValue(o, null);
-                            if (m != null && householdObject != null)
+                            object collection = pi.GetValue(o, null);
+                            if (m != null && collection != null)
                             {
                                 if (!r.IsEmptyElement)
                                 {
@@ -324,11 +322,11 @@ namespace McScanner.Tools
                                         }
                                         else if (r.NodeType == XmlNodeType.Element)
                                         {
-                                            object child = DeSerializeGenieObject();
+                                            object child = DeSerializeAtom();
                                             object[] p = { child };
                                             // An item of a type that is not found is left out.
                                             if (child != null)
-                                                m.Invoke(householdObject, p);
+                                                m.Invoke(collection, p);
                                         }
                                     }
                                 }
@@ -336,7 +334,7 @@ namespace McScanner.Tools
                         }
                         if (typeof(Atom).IsAssignableFrom(pi.PropertyType))
                         {
-                            object child = DeSerializeGenieObject();
+                            object child = DeSerializeAtom();
                             pi.SetValue(o, child, null);
                         }
                         // An image element needs its "length" attribute. int.Parse throws if that

@@ -81,8 +81,7 @@ namespace McScanner.Define.Objects {
         /// instance.
         /// </summary>
         public override object Clone() {
-            Margins margins = new Margins(Top, Bottom, Left, Right);
-            return margins;
+            return new Margins(Top, Bottom, Left, Right);
         }
 
         /// <summary>

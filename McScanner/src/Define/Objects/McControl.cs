@@ -67,8 +67,7 @@ namespace McScanner.Define.Objects {
                 return Bounds.Location;
             }
             set {
-                VectorRect _bounds = Bounds;
-                if(value != _bounds.Location) {
+                if(value != Bounds.Location) {
                     Vector _value = value;
                     // Negative coordinates are clamped to zero before the page check. For example,
                     // (-5, 12) becomes (0, 12).
@@ -162,8 +161,7 @@ namespace McScanner.Define.Objects {
                 return Bounds.Size;
             }
             set {
-                VectorRect _bounds = Bounds;
-                if(value != _bounds.Size) {
+                if(value != Bounds.Size) {
                     // A new Size is applied at the current Location. No page clamp runs here, so
                     // growing a control can push it past the page edge.
                     Bounds = new VectorRect(Location, value);

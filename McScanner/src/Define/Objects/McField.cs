@@ -166,7 +166,7 @@ namespace McScanner.Define.Objects
 				return new Point(rows,cols);
 			}
 		}
-		PointF ICellSize
+		PointF InternalCellSize
 		{
 			get
 			{
@@ -304,8 +304,8 @@ namespace McScanner.Define.Objects
 			System.Drawing.RectangleF rect=this.DisplayRectangle;
 			if(Border!=null)
 				Border.DrawBorder(g,rect);
-			PointF pz=ICellSize;
-			float cw=pz.Y,ch=pz.X;
+			PointF cellSize=InternalCellSize;
+			float cw=cellSize.Y,ch=cellSize.X;
 			{
 				Point max=this.GridSize;
 				// The names are swapped against GridSize, so vertical lines are spaced by cell
@@ -373,10 +373,10 @@ namespace McScanner.Define.Objects
 			System.Drawing.Graphics g=args.Graphics;
 			VectorRect r=this.ContentRectangle;
 			System.Drawing.RectangleF rect=r;
-			GraphicsContainer containter=null;
+			GraphicsContainer container=null;
 			if(Angle!=0)
 			{
-				containter=g.BeginContainer();
+				container=g.BeginContainer();
 				// Rotation runs in its own container with document units, so the transform and
 				// unit change end with EndContainer.
 				g.PageUnit=GraphicsUnit.Document;
@@ -388,19 +388,19 @@ namespace McScanner.Define.Objects
 			PaintText(g,textBrush,rect);
 			textBrush.Dispose();
 	
-			if(Angle!=0)g.EndContainer(containter);
+			if(Angle!=0)g.EndContainer(container);
 		}
 		protected override void PopulateProperties(McControl production)
 		{
 			base.PopulateProperties(production);
-			McField lbl=production as McField;
-			lbl.Angle=Angle;
-			lbl.Text=this.Text;	
-			lbl.Angle=this.Angle;
+			McField field=production as McField;
+			field.Angle=Angle;
+			field.Text=this.Text;	
+			field.Angle=this.Angle;
 		}
 		private RectangleF RotateGraphics(float angle,System.Drawing.Graphics g,RectangleF r)
 		{
-			RectangleF rrr=r;
+			RectangleF textRect=r;
 			// Moving to the corner, adding a shift for each quarter turn and then rotating keeps
 			// the turned text inside the same rectangle; at 90 and 270 the text rectangle swaps
 			// width and height.
@@ -408,20 +408,20 @@ namespace McScanner.Define.Objects
 			switch (Angle)
 			{
 				case 90: 
-					rrr=new RectangleF(r.Left,r.Top,r.Height,r.Width);
+					textRect=new RectangleF(r.Left,r.Top,r.Height,r.Width);
 					g.TranslateTransform(r.Width,0);
 					break;
 				case 180: 
 					g.TranslateTransform(r.Width,r.Height);
 					break;
 				case 270: 
-					rrr=new RectangleF(r.Left,r.Top,r.Height,r.Width);
+					textRect=new RectangleF(r.Left,r.Top,r.Height,r.Width);
 					g.TranslateTransform(0,r.Height);
 					break;
 			}
 			g.RotateTransform(angle);
 			g.TranslateTransform(-r.Left,-r.Top);
-			return rrr;
+			return textRect;
 		}
 
 		public override void InitNew()
@@ -432,8 +432,7 @@ namespace McScanner.Define.Objects
 
 		protected void PaintText(System.Drawing.Graphics g,System.Drawing.Brush textBrush,VectorRect textRect)
 		{
-			string s=this.Text;
-			g.DrawString(s,this.Font,textBrush,textRect);
+			g.DrawString(this.Text,this.Font,textBrush,textRect);
 		}		
 	}	
 }

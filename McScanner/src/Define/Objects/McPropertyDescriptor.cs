@@ -11,7 +11,7 @@ namespace McScanner.Define.Objects
     {
          #region Fields
         private ITypeDescriptorContext context;
-        private PropertyDescriptor underlaingProperty;
+        private PropertyDescriptor underlyingProperty;
 		#endregion // Fields
 
 		#region Constructors
@@ -19,10 +19,10 @@ namespace McScanner.Define.Objects
 		/// <summary>
 		/// The base gets no attributes because Attributes returns the wrapped descriptor's own.
 		/// </summary>
-		public McPropertyDescriptor( PropertyDescriptor underlaingProperty, ITypeDescriptorContext context )
-			: base( underlaingProperty.Name, new Attribute[0] )
+		public McPropertyDescriptor( PropertyDescriptor underlyingProperty, ITypeDescriptorContext context )
+			: base( underlyingProperty.Name, new Attribute[0] )
 		{
-			this.underlaingProperty = underlaingProperty;
+			this.underlyingProperty = underlyingProperty;
 			this.context = context;
 		}
 
@@ -34,7 +34,7 @@ namespace McScanner.Define.Objects
 		{
 			get
 			{
-				return underlaingProperty.Attributes;
+				return underlyingProperty.Attributes;
 			}
 		}
 
@@ -42,7 +42,7 @@ namespace McScanner.Define.Objects
 		{
 			get
 			{
-                return Tools.LocalizationManager.GetCategoryName(underlaingProperty.Category);
+                return Tools.LocalizationManager.GetCategoryName(underlyingProperty.Category);
 			}
 		}
 
@@ -50,7 +50,7 @@ namespace McScanner.Define.Objects
 		{
 			get
 			{
-				return underlaingProperty.ComponentType;
+				return underlyingProperty.ComponentType;
 			}
 		}
 
@@ -58,7 +58,7 @@ namespace McScanner.Define.Objects
 		{
 			get
 			{
-				return underlaingProperty.Converter;
+				return underlyingProperty.Converter;
 			}
 		}
 
@@ -66,7 +66,7 @@ namespace McScanner.Define.Objects
 		{
 			get
 			{
-				return underlaingProperty.Description;
+				return underlyingProperty.Description;
 			}
 		}
 
@@ -74,7 +74,7 @@ namespace McScanner.Define.Objects
 		{
 			get
             {
-                return Tools.LocalizationManager.GetPropertyName(underlaingProperty.DisplayName);
+                return Tools.LocalizationManager.GetPropertyName(underlyingProperty.DisplayName);
 			}
 		}
 
@@ -93,7 +93,7 @@ namespace McScanner.Define.Objects
 		{
 			get
 			{
-				return underlaingProperty.IsReadOnly;
+				return underlyingProperty.IsReadOnly;
 			}
 		}
 
@@ -101,7 +101,7 @@ namespace McScanner.Define.Objects
 		{
 			get
 			{
-				return underlaingProperty.Name;
+				return underlyingProperty.Name;
 			}
 		}
 
@@ -109,7 +109,7 @@ namespace McScanner.Define.Objects
 		{
 			get
 			{
-				return underlaingProperty.PropertyType;
+				return underlyingProperty.PropertyType;
 			}
 		}
 
@@ -119,7 +119,7 @@ namespace McScanner.Define.Objects
 
 		public override bool CanResetValue( object component )
 		{
-			return underlaingProperty.CanResetValue( component );
+			return underlyingProperty.CanResetValue( component );
 		}
 
 		public override PropertyDescriptorCollection GetChildProperties( object component, Attribute[] attributes )
@@ -127,13 +127,13 @@ namespace McScanner.Define.Objects
 			// Child properties are filtered by BrowsableAttribute.Yes rather than the attributes
 			// passed in. They are wrapped with the same context, so nested edits are reported too.
 			Attribute[] attr = new Attribute[] { BrowsableAttribute.Yes };
-			PropertyDescriptorCollection browsableProperties = underlaingProperty.GetChildProperties( component, attr );
+			PropertyDescriptorCollection browsableProperties = underlyingProperty.GetChildProperties( component, attr );
 			return GetPropertiesInternal( browsableProperties, context );
 		}
 
 		public override object GetEditor( Type editorBaseType )
 		{
-			return underlaingProperty.GetEditor( editorBaseType );
+			return underlyingProperty.GetEditor( editorBaseType );
 		}
 
 		/// <summary>
@@ -164,7 +164,7 @@ namespace McScanner.Define.Objects
 
 		public override object GetValue( object component )
 		{
-			return underlaingProperty.GetValue( component );
+			return underlyingProperty.GetValue( component );
 		}
 
 		/// <summary>
@@ -185,9 +185,9 @@ namespace McScanner.Define.Objects
 		public override void ResetValue( object component )
 		{
 			// The old value must be read before the reset so both states can be reported.
-			object oldValue = underlaingProperty.GetValue( component );
-			underlaingProperty.ResetValue( component );
-			object newValue = underlaingProperty.GetValue( component );
+			object oldValue = underlyingProperty.GetValue( component );
+			underlyingProperty.ResetValue( component );
+			object newValue = underlyingProperty.GetValue( component );
 
 			RaisePropertyChanged( component, oldValue, newValue );
 		}
@@ -195,15 +195,15 @@ namespace McScanner.Define.Objects
 		public override void SetValue( object component, object value )
 		{
 			// The value passed in, not a re-read one, is reported as the new value.
-			object oldValue = underlaingProperty.GetValue( component );
-			underlaingProperty.SetValue( component, value );
+			object oldValue = underlyingProperty.GetValue( component );
+			underlyingProperty.SetValue( component, value );
 
 			RaisePropertyChanged( component, oldValue, value );
 		}
 
 		public override bool ShouldSerializeValue( object component )
 		{
-			return underlaingProperty.ShouldSerializeValue( component );
+			return underlyingProperty.ShouldSerializeValue( component );
 		}
 
 		#endregion // Methods

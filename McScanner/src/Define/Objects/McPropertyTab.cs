@@ -91,9 +91,7 @@ namespace McScanner.Define.Objects
         /// <returns></returns>
         public override PropertyDescriptorCollection GetProperties(object component, Attribute[] attributes)
         {
-            PropertyDescriptorCollection col = McPropertyDescriptor.GetProperties(component, attributes, context);
-
-            return col;
+            return McPropertyDescriptor.GetProperties(component, attributes, context);
         }
 
 
@@ -103,10 +101,10 @@ namespace McScanner.Define.Objects
         /// <returns>Returns created image.</returns>
         private static Bitmap LoadBitmap()
         {
-            Assembly ass = typeof(McPropertyTab).Assembly;
+            Assembly assembly = typeof(McPropertyTab).Assembly;
             // The resource name is resolved against McPropertyTab's namespace. The stream is null
             // when no such resource exists.
-            Stream stream = ass.GetManifestResourceStream(typeof(McPropertyTab), "McPropertyTab.bmp");
+            Stream stream = assembly.GetManifestResourceStream(typeof(McPropertyTab), "McPropertyTab.bmp");
             Bitmap bmp = null;
             if (stream != null)
             {

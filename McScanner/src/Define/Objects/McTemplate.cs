@@ -133,7 +133,7 @@ namespace McScanner.Define.Objects {
         /// and appends the source's pages.
         /// </summary>
         public virtual void Assign(object source) {
-            McTemplate t = (McTemplate)source as McTemplate;
+            McTemplate t = (McTemplate)source;
 
             // Makes a new GraphicsSettings from the source's, so the two templates do not share
             // one settings object.

@@ -133,8 +133,8 @@ namespace McScanner.Define.Objects
                 p = c.Location;
                 // Diff is stored in points and must be converted before it is added to
                 // internal-unit locations.
-                p.X += (float)Unit.Convert(this.Diff.X, Unit.Point, Unit.InternalUnit);
-                p.Y += (float)Unit.Convert(this.Diff.Y, Unit.Point, Unit.InternalUnit);
+                p.X += Unit.Convert(this.Diff.X, Unit.Point, Unit.InternalUnit);
+                p.Y += Unit.Convert(this.Diff.Y, Unit.Point, Unit.InternalUnit);
 
                 g.TranslateTransform(p.X, p.Y);
                 RectangleF clip = args.Clip;

@@ -60,7 +60,7 @@ namespace McScanner.Tools.GraphicTools {
                     Vector vec = new Vector(float.Parse(parts[0], culture), float.Parse(parts[1], culture));
                     // Text is in the user's measure unit and is stored in the internal unit;
                     // ConvertTo does the opposite conversion.
-                    return ((Vector)vec).ConvertUnits(mus.MeasureUnit, Unit.InternalUnit);
+                    return vec.ConvertUnits(mus.MeasureUnit, Unit.InternalUnit);
                 }
             }
             return base.ConvertFrom(context, culture, value);
