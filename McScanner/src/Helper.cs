@@ -7,7 +7,6 @@ using System.Drawing.Design;
 using System.Windows.Forms;
 using System.Drawing.Printing;
 using System.Drawing.Imaging;
-using jungle;
 
 using McScanner.Define.Objects;
 using McScanner.Tools;

@@ -7,7 +7,6 @@ using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Drawing.Printing;
-using jungle;
 
 using McScanner.Define.Forms;
 using McScanner.Tools;
@@ -61,7 +60,7 @@ namespace McScanner.Define.Objects
             PointF localPoint = new PointF(point.X - Location.X, point.Y - Location.Y);
 
             // Children are searched last to first, so the one painted on top wins.
-            foreach (McControl c in new jungle.RuntimeHelpers.ListReverser(Controls))
+            foreach (McControl c in new ListReverser(Controls))
             {
                 McControl found = c.ControlAt(localPoint);
                 if (found != null)
@@ -100,7 +99,7 @@ namespace McScanner.Define.Objects
             if (!this.PageBounds.Contains(c.PageLocation))
                 return null;
 
-            foreach (McControl child in new jungle.RuntimeHelpers.ListReverser(Controls))
+            foreach (McControl child in new ListReverser(Controls))
             {
                 IContainerControl found = child.FindParent(c);
 
@@ -396,7 +395,7 @@ namespace McScanner.Define.Objects
         public override McControl ControlAt(PointF point)
         {
             PointF localPoint = new PointF(point.X - base.Location.X, point.Y - base.Location.Y);
-            foreach (McControl c in new jungle.RuntimeHelpers.ListReverser(base.Controls))
+            foreach (McControl c in new ListReverser(base.Controls))
             {
                 McControl found = c.ControlAt(localPoint);
                 if (found != null)
@@ -412,7 +411,7 @@ namespace McScanner.Define.Objects
             if (!new VectorRect(base.Location, TemplateSize).Contains(c.PageLocation))
                 return null;
 
-            foreach (McControl child in new jungle.RuntimeHelpers.ListReverser(base.Controls))
+            foreach (McControl child in new ListReverser(base.Controls))
             {
                 IContainerControl found = child.FindParent(c);
 

@@ -1,4 +1,4 @@
-namespace jungle.RuntimeHelpers
+namespace McScanner.Tools
 {
    using System;
    using System.Collections;
