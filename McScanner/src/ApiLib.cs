@@ -136,18 +136,18 @@ namespace McScanner
         [DllImport("user32.dll")]
         public static extern IntPtr GetDesktopWindow ();
         [DllImport("user32.dll")]
-        public static extern IntPtr GetDC(IntPtr ptr);
+        public static extern IntPtr GetDC(IntPtr hWnd);
         /// <summary>
         /// Pass SM_CXSCREEN or SM_CYSCREEN.
         /// </summary>
         [DllImport("user32.dll")]
-        public static extern int GetSystemMetrics(int abc);	
+        public static extern int GetSystemMetrics(int nIndex);	
         /// <summary>
         /// The handle is declared as Int32 here, unlike the IntPtr used elsewhere, so it is limited
         /// to 32-bit values.
         /// </summary>
         [DllImport("user32.dll")]
-        public static extern IntPtr GetWindowDC(Int32 ptr);
+        public static extern IntPtr GetWindowDC(Int32 hWnd);
         [DllImport("user32.dll")]
         public static extern IntPtr ReleaseDC(IntPtr hWnd,IntPtr hDc);	
     }

@@ -87,29 +87,29 @@ namespace McScanner
                 return null;
             Bitmap bm = null;
 
-            int ret1;
-            IntPtr hDib1;
+            int dib;
+            IntPtr hBitmap;
 
             // ToLower makes ".PCX" and ".pcx" match the same branch.
             string ext = file.Substring(file.Length - 4).ToLower();
             
             if (ext == ".pcx")
             {
-                ret1 = FreeImage.FreeImage_Load(FIF.FIF_PCX, file, 0);
+                dib = FreeImage.FreeImage_Load(FIF.FIF_PCX, file, 0);
                 // 4 = CBM_INIT, 0 = DIB_RGB_COLORS
-                hDib1 = FreeImage.CreateDIBitmap(IntPtr.Zero, FreeImage.FreeImage_GetInfoHeader(ret1), 4u, FreeImage.FreeImage_GetBits(ret1), FreeImage.FreeImage_GetInfo(ret1), 0u);
+                hBitmap = FreeImage.CreateDIBitmap(IntPtr.Zero, FreeImage.FreeImage_GetInfoHeader(dib), 4u, FreeImage.FreeImage_GetBits(dib), FreeImage.FreeImage_GetInfo(dib), 0u);
 
                 // When the DIB could not be created, bm stays null and the caller receives null.
                 // Otherwise the GDI bitmap and its temporary Image are freed once copied.
-                if (hDib1 != IntPtr.Zero)
+                if (hBitmap != IntPtr.Zero)
                 {
-                    using (Image img = Image.FromHbitmap(hDib1))
+                    using (Image img = Image.FromHbitmap(hBitmap))
                         bm = new Bitmap(img);
-                    FreeImage.DeleteObject(hDib1);
+                    FreeImage.DeleteObject(hBitmap);
                 }
                 // The FreeImage handle is released once the GDI bitmap has been copied into a
                 // managed Bitmap.
-                FreeImage.FreeImage_Unload(ret1);
+                FreeImage.FreeImage_Unload(dib);
                 GC.Collect();
             }
             else

@@ -87,14 +87,12 @@ namespace McScanner
                 stepJ = cell.Height > nLine ? cell.Height / nLine : 1;
             }
             float t = 0;
-            float dark = 0;
-            for (float r = cell.Left; r < cell.Left + cell.Width; r += stepI)
-                for (float c = cell.Top; c < cell.Top + cell.Height; c += stepJ)
+            for (float x = cell.Left; x < cell.Left + cell.Width; x += stepI)
+                for (float y = cell.Top; y < cell.Top + cell.Height; y += stepJ)
                 {
                     // Darkness is 1 minus brightness, so each sample adds between 0 (white) and 1
                     // (black).
-                    dark = 1 - b.GetPixel((int)Math.Round(r), (int)Math.Round(c)).GetBrightness();
-                    t += dark;
+                    t += 1 - b.GetPixel((int)Math.Round(x), (int)Math.Round(y)).GetBrightness();
                 }
             return t;
         }

@@ -20,16 +20,16 @@ namespace McScanner
 		private System.ComponentModel.Container components = null;
 		
 		/// <summary>
-		/// Fills the list with pages numbered from 1, so item index i stands for page i+1. num must
+		/// Fills the list with pages numbered from 1, so item index i stands for page i+1. pageCount must
 		/// be at least 1, because Load selects index 0.
 		/// </summary>
-		public ImageViewOption(int num)
+		public ImageViewOption(int pageCount)
 		{
 			//
 			// Required for Windows Form Designer support
 			//
 			InitializeComponent();
-			for(int i = 1; i <=num; i ++)
+			for(int i = 1; i <=pageCount; i ++)
 			{
 				pages.Items.Add("Trang " + i.ToString());
 			}

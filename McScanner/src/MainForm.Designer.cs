@@ -655,7 +655,7 @@ namespace McScanner
             this.Name = "MainForm";
             this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
             this.Closing += new System.ComponentModel.CancelEventHandler(this.DesignerForm_Closing);
-            this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.MainForm_KeyUp);
+            this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.MainForm_KeyDown);
             this.Load += new System.EventHandler(this.MainForm_Load);
             this.panel1.ResumeLayout(false);
             this.toolWindowPanel.ResumeLayout(false);

@@ -59,10 +59,9 @@ namespace McScanner
         }
 
         /// <summary>
-        /// Wired to KeyDown, not KeyUp; KeyPreview lets Escape reach the form from any child
-        /// control.
+        /// KeyPreview lets Escape reach the form from any child control.
         /// </summary>
-        private void MainForm_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
+        private void MainForm_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             if (e.KeyData == Keys.Escape)
             {
@@ -70,10 +69,10 @@ namespace McScanner
                 {
                     if (Designer.IsModified)
                     {
-                        DialogResult dlg = MsgBox.Show("Mẫu chưa lưu, có lưu lại?", PubVars.ProNameBrief, MsgBoxButton.YesNoCancel, MsgBoxIcon.Question);
-                        if (dlg == System.Windows.Forms.DialogResult.Yes)
+                        DialogResult answer = MsgBox.Show("Mẫu chưa lưu, có lưu lại?", PubVars.ProNameBrief, MsgBoxButton.YesNoCancel, MsgBoxIcon.Question);
+                        if (answer == System.Windows.Forms.DialogResult.Yes)
                             Designer.SaveDocument();
-                        else if (dlg == System.Windows.Forms.DialogResult.Cancel)
+                        else if (answer == System.Windows.Forms.DialogResult.Cancel)
                             return;
                     }
                     // Escape closes the open template after the save prompt; Cancel keeps it open,

@@ -39,21 +39,21 @@ namespace McScanner
 				}
 				else
 					s+=".xml";
-				return Path+Dir+s;
+				return appDir+Dir+s;
 			}
 		}
-		string Path="";
+		string appDir="";
 		public OpenSaveTemplate(bool IsOpen)
 		{
-			Path=Application.ExecutablePath;
+			appDir=Application.ExecutablePath;
 			// Keeps the folder holding the executable;
 			// templates live in its Templates subfolder.
-			Path=System.IO.Path.GetDirectoryName(Path);
+			appDir=System.IO.Path.GetDirectoryName(appDir);
 			// Without the Templates folder the dialog can't list or save anything, so the program
 			// exits.
-			if(Directory.Exists(Path+Dir)==false)
+			if(Directory.Exists(appDir+Dir)==false)
 			{
-				MsgBox.Show("Lỗi hệ thống!"+Path,PubVars.ProNameBrief);
+				MsgBox.Show("Lỗi hệ thống!"+appDir,PubVars.ProNameBrief);
 				Application.Exit();
 			}
 
@@ -269,13 +269,11 @@ namespace McScanner
 			else
 				this.lblTitle.Text="Lưu Tập Tin Mẫu";
 			// Entries are bare file names; FileName and the delete handler rebuild full paths from
-			// Path+Dir.
-			string[] files=Directory.GetFiles(Path+Dir,"*.xml");
-			string s;
+			// appDir+Dir.
+			string[] files=Directory.GetFiles(appDir+Dir,"*.xml");
 			foreach(string f in files)
 			{
-				s=System.IO.Path.GetFileName(f);
-				this.lstFile.Items.Add(s);				
+				this.lstFile.Items.Add(System.IO.Path.GetFileName(f));				
 			}
 			this.lstFile.ContextMenu=this.mirenoContextMenu1;
 			#region ContextMenuStyle
@@ -336,12 +334,12 @@ namespace McScanner
 			if(lstFile.SelectedIndex<0)return;
 			if(MsgBox.Show("Xóa các tập tin đã chọn?",PubVars.ProNameBrief,MsgBoxButton.YesNo)==DialogResult.Yes)
 			{
-				string path=this.Path+OpenSaveTemplate.Dir;
+				string path=this.appDir+OpenSaveTemplate.Dir;
 				// The selection is copied first because removing items from the list while
 				// enumerating SelectedItems would change that collection mid-loop.
 				string[] items=new string[this.lstFile.SelectedItems.Count];
 				this.lstFile.SelectedItems.CopyTo(items,0);
-				McScanner.Define.Objects.McTemplate obj=null;
+				McScanner.Define.Objects.McTemplate template=null;
 				string delfile=null;
 				foreach(object fl in items)
 				{
@@ -350,8 +348,8 @@ namespace McScanner
 						// Each template is read before deleting so its page images, stored beside
 						// it, can go too; a file that fails to load, or a page image path that
 						// fails, leaves the template in the list and on disk.
-						obj=(McScanner.Define.Objects.McTemplate)new Tools.XmlSerializationManager().DeSerialize(path+fl.ToString());
-						foreach(McScanner.Define.Objects.McPage pg in obj.Pages)
+						template=(McScanner.Define.Objects.McTemplate)new Tools.XmlSerializationManager().DeSerialize(path+fl.ToString());
+						foreach(McScanner.Define.Objects.McPage pg in template.Pages)
 						{
 							// Only the file name part of an image path is used, so images are
 							// always looked for in the Templates folder.

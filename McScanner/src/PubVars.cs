@@ -9,8 +9,7 @@ namespace McScanner
         #region Params
 
         /// <summary>
-        /// PageCount also seeds MarkSize, startIndent, DhAllow and DvAllow, so changing it changes
-        /// all four defaults.
+        /// The most pages a template has.
         /// </summary>
         public const int PageCount = 10;
 
@@ -18,7 +17,7 @@ namespace McScanner
         public static int MarkArea = 300;
 
         //Kích thước cửa sổ xử lý tại điểm đánh dấu mặc định trong chế độ nhận dạng
-        public static int MarkSize = PageCount;
+        public static int MarkSize = 10;
         //Kích thước cửa sổ xử lý tại điểm đánh dấu tối đa trong chế độ nhận dạng
         public static int MarkSizeMax = 20;
         //Độ đen tối thiểu
@@ -39,7 +38,7 @@ namespace McScanner
         public static int CurContrast = 25;
         public static int CurDistinct = 125;
 
-        public static int startIndent = PageCount;//Điểm bắt đầu xác định khung
+        public static int startIndent = 10;//Điểm bắt đầu xác định khung
         public static int MarkType = 0;//Loại điểm đánh dấu đang xử lý
 
         public static ErrorCode ErrCode = ErrorCode.None;//Mã lỗi   
@@ -55,8 +54,8 @@ namespace McScanner
 
         public static bool IsValid = false; // Kiểm tra đăng kí chương trình
         public static string CodeTable = "Uni"; // Kiểu mã hóa
-        public static int DhAllow = PageCount;
-        public static int DvAllow = PageCount;
+        public static int DhAllow = 10;
+        public static int DvAllow = 10;
         public static int MaxDif = 50;
         public static bool AutoShift = true;
 

@@ -85,7 +85,7 @@ namespace McScanner
         /// <param name="resultFile">Tap file log</param>
         public void CreateGridColumns(DataGridView grid, string resultFile)
         {
-            string tempFile;
+            string templateFile;
             // When a result file is given, the columns come from the template named in its ".log"
             // file, not from this instance's template. Any failure shows a message and adds no
             // columns.
@@ -96,21 +96,21 @@ namespace McScanner
                     MsgBox.Show("Không thấy file log!", PubVars.ProNameBrief);
                     return;
                 }
-                tempFile = Common.ReadSetting("template",resultFile + ".log");
-                if (tempFile == "" || !File.Exists(tempFile))
+                templateFile = Common.ReadSetting("template",resultFile + ".log");
+                if (templateFile == "" || !File.Exists(templateFile))
                 {
                     MsgBox.Show("File log bị lỗi!", PubVars.ProNameBrief);
                     return;
                 }
 
-                if (!File.Exists(tempFile))
+                if (!File.Exists(templateFile))
                 {
-                    MsgBox.Show("Không tìm thấy file mẫu:\n" + tempFile, PubVars.ProNameBrief);
+                    MsgBox.Show("Không tìm thấy file mẫu:\n" + templateFile, PubVars.ProNameBrief);
                     return;
                 }
                 // A new ScannerUtils over the logged template builds the columns. Passing "" makes
                 // it take the plain branch.
-                ScannerUtils scannerUtils = new ScannerUtils((McTemplate)(new XmlSerializationManager()).DeSerialize(tempFile));
+                ScannerUtils scannerUtils = new ScannerUtils((McTemplate)(new XmlSerializationManager()).DeSerialize(templateFile));
                 scannerUtils.CreateGridColumns(grid, "");
                 return;
             }
