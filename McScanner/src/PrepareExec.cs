@@ -24,9 +24,7 @@ namespace McScanner
         private Define.Objects.McField GetField(int num)
         {
             if (num >= Params.ListFields.Count || num < 0) return null;
-            Define.Objects.McField fl;
-            fl = Helper.CopyField((Define.Objects.McField)Params.ListFields[num], Dx, Dy);
-            return fl;
+            return Helper.CopyField((Define.Objects.McField)Params.ListFields[num], Dx, Dy);
         }
 
         public PrepareExec(Bitmap b, PageParams pa)
@@ -97,25 +95,25 @@ namespace McScanner
                         bo = pa.BottMark;
                         Dx = Dy = 0;
                     }
-                    int aM, aR, aQ, aU;
-                    double aN, aS;
-                    aM = pa.RightMark.X - pa.LeftMark.X;
-                    aR = r.X - l.X;
-                    aQ = pa.RightMark.Y - pa.LeftMark.Y;
-                    aU = r.Y - l.Y;
+                    int tplDx, scanDx, tplDy, scanDy;
+                    double tplDist, scanDist;
+                    tplDx = pa.RightMark.X - pa.LeftMark.X;
+                    scanDx = r.X - l.X;
+                    tplDy = pa.RightMark.Y - pa.LeftMark.Y;
+                    scanDy = r.Y - l.Y;
                     // The left-right mark distance on the scan must match the template within
                     // DhAllow. Example: template marks 600 apart and scan marks 603 apart gives a
                     // difference of 3.
-                    aN = System.Math.Sqrt(aM * aM + aQ * aQ);
-                    aS = System.Math.Sqrt(aR * aR + aU * aU);
-                    if (System.Math.Abs(aN - aS) > PubVars.DhAllow) PubVars.ErrCode = ErrorCode.ExtraDiff;
-                    aM = pa.BottMark.X - pa.LeftMark.X;
-                    aR = bo.X - l.X;
-                    aQ = pa.BottMark.Y - pa.LeftMark.Y;
-                    aU = bo.Y - l.Y;
-                    aN = System.Math.Sqrt(aM * aM + aQ * aQ);
-                    aS = System.Math.Sqrt(aR * aR + aU * aU);
-                    if (System.Math.Abs(aN - aS) > PubVars.DvAllow) PubVars.ErrCode = ErrorCode.ExtraDiff;
+                    tplDist = System.Math.Sqrt(tplDx * tplDx + tplDy * tplDy);
+                    scanDist = System.Math.Sqrt(scanDx * scanDx + scanDy * scanDy);
+                    if (System.Math.Abs(tplDist - scanDist) > PubVars.DhAllow) PubVars.ErrCode = ErrorCode.ExtraDiff;
+                    tplDx = pa.BottMark.X - pa.LeftMark.X;
+                    scanDx = bo.X - l.X;
+                    tplDy = pa.BottMark.Y - pa.LeftMark.Y;
+                    scanDy = bo.Y - l.Y;
+                    tplDist = System.Math.Sqrt(tplDx * tplDx + tplDy * tplDy);
+                    scanDist = System.Math.Sqrt(scanDx * scanDx + scanDy * scanDy);
+                    if (System.Math.Abs(tplDist - scanDist) > PubVars.DvAllow) PubVars.ErrCode = ErrorCode.ExtraDiff;
                     // DiffSize holds the extra stretch of the bottom mark in X and the right mark
                     // in Y, each relative to the left mark's own shift.
                     Params.DiffSize = new Point(bo.X - pa.BottMark.X - (l.X - pa.LeftMark.X), r.Y - pa.RightMark.Y - (l.Y - pa.LeftMark.Y));
@@ -126,40 +124,40 @@ namespace McScanner
 
         private int GetXDiff(Define.Objects.McField f)
         {
-            float[][] count;
-            count = (float[][])RelMatrix[f.FieldNum];
+            float[][] matrix;
+            matrix = (float[][])RelMatrix[f.FieldNum];
             // A single row cannot show one edge dark and the opposite edge light, so no shift is
             // estimated from it.
-            if (count.Length == 1) return 0;//'de tiet kiem thoi gian tinh toan, va cung do bien toi 1 vach thi ko the co dc hien tuong dong - am nen dzay k bao h lam dc gia tri hop ly
+            if (matrix.Length == 1) return 0;//'de tiet kiem thoi gian tinh toan, va cung do bien toi 1 vach thi ko the co dc hien tuong dong - am nen dzay k bao h lam dc gia tri hop ly
             int numpositive = 0;
             int numnegative = 0;
             float rp = 0;
             float rn = 0;
             int i;
-            for (i = 0; i < count.Length; i++)
+            for (i = 0; i < matrix.Length; i++)
             {
                 // The first and last columns are compared. The code takes values at or below
                 // -limited as dark-edge hits and adds them into rp and rn.
-                if (count[i][0] <= -limited)
+                if (matrix[i][0] <= -limited)
                 {
                     numpositive++;
-                    rp += count[i][0];
+                    rp += matrix[i][0];
                 }
-                if (count[i][count[0].Length - 1] <= -limited)
+                if (matrix[i][matrix[0].Length - 1] <= -limited)
                 {
                     numnegative++;
-                    rn += count[i][count[0].Length - 1];
+                    rn += matrix[i][matrix[0].Length - 1];
                 }
             }
             float r = 0;
 
-            if (numpositive > 0 && numpositive >= percentOfPos * count.Length)
+            if (numpositive > 0 && numpositive >= percentOfPos * matrix.Length)
             {
                 // When both edges are hit about equally, the ratio rounds to 1. The field is then
                 // treated as centred and no shift is returned.
                 if (System.Math.Round((float)numnegative / numpositive) == 1) return 0;
             }
-            else if (numnegative > 0 && numnegative >= percentOfPos * count.Length)
+            else if (numnegative > 0 && numnegative >= percentOfPos * matrix.Length)
             {
                 if (System.Math.Round((float)numpositive / numnegative) == 1) return 0;
             }
@@ -174,7 +172,7 @@ namespace McScanner
             {
                 r = rn / numnegative;
             }
-            int squareWidth = f.Width / count[0].Length;
+            int squareWidth = f.Width / matrix[0].Length;
             // The average edge value becomes a pixel shift by scaling it to one cell. With diffpow
             // 0 the shift is linear. Otherwise it is squared but keeps its sign. Example: r = 0.5
             // with cells 20 wide gives 10 when linear, or 5 when squared.
@@ -184,33 +182,33 @@ namespace McScanner
 
         private int GetYDiff(Define.Objects.McField f)
         {
-            float[][] count;
-            count = (float[][])RelMatrix[f.FieldNum];
-            if (count.Length == 1) return 0;
+            float[][] matrix;
+            matrix = (float[][])RelMatrix[f.FieldNum];
+            if (matrix.Length == 1) return 0;
             int numpositive = 0;
             int numnegative = 0;
             float rp = 0;
             float rn = 0;
             int i;
-            for (i = 0; i < count[0].Length; i++)
+            for (i = 0; i < matrix[0].Length; i++)
             {
-                if (count[0][i] <= -limited)
+                if (matrix[0][i] <= -limited)
                 {
                     numpositive++;
-                    rp += count[0][i];
+                    rp += matrix[0][i];
                 }
-                if (count[count.Length - 1][i] <= -limited)
+                if (matrix[matrix.Length - 1][i] <= -limited)
                 {
                     numnegative++;
-                    rn += count[count.Length - 1][i];
+                    rn += matrix[matrix.Length - 1][i];
                 }
             }
             float r = 0;
-            if (numpositive > 0 && numpositive >= percentOfPos * count[0].Length)
+            if (numpositive > 0 && numpositive >= percentOfPos * matrix[0].Length)
             {
                 if (System.Math.Round((float)numnegative / numpositive) == 1) return 0;
             }
-            else if (numnegative > 0 && numnegative >= percentOfPos * count[0].Length)
+            else if (numnegative > 0 && numnegative >= percentOfPos * matrix[0].Length)
             {
                 if (System.Math.Round((float)numpositive / numnegative) == 1) return 0;
             }
@@ -225,7 +223,7 @@ namespace McScanner
             }
             // This is the same estimate as for X, but it uses the top and bottom rows and cell
             // height.
-            int squareHeight = f.Height / count.Length;
+            int squareHeight = f.Height / matrix.Length;
             if (diffpow == 0) return (int)(r * squareHeight);
             return (int)(r * System.Math.Abs(r) * squareHeight);
         }
@@ -246,14 +244,14 @@ namespace McScanner
                 {
                     int xdf = GetXDiff(f);
                     int ydf = GetYDiff(f);
-                    string g = FieldResult(f);
-                    bool ok = g.IndexOf(PubVars.Blank) >= 0 || g.IndexOf(PubVars.Multi) >= 0;
+                    string answer = FieldResult(f);
+                    bool unresolved = answer.IndexOf(PubVars.Blank) >= 0 || answer.IndexOf(PubVars.Multi) >= 0;
                     int run = 0;
                     // A field is re-read with a shift only while its answer still has blank or
                     // multiple marks and the shift is at least 4 pixels. This happens at most
                     // three times. When all three marks are used, the page is already aligned, so
                     // auto shift is skipped.
-                    while ((System.Math.Abs(ydf) >= 4 || System.Math.Abs(xdf) >= 4) && ok == true && run++ < 3)
+                    while ((System.Math.Abs(ydf) >= 4 || System.Math.Abs(xdf) >= 4) && unresolved == true && run++ < 3)
                     {
                         // The shift is measured from the last read, so it is added to the field
                         // of the previous try: the tries accumulate.
@@ -263,9 +261,9 @@ namespace McScanner
                         {
                             ViewMatrix[f.FieldNum] = Helper.CountDark(b, f, 0f);
                         }
-                        g = FieldResult(f);
-                        ok = g.IndexOf(PubVars.Blank) >= 0 || g.IndexOf(PubVars.Multi) >= 0;
-                        if (ok == true)
+                        answer = FieldResult(f);
+                        unresolved = answer.IndexOf(PubVars.Blank) >= 0 || answer.IndexOf(PubVars.Multi) >= 0;
+                        if (unresolved == true)
                         {
                             xdf = GetXDiff(f);
                             ydf = GetYDiff(f);
@@ -279,30 +277,30 @@ namespace McScanner
         {
             string[] t = new string[f.Number];
             string s = "";
-            int max;
-            int min;
+            int optionCount;
+            int questionCount;
             // For Hor, questions run along Y and options along X. For other directions the two
             // axes swap.
             if (f.Direction != Define.Objects.FieldDirection.Hor)
             {
-                max = f.GridSize.Y;
+                optionCount = f.GridSize.Y;
             }
             else
             {
-                max = f.GridSize.X;
+                optionCount = f.GridSize.X;
             }
             if (f.Direction != Define.Objects.FieldDirection.Hor)
             {
-                min = f.GridSize.X;
+                questionCount = f.GridSize.X;
             }
             else
             {
-                min = f.GridSize.Y;
+                questionCount = f.GridSize.Y;
             }
             float[][] r = (float[][])RelMatrix[f.FieldNum];
-            for (int g = 0; g < min; g++)
+            for (int g = 0; g < questionCount; g++)
             {
-                for (int i = 0; i < max; i++)
+                for (int i = 0; i < optionCount; i++)
                 {
                     float m = 0;
                     if (f.Direction == Define.Objects.FieldDirection.Hor)
@@ -384,23 +382,23 @@ namespace McScanner
         {
             string r = "";
             if (f.Type == Define.Objects.TypeAnswer.YesNo) return result;
-            string s;
-            s = (f.Type == Define.Objects.TypeAnswer.Alpha ? "ABCDEFGHIJ" : "0123456789");
-            int o = result.IndexOf('1');
-            int t = result.LastIndexOf('1');
+            string symbols;
+            symbols = (f.Type == Define.Objects.TypeAnswer.Alpha ? "ABCDEFGHIJ" : "0123456789");
+            int first = result.IndexOf('1');
+            int last = result.LastIndexOf('1');
             // Exactly one mark maps to a letter or digit. Number2 gives a two-digit index, so
             // option 3 becomes "03". An index past the symbol table gives "?".
-            if (o == t && o >= 0)
+            if (first == last && first >= 0)
             {
                 if (f.Type == Define.Objects.TypeAnswer.Number2)
                 {
-                    string gg1 = "0" + o.ToString();
-                    return gg1.Substring(gg1.Length - 2, 2);
+                    string padded = "0" + first.ToString();
+                    return padded.Substring(padded.Length - 2, 2);
                 }
                 else
                 {
-                    if (o < s.Length)
-                        return s[o].ToString();
+                    if (first < symbols.Length)
+                        return symbols[first].ToString();
                     else
                         return "?";
                 }
@@ -410,7 +408,7 @@ namespace McScanner
                 r = PubVars.Blank.ToString();
                 // No mark gives Blank and several marks give Multi. Number2 adds a space so every
                 // answer stays two characters wide.
-                if (o >= 0 && o < result.Length)
+                if (first >= 0 && first < result.Length)
                     r = PubVars.Multi.ToString();
             }
             //lua so 2 so

@@ -20,7 +20,7 @@ namespace McScanner
 		private MirenoButton bnStop;
 		private MirenoButton bnStart;
 		private MirenoButton bnExit;
-		public System.Windows.Forms.ProgressBar progg;
+		public System.Windows.Forms.ProgressBar progressBar;
 
 		private PageParams[] defs;
 
@@ -90,7 +90,7 @@ namespace McScanner
             this.mnuEditFld = new System.Windows.Forms.MenuItem();
             this.menuItem1 = new System.Windows.Forms.MenuItem();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
-            this.progg = new System.Windows.Forms.ProgressBar();
+            this.progressBar = new System.Windows.Forms.ProgressBar();
             this.chkScanChild = new System.Windows.Forms.CheckBox();
             this.bnStop = new ElteLor.Windows.Forms.MirenoButton();
             this.bnStart = new ElteLor.Windows.Forms.MirenoButton();
@@ -145,7 +145,7 @@ namespace McScanner
             // 
             // groupBox1
             // 
-            this.groupBox1.Controls.Add(this.progg);
+            this.groupBox1.Controls.Add(this.progressBar);
             this.groupBox1.Controls.Add(this.chkScanChild);
             this.groupBox1.Controls.Add(this.bnStop);
             this.groupBox1.Controls.Add(this.bnStart);
@@ -158,13 +158,13 @@ namespace McScanner
             this.groupBox1.TabStop = false;
             this.groupBox1.Resize += new System.EventHandler(this.groupBox1_Resize);
             // 
-            // progg
+            // progressBar
             // 
-            this.progg.Location = new System.Drawing.Point(8, 48);
-            this.progg.Name = "progg";
-            this.progg.Size = new System.Drawing.Size(544, 24);
-            this.progg.Step = 1;
-            this.progg.TabIndex = 6;
+            this.progressBar.Location = new System.Drawing.Point(8, 48);
+            this.progressBar.Name = "progg";
+            this.progressBar.Size = new System.Drawing.Size(544, 24);
+            this.progressBar.Step = 1;
+            this.progressBar.TabIndex = 6;
             // 
             // chkScanChild
             // 
@@ -323,18 +323,18 @@ namespace McScanner
 			ScannerUtils util = null;
 			if(resultFile=="")
             {
-                Project Res = new Project();
-                if (Res.ShowDialog(this) == DialogResult.Yes)
+                Project project = new Project();
+                if (project.ShowDialog(this) == DialogResult.Yes)
                 {
-                    SDir = Res.txtSDir.Text;
-                    DefineFile = Res.txtFStandard.Text;
+                    SDir = project.txtSDir.Text;
+                    DefineFile = project.txtFStandard.Text;
                     // Only the first character of each text box is used, and an empty box throws
                     // here.
-                    PubVars.Blank = Res.txtBlank.Text[0];
-                    PubVars.Multi = Res.txtMulti.Text[0];
-                    SaveDir = Res.txtSaveDir.Text;
+                    PubVars.Blank = project.txtBlank.Text[0];
+                    PubVars.Multi = project.txtMulti.Text[0];
+                    SaveDir = project.txtSaveDir.Text;
 
-					SaveExt = Res.SaveFormat.Value.ToString();
+					SaveExt = project.SaveFormat.Value.ToString();
 				} 
 				else
 				{
@@ -349,7 +349,7 @@ namespace McScanner
 					def  = (McTemplate)ser.DeSerialize(DefineFile);
 				}
 				catch{}
-				if(def == null || def.Pages.Count >10)	
+				if(def == null || def.Pages.Count > PubVars.PageCount)	
 				{
 					ElteLor.Windows.Forms.MsgBox.Show("Mẫu có lỗi!!", PubVars.ProNameBrief);
 					// Calls itself so the project dialog opens again until a readable template of
@@ -528,7 +528,7 @@ namespace McScanner
 
 				// Percent done is pages read over total files. With 3 pages, 5 sheets done and 30
 				// files: 3*5*(100/30) = 50.
-				Invoke((MethodInvoker)delegate { progg.Value = (int)Math.Round(defs.Length*(count+1)*(100/(float)fileList.Length),0); });
+				Invoke((MethodInvoker)delegate { progressBar.Value = (int)Math.Round(defs.Length*(count+1)*(100/(float)fileList.Length),0); });
 				PubVars.DemoCount++;
 				if(PubVars.DemoCount == 100) PubVars.DemoCount =0;
 				if(!PubVars.IsValid && PubVars.DemoCount >=20)
@@ -596,7 +596,7 @@ namespace McScanner
 			PubVars.IsValid = FreeImage.ToCmp(rndKey).Equals(FreeImage.FVXv3("MCSCANNER", rndKey));
 			Invoke((MethodInvoker)delegate { chkScanChild.Enabled = false; });
 			DoScanAll(SDir);
-			Invoke((MethodInvoker)delegate { bnStop.Enabled = false; progg.Value = 0; bnStart.Enabled = false; });
+			Invoke((MethodInvoker)delegate { bnStop.Enabled = false; progressBar.Value = 0; bnStart.Enabled = false; });
 			ElteLor.Windows.Forms.MsgBox.Show("Đã quét xong " + TotalForm.ToString() + " form", PubVars.ProNameBrief);
 		}
 		#region Events
@@ -680,11 +680,11 @@ namespace McScanner
             try
             {
                 if (hit.Type != DataGridViewHitTestType.Cell) return;
-                string file = ((DataGridView)dataGrid1).Rows[hit.RowIndex].Cells[2].Value.ToString().Trim();
+                string file = dataGrid1.Rows[hit.RowIndex].Cells[2].Value.ToString().Trim();
                 int nPages = 0;
                 try
                 {
-                    nPages = Convert.ToInt16((((DataGridView)dataGrid1).Rows[hit.RowIndex].Cells[3].Value));
+                    nPages = Convert.ToInt16((dataGrid1.Rows[hit.RowIndex].Cells[3].Value));
                 }
                 catch { }
                 string strFile;
@@ -696,7 +696,7 @@ namespace McScanner
                     Array.Sort(files);
                     // The image group is found from the row's STT (1-based, in file order) times
                     // pages per sheet, over the folder listing sorted as in DoScan.
-                    int i = (Convert.ToInt32(((DataGridView)dataGrid1).Rows[hit.RowIndex].Cells[1].Value) - 1) * (nPages + 1);
+                    int i = (Convert.ToInt32(dataGrid1.Rows[hit.RowIndex].Cells[1].Value) - 1) * (nPages + 1);
                     strFile = files[i];
                     for (int k = 0; k <= nPages; k++)
                     {
@@ -713,12 +713,12 @@ namespace McScanner
                 view.Template = DefineFile;
                 // The first five grid columns hold bookkeeping. From column 5 onward the columns
                 // are the recognised field values passed to the viewer.
-                view.Values = new string[((DataGridView)dataGrid1).ColumnCount - 5];
-                for (int k = 0; k < ((DataGridView)dataGrid1).ColumnCount - 5; k++)
+                view.Values = new string[dataGrid1.ColumnCount - 5];
+                for (int k = 0; k < dataGrid1.ColumnCount - 5; k++)
                 {
-                    view.Values[k] = ((DataGridView)dataGrid1)[k + 5, hit.RowIndex].Value.ToString();
+                    view.Values[k] = dataGrid1[k + 5, hit.RowIndex].Value.ToString();
                 }
-                Point[] pt = GetDiff(((DataGridView)dataGrid1).Rows[hit.RowIndex].Cells[4].Value.ToString(), nPages + 1);
+                Point[] pt = GetDiff(dataGrid1.Rows[hit.RowIndex].Cells[4].Value.ToString(), nPages + 1);
                 for (int k = 0; k < pt.Length; k++)
                 {
                     view.Designer.Document.Pages[k].Diff = pt[k];
@@ -768,8 +768,8 @@ namespace McScanner
 
 		private void groupBox1_Resize(object sender, EventArgs e)
 		{
-			progg.Width = groupBox1.Width - 2 * progg.Left - bnStart.Width - bnStop.Width - bnExit.Width - 8;
-			bnStart.Left = progg.Left + progg.Width + 4;
+			progressBar.Width = groupBox1.Width - 2 * progressBar.Left - bnStart.Width - bnStop.Width - bnExit.Width - 8;
+			bnStart.Left = progressBar.Left + progressBar.Width + 4;
 			bnStop.Left = bnStart.Left + bnStart.Width + 2;
 			bnExit.Left = bnStop.Left + bnStop.Width + 2;
 			chkScanChild.Left = bnStart.Left;

@@ -629,7 +629,7 @@ namespace McScanner
                 template = (McTemplate)manager.DeSerialize(this.txtFStandard.Text);
             }
             catch { }
-            if (template == null || template.Pages.Count> 10)
+            if (template == null || template.Pages.Count > PubVars.PageCount)
             {
                 MsgBox.Show("Mẫu có lỗi!!", PubVars.ProNameBrief);
                 return false;
@@ -704,16 +704,16 @@ namespace McScanner
                 txtFStandard.Focus();
                 return;
             }
-            string x = txtFStandard.Text;
-            if (x.Substring(x.Length - 4).ToLower() != ".xml")
+            string templateFile = txtFStandard.Text;
+            if (templateFile.Substring(templateFile.Length - 4).ToLower() != ".xml")
             {
                 MsgBox.Show("File định nghĩa phải là file .xml!", PubVars.ProNameBrief);
                 txtFStandard.Focus();
                 return;
             }
 
-            PubVars.RatioDark = (float)RatioDark.Value / (float)100;
-            PubVars.RatioDiff = (float)RatioDiff.Value / (float)100;
+            PubVars.RatioDark = (float)RatioDark.Value / 100;
+            PubVars.RatioDiff = (float)RatioDiff.Value / 100;
 
             if(LoadInfo())
                 DoScan();
@@ -722,8 +722,7 @@ namespace McScanner
         {
             grdSource.Rows.Clear();
 
-            string FileInfo = this.txtSDir.Text + ".txt";
-            FileInfo fi = new FileInfo(FileInfo);
+            FileInfo fi = new FileInfo(this.txtSDir.Text + ".txt");
             pre = new PrepareExec[defs.Length];
             ListFile = new String[defs.Length];
             Bitmap bmp = null;
