@@ -332,8 +332,8 @@ namespace ElteLor.Windows.Forms
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "Form1";
 			this.TopMost = true;
-			this.Load += new System.EventHandler(this.frmMsgDlg_Load);
-			this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.frmMsgDlg_KeyDown);
+			this.Load += new System.EventHandler(this.MsgBox_Load);
+			this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.MsgBox_KeyDown);
 		 	((System.ComponentModel.ISupportInitialize)(this.iconBox)).EndInit();
 			this.ResumeLayout(false);
 		}
@@ -381,7 +381,7 @@ namespace ElteLor.Windows.Forms
 		/// Runs after the constructor has set the captions, so restoring an emptied caption only
 		/// affects dialogs created afterwards.
 		/// </summary>
-		private void frmMsgDlg_Load(object sender, System.EventArgs e)
+		private void MsgBox_Load(object sender, System.EventArgs e)
 		{
 			// Language Change
 			if(MsgBox.csOK == "") MsgBox.csOK = "&Thoát";
@@ -395,7 +395,7 @@ namespace ElteLor.Windows.Forms
 		/// DialogResult on a modal form closes it with that result; Escape closes with Cancel.
 		/// KeyValue is the key code, the same for small and capital letters.
 		/// </summary>
-		private void frmMsgDlg_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
+		private void MsgBox_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
 			if (e.KeyData==Keys.Escape)
 			{
