@@ -19,7 +19,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Recognition (jobs 10 to 13). Sheets are drawn here as the recogniser reads them: a pixel
+    /// Recognition, results and one-sheet analysis.
+    /// Sheets are drawn here as the recogniser reads them: a pixel
     /// is a point (a page is as large as its image); a field's rectangle is cut evenly into cells,
     /// Ver: Number rows (questions) by Options columns, Hor: Options rows by Number columns. The
     /// template image is white, so every field keeps StdDark 1 and a black square in a cell reads

@@ -36,7 +36,7 @@ namespace Tests
     }
 
     /// <summary>
-    /// Start, licence check, help, code table and paths (jobs 1, 2, 15, 16).
+    /// Start, licence check, help, code table and paths.
     /// </summary>
     public class StartTests : IClassFixture<SettingsBesideTheExe>
     {
