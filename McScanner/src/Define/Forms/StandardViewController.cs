@@ -53,7 +53,7 @@ namespace McScanner.Define.Forms
             else
             {
                 this.origin.X = Math.Min(MinMargin, this.Origin.X);
-                this.origin.X = Math.Max((float)((this.ClientSize.Width - MinMargin) - this.VisibleAreaSizeToScreen.X), (float)this.origin.X);
+                this.origin.X = Math.Max((this.ClientSize.Width - MinMargin) - this.VisibleAreaSizeToScreen.X, this.origin.X);
             }
             if ((this.ClientSize.Height - MinMargin) > this.VisibleAreaSizeToScreen.Y)
             {
@@ -62,7 +62,7 @@ namespace McScanner.Define.Forms
             else
             {
                 this.origin.Y = Math.Min(MinMargin, this.Origin.Y);
-                this.origin.Y = Math.Max((float)((this.ClientSize.Height - MinMargin) - this.VisibleAreaSizeToScreen.Y), (float)this.origin.Y);
+                this.origin.Y = Math.Max((this.ClientSize.Height - MinMargin) - this.VisibleAreaSizeToScreen.Y, this.origin.Y);
             }
         }
 
