@@ -121,7 +121,16 @@ namespace Tests
                 form.Controls.Add(tool);
                 form.Controls.Add(designer);
                 form.Show();
-                designer.OpenTemplate(NewTemplate("sheet.jpg", out field));
+                McTemplate template = NewTemplate("sheet.jpg", out field);
+                McPage second = new McPage();
+                second.Name = "mcPage2";
+                second.PageOrder = 1;
+                McField other = new McField();
+                other.Name = "mcField2";
+                other.Size = new Vector(300, 150);
+                second.Controls.Add(other);
+                template.Pages.Add(second);
+                designer.OpenTemplate(template);
                 designer.Selection.SelectedObject = field;
 
                 PropertyGrid grid = (PropertyGrid)tool.Controls[0];
@@ -166,6 +175,12 @@ namespace Tests
                 toolbox.SetFieldClick();
                 Assert.Equal("AddMouseMode", typeof(McDesigner).GetProperty("MouseMode", BindingFlags.NonPublic | BindingFlags.Instance)
                     .GetValue(designer, null).GetType().Name);
+
+                // A field of the page not shown, picked as the document tree and the grid's list
+                // pick it, brings its page and is the selection alone.
+                designer.Selection.SelectedObject = other;
+                Assert.Same(second, designer.CurrentPage);
+                Assert.Same(other, designer.Selection.Single);
             }
         }
 

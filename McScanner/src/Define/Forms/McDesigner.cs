@@ -1883,7 +1883,7 @@ namespace McScanner.Define.Forms
 
         /// <summary>
         /// Keeps the viewed page in step with the selection. Changing PageNumber reselects the
-        /// page, so the main control is stored first and put back afterwards.
+        /// page, so the main control is stored first and selected alone afterwards.
         /// </summary>
         private void SelectionChanged(object sender, System.EventArgs e)
         {
@@ -1902,7 +1902,7 @@ namespace McScanner.Define.Forms
             {
                 McControl last = Selection.Main;
                 PageNumber = Document.Pages.IndexOf(Selection.Main.Page);
-                Selection.Main = last;
+                Selection.Select(last);
             }
             UpdateView();
             #endregion
