@@ -370,20 +370,6 @@ namespace ElteLor.Windows.Localization
 
                 // 恢复控件的属性值
                 LocalizeSubControlsFromHash(control, sectionHash);
-
-                // The root's own saved properties, such as a form's caption, come back too.
-                foreach (String keyName in sectionHash.Keys)
-                {
-                    string[] strs = keyName.Split('.');
-                    if (strs[0] == control.Name)
-                    {
-                        PropertyInfo propInfo = control.GetType().GetProperty(strs[1]);
-                        if (propInfo != null)
-                        {
-                            propInfo.SetValue(control, sectionHash[keyName], null);
-                        }
-                    }
-                }
             }
         }
 
@@ -467,6 +453,8 @@ namespace ElteLor.Windows.Localization
 
         /// <summary>
         /// 从哈希表中恢复控件组中控件的属性
+        /// Every control under control is restored first, then control itself, so a form's own
+        /// saved properties, such as its caption, come back too.
         /// </summary>
         /// <param name="control">容器控件</param>
         /// <param name="sectionHash">分组对应的缺省属性列表</param>
@@ -477,29 +465,29 @@ namespace ElteLor.Windows.Localization
             {
                 // 递归处理
                 LocalizeSubControlsFromHash(subControl, sectionHash);
+            }
 
-                // 分析组中的属性
-                foreach (String keyName in sectionHash.Keys)
+            // 分析组中的属性
+            foreach (String keyName in sectionHash.Keys)
+            {
+                // 获得对象名和属性名
+                string[] strs = keyName.Split('.');
+                // Keys are split on '.'; only the first two parts are used, so names must not
+                // contain a dot.
+                string objName = strs[0];
+                string propName = strs[1];
+
+                // 如果控件名称吻合
+                if (objName == control.Name)
                 {
-                    // 获得对象名和属性名
-                    string[] strs = keyName.Split('.');
-                    // Keys are split on '.'; only the first two parts are used, so names must not
-                    // contain a dot.
-                    string objName = strs[0];
-                    string propName = strs[1];
+                    // 获得该属性的PropertyInfo
+                    PropertyInfo propInfo = control.GetType().GetProperty(propName);
 
-                    // 如果控件名称吻合
-                    if (objName == subControl.Name)
+                    // 设定该属性对象的值
+                    if (propInfo != null)
                     {
-                        // 获得该属性的PropertyInfo
-                        PropertyInfo propInfo = subControl.GetType().GetProperty(propName);
-
-                        // 设定该属性对象的值
-                        if (propInfo != null)
-                        {
-                            object obj = sectionHash[keyName];
-                            propInfo.SetValue(subControl, obj, null);
-                        }
+                        object obj = sectionHash[keyName];
+                        propInfo.SetValue(control, obj, null);
                     }
                 }
             }

@@ -206,15 +206,6 @@ namespace McScanner.Tools {
                     return;
                 Hashtable defaultHash = GetSectionHashtable(section);
                 LocalizeSubControlsFromHash(control, defaultHash);
-                // The root's own captured defaults, such as a form's caption, come back too.
-                foreach(string key in defaultHash.Keys) {
-                    string[] s = key.Split(new char[] { '.' });
-                    if(s[0] == control.Name) {
-                        PropertyInfo info = control.GetType().GetProperty(s[1]);
-                        if(info != null)
-                            info.SetValue(control, defaultHash[key], null);
-                    }
-                }
             }
         }
 
@@ -264,20 +255,23 @@ namespace McScanner.Tools {
             }
         }
 
+        /// <summary>
+        /// Restores the captured defaults of every control under control, then of control itself,
+        /// so a form's own caption comes back too.
+        /// </summary>
         private static void LocalizeSubControlsFromHash(Control control, Hashtable sectionHash) {
-            foreach(Control subControl in control.Controls) {
+            foreach(Control subControl in control.Controls)
                 LocalizeSubControlsFromHash(subControl, sectionHash);
-                foreach(string key in sectionHash.Keys) {
-                    // Keys must have the form "Name.Property". Only the first two parts of the
-                    // split are used.
-                    string[] s = key.Split(new char[] { '.' });
-                    string controlName = s[0];
-                    string propertyName = s[1];
-                    if(controlName == subControl.Name) {
-                        PropertyInfo info = subControl.GetType().GetProperty(propertyName);
-                        if(info != null) {
-                            info.SetValue(subControl, sectionHash[key], null);
-                        }
+            foreach(string key in sectionHash.Keys) {
+                // Keys must have the form "Name.Property". Only the first two parts of the
+                // split are used.
+                string[] s = key.Split(new char[] { '.' });
+                string controlName = s[0];
+                string propertyName = s[1];
+                if(controlName == control.Name) {
+                    PropertyInfo info = control.GetType().GetProperty(propertyName);
+                    if(info != null) {
+                        info.SetValue(control, sectionHash[key], null);
                     }
                 }
             }
