@@ -33,6 +33,25 @@ namespace Tests
             return template;
         }
 
+        private static McPage AddSecondPage(McTemplate template)
+        {
+            McPage second = new McPage();
+            second.Name = "mcPage2";
+            second.PageOrder = 1;
+            template.Pages.Add(second);
+            return second;
+        }
+
+        /// <summary>
+        /// Writes a blank sheet image of A4 at 100 dpi to file; returns file.
+        /// </summary>
+        private static string BlankSheet(string file)
+        {
+            using (Bitmap sheet = new Bitmap(827, 1170))
+                sheet.Save(file, ImageFormat.Bmp);
+            return file;
+        }
+
         private static void Invoke(McDesigner designer, string method, params object[] args)
         {
             typeof(McDesigner).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null,
@@ -100,8 +119,11 @@ namespace Tests
             if (item.PropertyDescriptor != null && item.PropertyDescriptor.Name == name)
                 return item;
             foreach (GridItem child in item.GridItems)
-                if (FindItem(child, name) != null)
-                    return FindItem(child, name);
+            {
+                GridItem found = FindItem(child, name);
+                if (found != null)
+                    return found;
+            }
             return null;
         }
 
@@ -122,14 +144,11 @@ namespace Tests
                 form.Controls.Add(designer);
                 form.Show();
                 McTemplate template = NewTemplate("sheet.jpg", out field);
-                McPage second = new McPage();
-                second.Name = "mcPage2";
-                second.PageOrder = 1;
+                McPage second = AddSecondPage(template);
                 McField other = new McField();
                 other.Name = "mcField2";
                 other.Size = new Vector(300, 150);
                 second.Controls.Add(other);
-                template.Pages.Add(second);
                 designer.OpenTemplate(template);
                 designer.Selection.SelectedObject = field;
 
@@ -259,10 +278,7 @@ namespace Tests
             McField field;
             McDesigner designer = new McDesigner();
             McTemplate template = NewTemplate("sheet.jpg", out field);
-            McPage second = new McPage();
-            second.Name = "mcPage2";
-            second.PageOrder = 1;
-            template.Pages.Add(second);
+            McPage second = AddSecondPage(template);
             designer.OpenTemplate(template);
 
             designer.PageNumber = 1;
@@ -313,9 +329,7 @@ namespace Tests
             Assert.False(template.ShowGrid);
 
             // A field taller than the view, made visible while its bottom lies below it, shows its top.
-            string image = Path.Combine(Path.GetTempPath(), "designer-view.bmp");
-            using (Bitmap sheet = new Bitmap(827, 1170))
-                sheet.Save(image, ImageFormat.Bmp);
+            string image = BlankSheet(Path.Combine(Path.GetTempPath(), "designer-view.bmp"));
             designer = new McDesigner();
             using (Form form = new Form())
             {
@@ -349,9 +363,7 @@ namespace Tests
 
             // A saved template whose folder is gone: Yes fails to save, so it stays open and keeps
             // its page image.
-            string image = Path.Combine(Path.GetTempPath(), "designer-close.bmp");
-            using (Bitmap sheet = new Bitmap(827, 1170))
-                sheet.Save(image, ImageFormat.Bmp);
+            string image = BlankSheet(Path.Combine(Path.GetTempPath(), "designer-close.bmp"));
             designer.AttachDocument(Path.Combine(Path.GetTempPath(), "designer-gone", "close.xml"), NewTemplate(image, out field));
             designer.Actions["ShowGrid"].ExecuteAction();
             Dialogs.Answering(() => kept = !designer.CheckSaveDocument(), form => form.DialogResult = DialogResult.Yes);
@@ -377,8 +389,7 @@ namespace Tests
             PubVars.CurrentDir = Path.Combine(Path.GetTempPath(), "designer-save");
             string file = Path.Combine(PubVars.CurrentDir, "Templates", "again.xml");
             Directory.CreateDirectory(Path.GetDirectoryName(file));
-            using (Bitmap sheet = new Bitmap(827, 1170))
-                sheet.Save(file + ".0.bmp", ImageFormat.Bmp);
+            BlankSheet(file + ".0.bmp");
             long size = new FileInfo(file + ".0.bmp").Length;
             McField field;
             McDesigner designer = new McDesigner();
